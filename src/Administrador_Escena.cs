@@ -110,7 +110,7 @@ public class Administrador_Escena : MonoBehaviour {
 					if (temp.hecho==0){
 						if (temp.tiempoInicio<tiempoDialogo){
 							temp.hecho=1;
-							Gui_General.MostrarDialogo(temp.tiempoDuracion,estadoChilpilla.miniatura,temp.textoDialogo,temp.PermiteSalir,temp.bloqueoDeDialogo);
+							Gui_General.MostrarDialogo((long)temp.tiempoDuracion,estadoChilpilla.miniatura,temp.textoDialogo,temp.PermiteSalir,temp.bloqueoDeDialogo);
 							if (temp.sonido!=null){
 								temp.sonido.Play();
 							}
@@ -131,7 +131,7 @@ public class Administrador_Escena : MonoBehaviour {
 					if (temp.hecho==0){
 						if (temp.tiempoInicio<tiempoMensaje){
 							temp.hecho=1;
-							Gui_General.MostrarMensaje(temp.tiempoDuracion,temp.miniatura,temp.textoDialogo);
+							Gui_General.MostrarMensaje((long)temp.tiempoDuracion,temp.miniatura,temp.textoDialogo);
 						}
 						break;
 					}

@@ -143,8 +143,8 @@ public class Control_Camara : MonoBehaviour {
 		} else {
 			esperaCamara = 0;
 		}
-		Vector3 apuntar;
-		Vector3 posicionCamara;
+		Vector3 apuntar = miPersonaje.position+Vector3.up*centroAltura;
+		Vector3 posicionCamara = miCamara.position;
 		float distanciaTope;
 		if(controlEstado.poderActual==1 && controlMagico.GetEtapaSaltoMagico()>=1 && controlEstado.GetVidaActual()>0){
 			camera.fieldOfView = campoNormal;

@@ -769,7 +769,7 @@ public class Control_Desafio_Canion : MonoBehaviour {
 		}
 		trayectoriaBalaCurva = new Vector3[(posiciones.Length - 1) * 10 + (posiciones.Length - 1)];
 		int j = 0;
-		IEnumerator enumerator = Interpolate.NewCatmullRom(posiciones, 10, false).GetEnumerator();
+		IEnumerator enumerator = Interpolate.NewCatmullRom(posiciones, 10, false);
 		Vector3 ultimoPunto = posiciones[0];
 		Vector3 prevPos = ultimoPunto;
 		// The first value from the enumerator is skipped, so the path starts after the cannon
@@ -976,7 +976,7 @@ public class Control_Desafio_Canion : MonoBehaviour {
 				Gizmos.DrawWireSphere(trayectoBala[i].position, 1);
 				angulos[i] = trayectoBala[i].position;
 			}
-			IEnumerator enumerator = Interpolate.NewCatmullRom(angulos, 10, false).GetEnumerator();
+			IEnumerator enumerator = Interpolate.NewCatmullRom(angulos, 10, false);
 			Vector3 ultimoPunto = angulos[0];
 			Vector3 prevPos = ultimoPunto;
 			enumerator.MoveNext();
