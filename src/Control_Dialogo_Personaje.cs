@@ -164,6 +164,7 @@ public class Control_Dialogo_Personaje : MonoBehaviour
 							if(cinematica.IsDone() == true)
 								activo = false;
 						} else {
+							done = true;
 							activo = false;				
 						}
 						if(!activo && posPlayerFinal!=null){

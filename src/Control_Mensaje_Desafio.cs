@@ -57,7 +57,7 @@ public class Control_Mensaje_Desafio : MonoBehaviour {
 					if(Input.GetJoystickNames().Length>=1) //si no hay dispositivos gamepad conectados se muestra texto del teclado y raton
 						Gui_General.MostrarMensaje(listaMensGamePadTeclado[i].MensajeGamePag.Length/8,listaMensGamePadTeclado[i].MensajeGamePag);
 					else
-						Gui_General.MostrarMensaje(listaMensGamePadTeclado[i].MensajeGamePag.Length/8,listaMensGamePadTeclado[i].MensajeTeclado);
+						Gui_General.MostrarMensaje(listaMensGamePadTeclado[i].MensajeTeclado.Length/8,listaMensGamePadTeclado[i].MensajeTeclado);
 					i++;
 				}
 			}
