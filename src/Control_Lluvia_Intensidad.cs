@@ -48,7 +48,7 @@ public class Control_Lluvia_Intensidad : MonoBehaviour {
 			intensidad=-1;
 			if(sonido) //se configura el volumen dependiendo de la intensidad
 			{
-				if(intensidad==0) sonido.Stop();
+				if(particulas.maxEmission==0) sonido.Stop();
 				else sonido.Play();
 				auxTiempoCambioSonido=tiempoCambioSonido;
 			}

@@ -12,11 +12,11 @@ public class Control_Sonido_Por_Animator : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Exact float comparison. While the parameter stays equal, the clip is restarted every frame.
+	/// Exact float comparison. While the parameter stays equal, the clip plays through, then again.
 	/// </summary>
 	public void  Update ()
 	{
-		if(animador.GetFloat(nombreCampo) == valorEsperado)
+		if(animador.GetFloat(nombreCampo) == valorEsperado && !audio.isPlaying)
 		{
 			audio.Stop();
 			audio.Play();
