@@ -216,12 +216,11 @@ public class Control_Inicio_Menu : MonoBehaviour
 				// held.
 				TiempoEsperaMov-=Time.deltaTime;
 
-				// Horizontal input only plays a sound or closes the level picker; it never opens
-				// it here.
+				// On the levels slot, Right opens the level picker and Left closes it.
 				if(horizontal>0.1f && TiempoEsperaMov<0)
 				{
 					TiempoEsperaMov=0.2f;
-					if(LugarMenuGeneral==1)	audioMenu.Play();
+					if(LugarMenuGeneral==1)	{ audioMenu.Play(); swMenuEscena=true; }
 				}
 				else if(horizontal<-0.1f && TiempoEsperaMov<0)
 				{
@@ -386,6 +385,7 @@ public class Control_Inicio_Menu : MonoBehaviour
 				// Comprobamos el Mouse, de existir un click hacemos como si se le diera Jump, en este caso con Space o Enter.
 				if(Input.GetButtonDown("Jump") || AccionMouse==true)
 				{
+					AccionMouse=false;
 					if(swMenuEscena==false)
 					{
 						// MenuGeneral

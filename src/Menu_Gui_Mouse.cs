@@ -39,6 +39,7 @@ public class Menu_Gui_Mouse : MonoBehaviour
         bool z = true;
         if ( this.IncrementaEscena == z )
         {
+            this.Control_Inicio_Menu.swMenuEscena = true;
         }
         else
         {
