@@ -3,7 +3,7 @@ using Xunit;
 
 public class SceneManagerTests
 {
-    // A level as its scene holds it: the HUD with the hero (tag Player), the checkpoints (number i at x = 100 + i)
+    // A level as its scene holds it: the HUD with the hero (tag Player), the checkpoints (number i at x = 100 + 10 i)
     // and the scene manager, whose entries from levels 1 and 2 stand at x = 10 and 20 with checkpoints 1 and 2.
     public static Administrador_Escena Level()
     {
@@ -13,7 +13,12 @@ public class SceneManagerTests
         Control_Checkpoint check = Scene.Add<Control_Checkpoint>("Checkpoints");
         check.miPersonaje = hero;
         check.listaCheck = new Transform[3];
-        for (int i = 0; i < 3; i++) check.listaCheck[i] = Scene.Add<Control_Checkpoint_Por_Trigger>("Check" + i, 100 + i).transform;
+        for (int i = 0; i < 3; i++)
+        {
+            Control_Checkpoint_Por_Trigger trigger = Scene.Add<Control_Checkpoint_Por_Trigger>("Check" + i, 100 + 10 * i);
+            trigger.numeroCheckpoint = i;
+            check.listaCheck[i] = trigger.transform;
+        }
         Scene.Fill(check, "RielCamara");
         Administrador_Escena adm = Scene.Add<Administrador_Escena>("Escena");
         adm.miPersonaje = hero;
@@ -43,7 +48,7 @@ public class SceneManagerTests
         Control_Chilpilla_Estado estado = hero.GetComponent<Control_Chilpilla_Estado>();
         estado.AplicarDamage(estado.vidaTotal);
         Engine.Run(adm.tiempoMuerto + 0.2f);
-        Assert.Equal(102f, hero.position.x);
+        Assert.Equal(120f, hero.position.x);
         Assert.False(hero.gameObject.activeInHierarchy);
         Engine.Run(1.2f);
         Assert.True(hero.gameObject.activeInHierarchy);
