@@ -118,6 +118,7 @@ public	class Control_Cinematica : MonoBehaviour
 			{
 				Stop();
 				done = true;						
+				return;
 
 			}
 			else if ( cinematicaSiguiente.IsPlaying() && !cinematicaSiguiente.IsDone() ) return;
@@ -369,6 +370,7 @@ public	class Control_Cinematica : MonoBehaviour
 		last = start;
 		point2.MoveNext();
 		DistanciaEntrePosision= 0;
+		avance_esperado_nodo_posicion = 0;
 
 
 		while (point2.MoveNext()) {
@@ -451,6 +453,7 @@ public	class Control_Cinematica : MonoBehaviour
 		last_obj = start_obj;
 		point_2_obj.MoveNext();
 		distanciaentreposision_obj = 0;
+		avance_esperado_nodo_posicion_obj = 0;
 		// The sample counter is reused for the target path and must restart at 0.
 		c = 0;
 
