@@ -73,4 +73,105 @@ public class CinematicTests
             Assert.True(c.IsDone());
         }
     }
+
+    // A movie of the given length on a GUITexture, with the AudioSource its sound plays through.
+    public static T Video<T>(float duracion) where T : Component
+    {
+        GUITexture pantalla = Scene.Add<GUITexture>("Video");
+        pantalla.texture = new MovieTexture { duration = duracion, audioClip = new AudioClip() };
+        pantalla.gameObject.AddComponent<AudioSource>();
+        return pantalla.gameObject.AddComponent<T>();
+    }
+
+    [Fact]
+    public void TheMovieFollowsItsCutsceneUntilJumpSkipsIt()
+    {
+        Scene.New();
+        Control_Cinematica c = Cutscene();
+        c.swInicioTiempo = true;
+        c.valorInicioTiempo = 0.5f;
+        Control_Video_Por_Cinematica v = Video<Control_Video_Por_Cinematica>(5);
+        v.cinematica = c;
+        Engine.Run(1);
+        Assert.True(c.IsPlaying());
+        Assert.False(v.guiTexture.enabled || Control_Video_Por_Cinematica.isPlaying);
+        Input.SetButton("Jump", true);
+        Engine.Frame();
+        Input.SetButton("Jump", false);
+        Engine.Frame();
+        Assert.True(c.IsDone() && Control_Video_Por_Cinematica.isPlaying && v.guiTexture.enabled && v.audio.isPlaying);
+        Assert.True(((MovieTexture)v.guiTexture.texture).isPlaying);
+        Engine.Run(0.5f);
+        Assert.Equal(0.5f, v.audio.volume, 1);
+        v.BloqueoSaltarVideo = true;
+        Input.SetButton("Jump", true);
+        Engine.Frame();
+        Assert.True(Control_Video_Por_Cinematica.isPlaying);
+        v.BloqueoSaltarVideo = false;
+        Engine.Frame();
+        Assert.False(Control_Video_Por_Cinematica.isPlaying || v.audio.isPlaying || v.gameObject.activeInHierarchy);
+    }
+
+    [Fact]
+    public void AChallengeVideoPlaysFromEtapa2AndEndsAtEtapa4()
+    {
+        Scene.New();
+        Control_Video_Desafio v = Video<Control_Video_Desafio>(1);
+        Engine.Frame();
+        v.etapa = 2;
+        Engine.Frame();
+        Assert.True(Control_Video_Desafio.isPlaying && v.guiTexture.enabled && v.audio.isPlaying);
+        Engine.Run(0.5f);
+        Assert.Equal(0.5f, v.audio.volume, 1);
+        Assert.Equal(3, v.GetEtapa());
+        Engine.Run(0.6f);
+        Assert.Equal(4, v.GetEtapa());
+        Assert.False(Control_Video_Desafio.isPlaying || v.audio.isPlaying || v.gameObject.activeInHierarchy);
+        v.gameObject.SetActive(true);
+        v.etapa = 2;
+        Engine.Frame();
+        Input.SetButton("Jump", true);
+        Engine.Frame();
+        Assert.Equal(4, v.GetEtapa());
+    }
+
+    [Fact]
+    public void AnAnimatorBoolIsOnWhileItsCutscenePlays()
+    {
+        Scene.New();
+        Control_Cinematica c = Cutscene();
+        Control_Animacion_Cinematica anim = Scene.Add<Control_Animacion_Cinematica>("Animacion");
+        anim.objetoCinematica = c;
+        anim.animador = Scene.Add<Animator>("Guardian");
+        anim.nombreVarAnimacion = "Saluda";
+        Engine.Frame();
+        Assert.False(anim.animador.GetBool("Saluda"));
+        c.Play();
+        Engine.Frame();
+        Assert.True(anim.animador.GetBool("Saluda"));
+        Engine.Run(2.1f);
+        Assert.False(anim.animador.GetBool("Saluda") || anim.gameObject.activeInHierarchy);
+    }
+
+    [Fact]
+    public void ASoundPlaysOnceAfterTheVideoHasPlayed()
+    {
+        Scene.New();
+        MovieTexture video = new MovieTexture { duration = 1 };
+        GUITexture pantalla = Scene.Add<GUITexture>("Video");
+        pantalla.texture = video;
+        Control_Audio_Por_Termino_Video sonido = Scene.Add<Control_Audio_Por_Termino_Video>("Sonido");
+        sonido.gameObject.AddComponent<AudioSource>();
+        sonido.videoGUI = pantalla;
+        Engine.Run(0.5f);
+        video.Play();
+        Engine.Run(0.5f);
+        Assert.False(sonido.audio.isPlaying);
+        Engine.Run(0.6f);
+        Assert.True(sonido.audio.isPlaying);
+        sonido.audio.Stop();
+        video.Play();
+        Engine.Run(1.5f);
+        Assert.False(sonido.audio.isPlaying);
+    }
 }
