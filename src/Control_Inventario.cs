@@ -663,7 +663,7 @@ public class Control_Inventario : MonoBehaviour
 								DetieneMov();
 							
 								//Borra y Reasigna!
-								listaObjetos.RemoveAt(lugar_fil*cantidadColumnas+lugar_col);
+								listaObjetos.Remove(inventario);
 								Destroy(inventario);
 							
 								//Reacomoda los Elementos de la Lista!
