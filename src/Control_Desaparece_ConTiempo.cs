@@ -9,9 +9,9 @@ public class Control_Desaparece_ConTiempo : MonoBehaviour {
 
 	public bool swDesaparecer;
 	public float factorDesaparicion=0.005f;
-	public int tiempoActualDesaparece=15;
+	public float tiempoActualDesaparece=15;
 	public Transform piso;
-	private int tiempoAux=2;
+	private float tiempoAux=2;
 	private float alfaColor=1;
 
 	private float variacionAlturaMuerte;
@@ -32,19 +32,15 @@ public class Control_Desaparece_ConTiempo : MonoBehaviour {
 			Debug.Log("Comiensa a Desaparecer");
 			if(tiempoActualDesaparece > 0)
 			{
-				// Casting to int truncates, so any frame shorter than one second only drops the
-				// fractional part; the integer count falls by one per frame, not per second.
-				tiempoActualDesaparece = (int)(tiempoActualDesaparece - Time.deltaTime);
+				tiempoActualDesaparece = tiempoActualDesaparece - Time.deltaTime;
 			}else
 			{
 				Debug.Log("Desaparece");
-				// Same truncation, so tiempoAux also drops by one per frame.
-				tiempoAux = (int)(tiempoAux - Time.deltaTime);
+				tiempoAux = tiempoAux - Time.deltaTime;
 				if(tiempoAux <= 0)
 				{
 					// The collider is disabled only after tiempoAux runs out.
 					if (collider) disparo.collider.enabled=false;
-					if (collider) disparo.collider.active=false;
 				}
 				alfaColor-= Time.deltaTime*factorDesaparicion;
 				CambiaAlfaColorObjeto(disparo.transform,alfaColor);
@@ -52,9 +48,8 @@ public class Control_Desaparece_ConTiempo : MonoBehaviour {
 					disparo.transform.position-= disparo.transform.up *  Time.deltaTime*factorDesaparicion;
 				}
 						
-				// Destroy runs on the first frame of this branch, at the end of the frame, so the
-				// fade and sink above get at most one step.
-				Destroy(disparo.gameObject);
+				// Once faded it sinks as fast as it faded, and goes when it has sunk one unit.
+				if (alfaColor <= -1) Destroy(disparo.gameObject);
 			}
 
 		}
