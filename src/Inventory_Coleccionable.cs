@@ -1,8 +1,5 @@
 using System;
-using System.Collections;
 using UnityEngine;
-using Boo.Lang.Runtime;
-using UnityScript.Lang;
 
 /// <summary>
 /// Base de las habilidades y los pergaminos de conocimiento: flota en la escena hasta ser tomado. Al
@@ -73,7 +70,7 @@ public abstract class Inventory_Coleccionable : MonoBehaviour
         // Cerrado el dialogo, pasa a la capa del Inventario
         else if (!Gui_General.swDialogo)
         {
-            this.CambiaCapa(null, this.capaInventario);
+            this.CambiaCapa(this.capaInventario);
         }
     }
     
@@ -114,26 +111,15 @@ public abstract class Inventory_Coleccionable : MonoBehaviour
         {
             collider.enabled = false;
         }
-        this.CambiaCapa(null, this.capaInventario);
+        this.CambiaCapa(this.capaInventario);
     }
     
-    // Cambia la capa del objeto (null = este objeto) y de todos sus hijos
-    public virtual void CambiaCapa(GameObject objeto, int capa)
+    // Pasa el objeto y todos sus hijos a la capa dada
+    public virtual void CambiaCapa(int capa)
     {
-        if ( !objeto )
+        foreach (Component parte in gameObject.GetComponentsInChildren(typeof(Transform)))
         {
-            objeto = transform.gameObject;
-            if (objeto.layer == capa)
-            {
-                return;
-            }
-        }
-        objeto.layer = capa;
-        IEnumerator hijos = UnityRuntimeServices.GetEnumerator(objeto.transform);
-        while (hijos.MoveNext())
-        {
-            Transform child = (hijos.Current as Transform);
-            CambiaCapa(child.gameObject, capa);
+            parte.gameObject.layer = capa;
         }
     }
 }
