@@ -1,0 +1,113 @@
+using UnityEngine;
+using Xunit;
+
+public class HeroTests
+{
+    // Chilpilla as the game's scenes hold it: tagged Player on the Player layer, with Animator, Rigidbody, capsule,
+    // trail and its scripts, standing on a floor, with the HUD and a camera (Control_Camara_Basico) behind it.
+    public static Control_Chilpilla_Estado Hero()
+    {
+        Scene.New();
+        // The statics a new game starts with.
+        Gui_General.deltaMensaje = 0; Gui_General.bloqueoDialogo = false; Control_Tutorial_Inicio.bloqueo = false;
+        Control_Inventario.swMuestra = false; Control_Video_Por_Cinematica.isPlaying = false;
+        Control_Dialogo_Personaje.estadoProximoDialogo = false; Control_Desafio_Conversion_Unidades_General.unidadConversion = 0;
+        GameObject g = GuiGeneralTests.Hud().miPersonaje.gameObject;
+        g.tag = "Player"; g.layer = LayerMask.NameToLayer("Player");
+        g.AddComponent<Animator>(); g.AddComponent<Rigidbody>(); g.AddComponent<TrailRenderer>();
+        g.AddComponent<CapsuleCollider>().center = Vector3.up;
+        Scene.Add<BoxCollider>("Piso", 0, -0.5f, 0).size = new Vector3(50, 1, 50);
+        Transform cam = Scene.Add<Control_Camara_Basico>("Camara", 0, 2, -5).transform;
+        Control_Chilpilla_Movimiento mov = g.AddComponent<Control_Chilpilla_Movimiento>();
+        mov.miCamara = cam; mov.deltaCentroPersonajeY = 1; mov.suavidadGiro = 10;
+        Control_Chilpilla_Salto_Magico salto = g.AddComponent<Control_Chilpilla_Salto_Magico>();
+        salto.miCamara = cam; salto.listaUnidades = new[] { "cm", "m", "km" };
+        Scene.Fill(salto).objetoSaltoMagicoRuta.gameObject.AddComponent<LineRenderer>();
+        Control_Chilpilla_MiraPoder mira = g.AddComponent<Control_Chilpilla_MiraPoder>();
+        mira.miPersonaje = g.transform; mira.miCamara = cam;
+        Control_Chilpilla_Muralla muro = g.AddComponent<Control_Chilpilla_Muralla>();
+        muro.miPlayer = g.transform;
+        Scene.Fill(muro).Muralla_Fisica.AddComponent<Control_Muralla_Desaparece_Gnomos>();
+        g.AddComponent<Control_Chilpilla_Levita_Objeto>().miPersonaje = g.transform;
+        foreach (Component m in g.GetComponentsInChildren(typeof(MonoBehaviour))) Scene.Fill(m);
+        return g.GetComponent<Control_Chilpilla_Estado>();
+    }
+
+    static void Press(string button)
+    {
+        Input.SetButton(button, true); Engine.Frame(); Input.SetButton(button, false); Engine.Frame();
+    }
+
+    [Fact]
+    public void LifeWarnsAtTwentyAndTenPercentThenTheHeroDiesAndRevives()
+    {
+        Control_Chilpilla_Estado hero = Hero();
+        hero.vidaTotal = 10; hero.textoVidaAlerta = "Vida baja"; hero.textoVidaCritico = "Vida critica";
+        Scene.Add<Administrador_Escena>("Escena").miPersonaje = hero.transform;
+        Engine.Frame();
+        Assert.Equal(2, hero.IncrementaVida(2));
+        hero.AplicarDamage(8);
+        Engine.Frame();
+        Assert.Equal("Vida baja", Gui_General.textoMensajeContenido);
+        Engine.Run(3);
+        hero.AplicarDamage(1);
+        Engine.Frame();
+        Assert.Equal("Vida critica", Gui_General.textoMensajeContenido);
+        Assert.Equal(0, hero.IncrementaVida(20));
+        Assert.Equal(10, hero.GetVidaActual());
+        hero.AplicarDamage(15);
+        Engine.Frame();
+        Assert.True(hero.GetComponent<Animator>().GetBool("Muerto"));
+        Assert.True(Gui_General.tiempoFadeANegro > 0);
+        Engine.Run(6);
+        Assert.Equal(10, hero.GetVidaActual());
+        Assert.False(hero.gameObject.active);
+    }
+
+    [Fact]
+    public void Fire3StepsThroughTheUnlockedPowersAndMagicRegrows()
+    {
+        Control_Chilpilla_Estado hero = Hero();
+        hero.baculoActual = 1; hero.estadoSaltoMagico = true; hero.estadoLevitar = true;
+        hero.textoPoderAlerta = "Poca magia";
+        Engine.Run(1);
+        int[] poderes = new int[3];
+        for (int i = 0; i < 3; i++) { Press("Fire3"); Engine.Run(0.6f); poderes[i] = hero.poderActual; }
+        Assert.Equal(new[] { 1, 3, 0 }, poderes);
+        hero.GastaPoder(41);
+        Engine.Frame();
+        Assert.Equal("Poca magia", Gui_General.textoMensajeContenido);
+        Engine.Run(3);
+        Assert.InRange(hero.GetPoderActual(), 11, 12);
+        Assert.Equal(0, hero.IncrementaPoder(100));
+        Assert.Equal(50, hero.GetPoderActual());
+        hero.GastaPoder(80);
+        Assert.Equal(0, hero.GetPoderActual());
+    }
+
+    [Fact]
+    public void TouchingInventoryAddsItAndTheBaculoGivesTheStaff()
+    {
+        Control_Chilpilla_Estado hero = Hero();
+        Transform efecto = Scene.Fill(Scene.Add<Efecto_Objeto_Tomado>("Efecto", 0, -9, 0)).transform;
+        Inventory_Usable pocion = Scene.Add<Inventory_Usable>("Pocion", 0, 1, 0);
+        Inventory_Usable baculo = Scene.Add<Inventory_Usable>("Baculo", 0, 1, 0);
+        Inventory_Conocimiento pergamino = Scene.Add<Inventory_Conocimiento>("Pergamino", 0, 1, 0);
+        pocion.magiaTomado = baculo.magiaTomado = efecto;
+        pocion.textoMensaje = pergamino.textoMensaje = "Tomado";
+        foreach (MonoBehaviour m in new MonoBehaviour[] { pocion, baculo, pergamino })
+        {
+            m.gameObject.tag = m == baculo ? "Baculo" : "Inventory";
+            Scene.Fill(m).gameObject.AddComponent<SphereCollider>().isTrigger = true;
+        }
+        Engine.Frame();
+        Assert.Same(pocion.gameObject, Control_Inventario.tempObjetoInventario);
+        Assert.Same(pergamino.gameObject, Control_Inventario.tempObjetoInventarioConocimiento);
+        Assert.Equal(1, hero.baculoActual);
+        Engine.Frame();
+        Assert.True(baculo == null);
+        Assert.True(hero.swPoderes);
+        Assert.True(hero.objetoBaculoSagrado.gameObject.active);
+        Assert.False(hero.objetoBaculoNormal.gameObject.active);
+    }
+}
