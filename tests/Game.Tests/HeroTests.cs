@@ -110,4 +110,88 @@ public class HeroTests
         Assert.True(hero.objetoBaculoSagrado.gameObject.active);
         Assert.False(hero.objetoBaculoNormal.gameObject.active);
     }
+
+    [Fact]
+    public void HeroFacesAwayFromTheCameraStandsOnTheGroundAndJumpsWhileRunning()
+    {
+        Control_Chilpilla_Estado hero = Hero();
+        Control_Chilpilla_Movimiento mov = hero.GetComponent<Control_Chilpilla_Movimiento>();
+        Animator anim = hero.GetComponent<Animator>();
+        mov.miCamara.eulerAngles = new Vector3(0, 90, 0);
+        Engine.Frame();
+        Assert.True(hero.isGrounded);
+        Input.SetAxis("Vertical", 1);
+        anim.Play("CapaBase.Corriendo", 0);
+        Engine.Run(0.2f);
+        Assert.Equal(1, anim.GetFloat("Velocidad"));
+        Assert.InRange(hero.transform.eulerAngles.y, 1, 89);
+        Engine.Run(1);
+        Assert.Equal(90, hero.transform.eulerAngles.y, 0);
+        Input.SetButton("Jump", true);
+        Engine.Run(0.2f);
+        Assert.True(hero.jumping);
+        Assert.False(hero.isGrounded);
+        Assert.False(anim.applyRootMotion);
+        Assert.Equal(mov.jumpSpeed / hero.rigidbody.mass, hero.rigidbody.velocity.y, 1);
+        Assert.True(hero.rigidbody.velocity.x > 0);
+    }
+
+    [Fact]
+    public void Fire1CastsTheAttackOfTheStaffAndHoldTimeWhenItsStateIsReached()
+    {
+        Control_Chilpilla_Estado hero = Hero();
+        Control_Chilpilla_Movimiento mov = hero.GetComponent<Control_Chilpilla_Movimiento>();
+        Animator anim = hero.GetComponent<Animator>();
+        mov.objetoAtaqueB.gameObject.AddComponent<Rigidbody>();
+        mov.objetoAtaque1.gameObject.AddComponent<Rigidbody>();
+        anim.Play("CapaBase.Descanso", 0);
+        Engine.Frame();
+        Input.SetButton("Fire1", true); Engine.Run(0.2f); Input.SetButton("Fire1", false); Engine.Frame();
+        Assert.True(anim.GetBool("AtaqueBasico"));
+        anim.Play("Capa2.Ataque_Basico", 1);
+        Engine.Frame();
+        Assert.False(anim.GetBool("AtaqueBasico"));
+        Assert.Equal(new Vector3(0, mov.varAlturaAtaqueB, mov.poderAtaqueB), GameObject.Find("objetoAtaqueB(Clone)").rigidbody.velocity);
+        hero.baculoActual = 1;
+        anim.Play("Capa2.Vacio", 1);
+        Input.SetButton("Fire1", true); Engine.Run(0.4f); Input.SetButton("Fire1", false); Engine.Frame();
+        Assert.True(anim.GetBool("Ataque1"));
+        anim.Play("Capa2.Ataque_1", 1);
+        Engine.Frame();
+        Assert.Equal(new Vector3(0, 0, mov.poderAtaque1), GameObject.Find("objetoAtaque1(Clone)").rigidbody.velocity);
+        Assert.True(hero.GetPoderActual() < 50);
+        anim.Play("Capa2.Vacio", 1);
+        Input.SetButton("Fire1", true); Engine.Run(1.2f); Input.SetButton("Fire1", false); Engine.Frame();
+        Assert.True(anim.GetBool("Ataque2"));
+    }
+
+    [Fact]
+    public void Fire2GuardsAgainstADamageHitThatHurtsByItsValueOtherwise()
+    {
+        Control_Chilpilla_Estado hero = Hero();
+        Control_Chilpilla_Movimiento mov = hero.GetComponent<Control_Chilpilla_Movimiento>();
+        Animator anim = hero.GetComponent<Animator>();
+        hero.estadoDefensa = true; hero.baculoActual = 1;
+        Configuracion_Damage roca = Scene.Add<Configuracion_Damage>("Roca", 0, 9, 0);
+        roca.gameObject.tag = "Damage"; roca.gameObject.AddComponent<BoxCollider>(); roca.valorDamage = 2;
+        anim.Play("CapaBase.Descanso", 0);
+        Input.SetButton("Fire2", true);
+        Engine.Frame();
+        Assert.True(anim.GetBool("Defensa"));
+        anim.Play("CapaBase.Defensa", 0);
+        roca.transform.position = Vector3.up;
+        Engine.Run(1);
+        Assert.True(mov.objetoDefensa.isPlaying);
+        Assert.Equal(5, hero.GetVidaActual());
+        Assert.True(hero.GetPoderActual() < 50);
+        roca.transform.position = Vector3.up * 9;
+        Input.SetButton("Fire2", false);
+        Engine.Frame();
+        Assert.False(anim.GetBool("Defensa"));
+        anim.Play("CapaBase.Descanso", 0);
+        roca.transform.position = Vector3.up;
+        Engine.Run(0.1f);
+        Assert.Equal(3, hero.GetVidaActual());
+        Assert.True(anim.GetBool("Golpeado"));
+    }
 }
