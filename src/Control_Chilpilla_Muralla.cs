@@ -161,7 +161,7 @@ public class Control_Chilpilla_Muralla : MonoBehaviour {
                 muroBase.Stop();
                 PoderMuralla = 0;
                 ResultadoPerimetro = 0;
-                ResultadoPerimetro = 0;
+                ResultadoArea = 0;
                 animador.SetInteger("PoderMuralla", PoderMuralla);
                 swSalidaDesafio = false;
                 ActivarPoder = false;
@@ -366,7 +366,7 @@ public class Control_Chilpilla_Muralla : MonoBehaviour {
             estadoChilpilla.poderActual = 0;
             Estado_Muralla = false;
             ResultadoPerimetro = 0;
-            ResultadoPerimetro = 0;
+            ResultadoArea = 0;
             ActivarPoder = false;
            yield break;
 
