@@ -106,7 +106,7 @@ public class Control_Chilpilla_Levita_Objeto : MonoBehaviour
 	}
 	/*====================================================================================*/
 	/*		FUNCIONES PARA DETECTAR ESTADO  -   TERMINA EL PROGRAMA - LIBERA OBJETO		*/
-	public void onDestroy()
+	public void OnDestroy()
 	{
 		// Only marks the state. Nothing releases the object here.
 		if (estadoLevitaObjeto >= 1)

@@ -72,4 +72,57 @@ public class PowerTests
         Assert.Equal(0, muro.ResultadoPerimetro);
         Assert.Equal(0, muro.ResultadoArea);
     }
+
+    [Fact]
+    public void LevitationLiftsTheNearObjectStepsModesStopsAtAWallAndDropsIt()
+    {
+        Control_Chilpilla_Estado hero = HeroTests.Hero();
+        Control_Chilpilla_Levita_Objeto lev = hero.GetComponent<Control_Chilpilla_Levita_Objeto>();
+        lev.textoTraslacionVertical = "V"; lev.textoTraslacionHorizontal = "H"; lev.textoRotacion = "R"; lev.textoReflexion = "E";
+        GameObject caja = null;
+        foreach (float z in new[] { 20f, 2f })
+        {
+            caja = Scene.Add<Control_Detecta_Colision>("Caja", 0, 0.5f, z).gameObject;
+            caja.tag = "Levita"; caja.AddComponent<BoxCollider>(); caja.AddComponent<Rigidbody>();
+        }
+        Scene.Add<BoxCollider>("Muro", 0, 1.5f, 4);
+        hero.estadoLevitar = true; hero.poderActual = 3;
+        Engine.Frame();
+        Input.SetButton("Jump", true);
+        Engine.Run(1);
+        Input.SetButton("Jump", false);
+        Assert.Equal(new Vector3(0, 1.5f, 2), caja.transform.position);
+        Assert.Equal(RigidbodyConstraints.FreezeAll, caja.rigidbody.constraints);
+        Assert.True(caja.collider.isTrigger);
+        string modos = lev.textoGui.text;
+        for (int i = 0; i < 4; i++) { Input.SetButton("Fire1", true); Engine.Frame(); Input.SetButton("Fire1", false); Engine.Frame(); modos += lev.textoGui.text; }
+        Assert.Equal("VHREV", modos);
+        Input.SetButton("Fire1", true); Engine.Frame(); Input.SetButton("Fire1", false);
+        Input.SetAxis("Vertical", 1);
+        Engine.Run(3);
+        Input.SetAxis("Vertical", 0);
+        Engine.Run(0.5f);
+        Assert.InRange(caja.transform.position.z, 2.5f, 3);
+        Input.SetButton("Jump", true);
+        Engine.Run(0.1f);
+        Assert.True(caja.rigidbody.useGravity);
+        Assert.False(caja.collider.isTrigger);
+        Object.Destroy(lev);
+        Engine.Frame();
+        Assert.Equal(5, lev.estadoLevitaObjeto);
+    }
+
+    [Fact]
+    public void RuendeMoveHoldsPoderMurallaForTwelveSeconds()
+    {
+        Control_Chilpilla_Estado hero = HeroTests.Hero();
+        Control_Chilpilla_Ruende ruende = hero.gameObject.AddComponent<Control_Chilpilla_Ruende>();
+        Animator anim = hero.GetComponent<Animator>();
+        Engine.Frame();
+        ruende.EjecutaMovimientoRuende();
+        Engine.Run(11.9f);
+        Assert.Equal(1, anim.GetInteger("PoderMuralla"));
+        Engine.Run(0.2f);
+        Assert.Equal(0, anim.GetInteger("PoderMuralla"));
+    }
 }
