@@ -44,7 +44,11 @@ public class HeroTests
         Control_Chilpilla_Estado hero = Hero();
         hero.vidaTotal = 10; hero.textoVidaAlerta = "Vida baja"; hero.textoVidaCritico = "Vida critica";
         Scene.Add<Administrador_Escena>("Escena").miPersonaje = hero.transform;
-        Engine.Frame();
+        Control_Checkpoint check = Scene.Add<Control_Checkpoint>("Checkpoints");
+        check.miPersonaje = hero.transform;
+        check.listaCheck = new[] { Scene.Add<Control_Checkpoint_Por_Trigger>("Check", 0, 0, -3).transform };
+        Scene.Fill(check);
+        Engine.Run(1.1f);
         Assert.Equal(2, hero.IncrementaVida(2));
         hero.AplicarDamage(8);
         Engine.Frame();
@@ -59,9 +63,13 @@ public class HeroTests
         Engine.Frame();
         Assert.True(hero.GetComponent<Animator>().GetBool("Muerto"));
         Assert.True(Gui_General.tiempoFadeANegro > 0);
-        Engine.Run(6);
+        Engine.Run(5.5f);
         Assert.Equal(10, hero.GetVidaActual());
         Assert.False(hero.gameObject.active);
+        Engine.Run(1.5f);
+        Assert.True(hero.gameObject.active);
+        Assert.False(hero.GetComponent<Animator>().GetBool("Muerto"));
+        Assert.Equal(new Vector3(0, 0, -3), hero.transform.position);
     }
 
     [Fact]
@@ -193,5 +201,61 @@ public class HeroTests
         Engine.Run(0.1f);
         Assert.Equal(3, hero.GetVidaActual());
         Assert.True(anim.GetBool("Golpeado"));
+    }
+
+    [Fact]
+    public void MagicShotPassesThePlayerHomesOnTheNearestEnemyExplodesAndGoes()
+    {
+        Control_Chilpilla_Estado hero = Hero();
+        Transform cerca = Scene.Add<BoxCollider>("Cerca", 1, 1, 5).transform, lejos = Scene.Add<BoxCollider>("Lejos", -1, 1, 8).transform;
+        cerca.tag = lejos.tag = "Enemigo";
+        Control_Ataque_Magico tiro = Scene.Fill(Scene.Add<Control_Ataque_Magico>("Tiro", 0, 1, 0));
+        tiro.distMaxEnemigo = 10; tiro.anguloMaxEnemigo = 30;
+        tiro.gameObject.AddComponent<SphereCollider>().radius = 0.2f;
+        tiro.gameObject.AddComponent<Rigidbody>().velocity = Vector3.forward * 5;
+        Engine.Frame();
+        Assert.Equal(5, tiro.rigidbody.velocity.magnitude, 3);
+        Assert.Equal(0, Vector3.Angle(tiro.rigidbody.velocity, cerca.position + cerca.up * 0.3f - tiro.transform.position), 0);
+        Engine.Run(1.2f);
+        Assert.True(tiro.particulaFinal.isPlaying);
+        Assert.Equal(Vector3.zero, tiro.rigidbody.velocity);
+        Assert.False(tiro.collider.enabled);
+        Assert.True(Vector3.Distance(tiro.transform.position, cerca.position) < 1);
+        Engine.Run(5);
+        Assert.True(tiro == null);
+    }
+
+    [Fact]
+    public void GroundSensorIsSetByAnyGroundButThePlayerAndClearedOnLeaving()
+    {
+        Scene.New();
+        Control_Detecta_Piso pies = Scene.Add<Control_Detecta_Piso>("Pies");
+        pies.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+        Scene.Add<CapsuleCollider>("Chilpilla").tag = "Player";
+        Engine.Run(0.1f);
+        Assert.False(pies.IsGrounded());
+        Transform suelo = Scene.Add<BoxCollider>("Suelo", 0, -0.9f, 0).transform;
+        Engine.Frame();
+        Assert.True(pies.IsGrounded());
+        suelo.position = Vector3.down * 5;
+        Engine.Frame();
+        Assert.False(pies.IsGrounded());
+    }
+
+    [Fact]
+    public void CollisionSensorIsSetByATouchAndClearedOnLeaving()
+    {
+        Scene.New();
+        Control_Detecta_Colision caja = Scene.Add<Control_Detecta_Colision>("Caja");
+        caja.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+        Transform roca = Scene.Add<BoxCollider>("Roca", 0, 0, 5).transform;
+        Engine.Frame();
+        Assert.False(caja.estado_colision);
+        roca.position = Vector3.forward * 0.5f;
+        Engine.Frame();
+        Assert.True(caja.estado_colision);
+        roca.position = Vector3.forward * 5;
+        Engine.Frame();
+        Assert.False(caja.estado_colision);
     }
 }
