@@ -53,9 +53,6 @@ using System;
 			 if(collider)
 			  muro.collider.enabled = false;
 			  
-			 if(collider)
-			  muro.collider.active = false;
-			  
 			}	
 			
 		// With factor 0.3 the alpha reaches 0 after about 3.3 seconds, then the wall sinks 0.3
