@@ -78,6 +78,13 @@ public class BridgeChallengeTests
         return Scene.Fill(d);
     }
 
+    // Game-wide state that other tests may leave set: a mirroring piece, a video, the tutorial or the inventory.
+    public static void Playable()
+    {
+        Control_Chilpilla_Levita_Objeto.reflexion = Control_Video_Por_Cinematica.isPlaying = false;
+        Control_Tutorial_Inicio.bloqueo = Control_Inventario.swMuestra = false;
+    }
+
     static void Press(string button)
     {
         Input.SetButton(button, true);
@@ -101,6 +108,7 @@ public class BridgeChallengeTests
     public void PiecesPlacedInTimeUnlockTheHeroAndATimeOutReloadsTheLevelIntoTheChallenge()
     {
         Scene.New();
+        Playable();
         Control_Desafio_Levita_Objeto d = Build();
         Engine.LoadScene = n => d = Build();
         Engine.Run(0.5f);
