@@ -130,6 +130,7 @@ public class BridgeChallengeTests
         Assert.NotEqual(camera, d.CamaraPlayer.transform.position);
         Control_Desafio_Levita_Objeto first = d;
         Engine.Run(5);
+        Engine.LoadScene = null;
         Assert.NotSame(first, d);
         Assert.Equal(2, d.estado_desafio); // the reloaded level starts the challenge with the hero away
         Assert.Equal(0, PlayerPrefs.GetInt("estadoDesafioEscalera"));
