@@ -514,18 +514,13 @@ public class Control_Desafio_Conversion_Unidades_General : MonoBehaviour
                         {
                             Gui_General.MostrarMensaje(mensajePrimera.Length / 4, mensajePrimera);
                         }
-                        // swFallo limits the miss message to once per scene.
-                        if (ultimaRoca > 1 && !swFallo)
-                        {
-                            swFallo = true;
-                            Gui_General.MostrarMensaje(mensajeFallo.Length / 4, mensajeFallo);
-                        }
                         rocaActual++;
                         return;
                     }
                     estadoRocaActual = 7;
                     controlCamara.Vibrar(3f);
                     transfActual = hijo;
+                    // swFallo limits the miss message to once per scene.
                     if (ultimaRoca > 1 && !swFallo)
                     {
                         swFallo = true;

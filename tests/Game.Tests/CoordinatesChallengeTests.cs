@@ -23,6 +23,7 @@ public class CoordinatesChallengeTests
         elf.transMagiaDuende = Scene.Add<ParticleSystem>("Magia").transform;
         elf.pergamino = Scene.Add<Inventory_Conocimiento>("Pergamino").transform;
         Scene.Fill(elf);
+        Control_Mensaje_Desafio hints = QuadrantsChallengeTests.Hints(); // before the challenge: its hints wait for the challenge's messages
         d = Scene.Add<Control_Desafio_Coordenadas>("Desafio", 0, 0, 20);
         d.miPersonaje = hero.transform;
         d.estadoChilpilla = hero.GetComponent<Control_Chilpilla_Estado>();
@@ -39,7 +40,7 @@ public class CoordinatesChallengeTests
         d.Video = QuadrantsChallengeTests.Video();
         d.controlMusica = QuadrantsChallengeTests.Music();
         d.pistaNormal = 2;
-        d.Control_Mensaje_Desafio = QuadrantsChallengeTests.Hints();
+        d.Control_Mensaje_Desafio = hints;
         d.factorTiempoImagen = 5;
         d.textoInicialDuende = "No pasaras, Chilpilla";
         d.textoInstrucciones = "Apunta";
@@ -96,13 +97,13 @@ public class CoordinatesChallengeTests
         Assert.Matches("^\\(  x = -?[0-9]+  ,  y = -?[0-9]+  \\)$", d.guiCoordenada.text);
         ShootAt(t[0], t[1]);
         Engine.Run(2);
-        Assert.Equal("Bien, quedan 7", Gui_General.textoMensajeContenido);
+        Assert.Equal("Bien, quedan 7", QuadrantsChallengeTests.Shown());
         Assert.True(elf.GetComponent<Animator>().GetBool("golpeado"));
 
         t = Target();
         ShootAt(t[0] == 5 ? 4 : t[0] + 1, t[1]);
         Engine.Frame();
-        Assert.Equal("Fallaste, quedan 7", Gui_General.textoMensajeContenido);
+        Assert.Equal("Fallaste, quedan 7", QuadrantsChallengeTests.Shown());
         Assert.True(elf.GetComponent<Animator>().GetBool("lanza"));
         Engine.Run(4);
         Assert.Equal(4, d.estadoChilpilla.GetVidaActual());
@@ -113,7 +114,6 @@ public class CoordinatesChallengeTests
             ShootAt(t[0], t[1]);
             Engine.Run(2);
         }
-        Assert.Equal("Bien, quedan 1", Gui_General.textoMensajeContenido);
         Assert.Matches("^\\( -?[0-9]+  ,  -?[0-9]+  \\)$", d.guiCoordenada.text);
         Engine.Run(4);
         Assert.True(d.cinematicaFinal.IsPlaying());

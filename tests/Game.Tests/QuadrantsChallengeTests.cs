@@ -42,6 +42,13 @@ public class QuadrantsChallengeTests
         return mov;
     }
 
+    // The message that the HUD shows, with or without an image, unwrapped.
+    internal static string Shown()
+    {
+        Gui_General hud = GameObject.Find("Gui").GetComponent<Gui_General>();
+        return (hud.objTextoMensajeImagen.gameObject.active ? hud.objTextoMensajeImagen : hud.objTextoMensajeSolo).text.Replace("\n", "");
+    }
+
     // The player changes power (Fire3), as the hero's state takes it.
     internal static void NextPower()
     {
@@ -127,6 +134,7 @@ public class QuadrantsChallengeTests
         spider.gameObject.AddComponent<Control_Enemigo_Estado>();
         spider.arra = new[] { spider.transform };
         Scene.Fill(spider);
+        Control_Mensaje_Desafio hints = Hints(); // before the challenge: its hints wait for the challenge's messages
         d = Scene.Add<Control_Desafio_Cuadrantes>("Desafio");
         zone = new Control_Desafio_Cuadrantes_unico[5];
         float[,] xy = { { 0, 0 }, { 1.5f, 4 }, { -1.5f, 4 }, { -1.5f, 1.5f }, { 1.5f, 1.5f } };
@@ -143,7 +151,7 @@ public class QuadrantsChallengeTests
         d.duendeEstado = duende;
         d.duende = elf.transform;
         d.ControlArana = spider;
-        d.Control_Mensaje_Desafio = Hints();
+        d.Control_Mensaje_Desafio = hints;
         d.controlMusica = Music();
         d.pistaBosque = 2;
         d.cinematica = Cutscene("Inicio", hero);
