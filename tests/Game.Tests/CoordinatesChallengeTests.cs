@@ -16,7 +16,7 @@ public class CoordinatesChallengeTests
         Control_Camara cam = hero.miCamara.gameObject.AddComponent<Control_Camara>();
         cam.miCamara = hero.miCamara;
         cam.miPersonaje = hero.transform;
-        cam.maxVerifOculto = 1;
+        cam.maxVerifOculto = 1; // one pass of its view check: the passes repeat the same check
         Scene.Fill(cam);
         elf = Scene.Add<Animator>("DuendeMalo", 0, 0, 30).gameObject.AddComponent<Control_Duende_Malo>();
         elf.gameObject.AddComponent<AudioSource>();

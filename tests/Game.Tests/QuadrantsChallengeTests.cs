@@ -158,9 +158,9 @@ public class QuadrantsChallengeTests
         d.cinematicaFinal = Cutscene("Final", hero);
         d.Video = Video();
         d.factorTiempoImagen = 5;
-        d.factorLanzarDefensa = 1;
-        d.factorLanzarOtro = 0;
-        d.cantidadSec2 = d.cantidadSec3 = d.cantidadSec4 = 1;
+        d.factorLanzarDefensa = 1; // the Invunche throws on every wrong hit
+        d.factorLanzarOtro = 0; // and at no other time, so no throw crosses a shot
+        d.cantidadSec2 = d.cantidadSec3 = d.cantidadSec4 = 1; // rounds of 1, 2, 3 and 4 zones
         d.mensajeDesafio = "Libera al duende disparando a los cuadrantes";
         d.dialogoDuendeFinal = "Gracias Chilpilla, toma este pergamino";
         d.dialogoDuendeFinal2 = "Los cuadrantes ordenan el plano";
