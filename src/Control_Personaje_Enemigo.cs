@@ -103,9 +103,8 @@ public class Control_Personaje_Enemigo : MonoBehaviour
 		var si=true;
 		if (!this.animador ||!this.miPersonaje) return ;
 		
-		// Exactly zero life stops all logic; a negative life does not return here, though
-		// FixedUpdate already retags it.
-		if (this.estadoEnemigo.GetVidaActual()==0)return;
+		// No life left stops all logic; FixedUpdate already retags it.
+		if (this.estadoEnemigo.GetVidaActual()<=0)return;
 		// A zero deltaPos marks "no previous sample", so the first frame reports speed 0 instead
 		// of the distance from the origin.
 		if (this.deltaPos == Vector3.zero ){
