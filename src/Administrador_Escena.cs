@@ -340,14 +340,15 @@ private int i;
 	    _animArana.SetBool("Descanso",false);
 	    this.gameObject.tag="Damage";
 	    this.gameObject.transform.LookAt(objetivo);
-	    // Lunge a third of a unit toward the target. The step back when the counter is 5 undoes
-	    // it.
-	    this.gameObject.transform.Translate(Vector3.forward/3);
+	    // Lunge a third of a unit toward the target, once per attack as the counter resets. The
+	    // step back when the counter passes 5 undoes it.
+	    if(retraso_ataque>=100)
+	     this.gameObject.transform.Translate(Vector3.forward/3);
 	    if(retraso_ataque>=100)
 	     retraso_ataque=0;
 	   }
 	   else{
-		    if(retraso_ataque==5)
+		    if(retraso_ataque>=5 && retraso_ataque<5+velocidad)
 		     this.gameObject.transform.Translate(Vector3.back/3);
 		    _animArana.SetBool("Ataque",false);
 		    _animArana.SetBool("Caminar",false);
@@ -363,6 +364,7 @@ private int i;
 	   caminar1.Play();
 	   _animArana.SetBool("Ataque",false);
 	   nav.destination=objetivo.position;
+	   nav.Resume();
 	  }
 	 
 	  // Beyond distPersigue the spider gives up, returns to waypoint 0 and silences all its
@@ -373,6 +375,7 @@ private int i;
 	   _animArana.SetBool("Caminar",true);
 	   _animArana.SetBool("Ataque",false);
 	   nav.destination= arra[i].position;
+	   nav.Resume();
 	   seguimiento=false;
 	   muriendo.Stop();
 	   caminar1.Stop();

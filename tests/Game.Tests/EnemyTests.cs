@@ -82,4 +82,35 @@ public class EnemyTests
         Assert.False(an.GetBool("Ataque"));
         Assert.Equal("Untagged", en.tag);
     }
+
+    [Fact]
+    public void SpiderPatrolsChasesLungesWithoutCreepingAndGoesHome()
+    {
+        Scene.New();
+        Transform hero = Scene.Add<Transform>("Chilpilla", 20, 0, 20);
+        Control_Arana_Navegacion ar = Enemy<Control_Arana_Navegacion>("Arana");
+        ar.nav = On<NavMeshAgent>(ar);
+        ar._animArana = On<Animator>(ar);
+        ar._animChilpilla = On<Animator>(hero);
+        ar.objetivo = hero;
+        ar.arra = new[] { Scene.Add<Transform>("P0", 0, 0, 4), Scene.Add<Transform>("P1", 4, 0, 4) };
+        Scene.Fill(ar);
+        Engine.Run(1.5f);
+        Assert.Equal(ar.arra[1].position, ar.nav.destination);
+        hero.position = ar.transform.position + new Vector3(0, 0, -3);
+        Engine.Run(1);
+        Vector3 p = ar.transform.position;
+        int lunges = 0;
+        for (int i = 0; i < 100; i++) { Engine.Frame(); if (ar.tag == "Damage") lunges++; }
+        Assert.True(lunges > 0 && Vector3.Distance(p, ar.transform.position) < 0.01f);
+        hero.position += new Vector3(0, 0, -3);
+        Engine.Run(1);
+        Assert.True(Vector3.Distance(hero.position, ar.transform.position) < 3);
+        hero.position = new Vector3(20, 0, 20);
+        float home = Vector3.Distance(ar.arra[0].position, ar.transform.position);
+        Engine.Run(0.5f);
+        Assert.True(Vector3.Distance(ar.arra[0].position, ar.transform.position) < home - 1);
+        EnemyTests.Shoot(ar);
+        Assert.True(ar._animArana.GetBool("Dano") && ar.GetComponent<Control_Enemigo_Estado>().vidaActual == 75);
+    }
 }
