@@ -364,7 +364,6 @@ private int i;
 	   caminar1.Play();
 	   _animArana.SetBool("Ataque",false);
 	   nav.destination=objetivo.position;
-	   nav.Resume();
 	  }
 	 
 	  // Beyond distPersigue the spider gives up, returns to waypoint 0 and silences all its
@@ -375,7 +374,6 @@ private int i;
 	   _animArana.SetBool("Caminar",true);
 	   _animArana.SetBool("Ataque",false);
 	   nav.destination= arra[i].position;
-	   nav.Resume();
 	   seguimiento=false;
 	   muriendo.Stop();
 	   caminar1.Stop();

@@ -251,7 +251,8 @@ namespace UnityEngine
         public float speed = 3.5f;
         Vector3 target;
         bool hasTarget, stopped;
-        public Vector3 destination { get { return target; } set { target = value; hasTarget = true; } }
+        // A new destination sets a stopped agent going again, as in Unity 4.
+        public Vector3 destination { get { return target; } set { target = value; hasTarget = true; stopped = false; } }
         public float remainingDistance { get { return hasTarget ? Vector3.Distance(transform.position, target) : 0; } }
         public void Stop() { stopped = true; }
         public void Resume() { stopped = false; }
