@@ -126,9 +126,7 @@ public class Control_Ataque_Player : MonoBehaviour {
 					Vector3 posActual = ua.transform.position;// En la posicion que estaba
 					float distancia = Vector3.Distance(transform.position,posActual);
 					
-					// Only the shot's position is scaled by 10 before subtracting, so this angle
-					// is not the plain direction to the target.
-					Vector3 dirToTarget = posActual - transform.position*10;// En linea y en vez de direccion uso un posible direccion //Solucion ... Direccion dinamica
+					Vector3 dirToTarget = posActual - transform.position;// En linea y en vez de direccion uso un posible direccion //Solucion ... Direccion dinamica
 					float angle = Vector3.Angle(dirToTarget,transform.forward);
 					if( Vector3.Distance(posActual,transform.position+transform.forward) > Vector3.Distance(posActual,transform.position) )// Considera la vision en cono
 					angle += 360;

@@ -26,6 +26,17 @@ public class EnemyTests
         return On<T>(e);
     }
 
+    // The clips that the scene gives a script, each named after its field.
+    public static void Clips(Component c)
+    {
+        foreach (System.Reflection.FieldInfo f in c.GetType().GetFields())
+            if (f.FieldType == typeof(AnimationClip)) f.SetValue(c, new AnimationClip { name = f.Name });
+            else if (f.FieldType == typeof(AudioClip)) f.SetValue(c, new AudioClip { name = f.Name });
+    }
+
+    // Where a point lies in front of the target: along its forward and its right.
+    static Vector2 Ahead(Transform target, Vector3 p) { return new Vector2(Vector3.Dot(p - target.position, target.right), Vector3.Dot(p - target.position, target.forward)); }
+
     [Fact]
     public void EnemyShowsItsLifeBarThenFadesAndSinksWhenDead()
     {
@@ -112,5 +123,108 @@ public class EnemyTests
         Assert.True(Vector3.Distance(ar.arra[0].position, ar.transform.position) < home - 1);
         EnemyTests.Shoot(ar);
         Assert.True(ar._animArana.GetBool("Dano") && ar.GetComponent<Control_Enemigo_Estado>().vidaActual == 75);
+    }
+
+    [Fact]
+    public void FrogFacesItsTargetThenRunsToPointsInFrontOfIt()
+    {
+        Scene.New();
+        Transform hero = Scene.Add<Transform>("Chilpilla", 10, 0, 0);
+        Control_Moldareda_Auto_IA sapo = Enemy<Control_Moldareda_Auto_IA>("Sapo");
+        Animator an = On<Animator>(sapo);
+        sapo.agenteNav = On<NavMeshAgent>(sapo);
+        sapo.target = hero;
+        Engine.Run(0.5f);
+        Assert.True(Vector3.Dot(sapo.transform.forward, Vector3.right) > 0.99f && sapo.transform.position == Vector3.zero);
+        sapo.Activar();
+        Engine.Run(5);
+        Vector2 a = Ahead(hero, sapo.transform.position), d = Ahead(hero, sapo.agenteNav.destination);
+        Assert.True(an.GetBool("Movimiento") && a.y > 1.9f && a.y < 4.1f && Mathf.Abs(a.x) < 3.1f && d.y > 1.9f && d.y < 4.1f);
+        EnemyTests.Shoot(sapo);
+        Assert.Equal(75, sapo.GetComponent<Control_Enemigo_Estado>().vidaActual);
+    }
+
+    [Fact]
+    public void SnakeTurnsToTheHeroLungesInTheChallengeAndSwaysAndStrikesWhenFree()
+    {
+        Scene.New();
+        Transform hero = Scene.Add<Transform>("Chilpilla", 6, 0, 6);
+        Control_Serpiente_IA sn = Scene.Add<Control_Serpiente_IA>("Serpiente");
+        CharacterMotor motor = On<CharacterMotor>(sn);
+        Animation anim = On<Animation>(sn);
+        AudioSource au = On<AudioSource>(sn);
+        sn.playerTrans = hero;
+        sn.muroTrans = Scene.Add<Transform>("Muro");
+        Clips(sn);
+        Engine.Run(1.5f);
+        Assert.True(Vector3.Angle(sn.transform.forward, hero.position) < 2);
+        sn.AtacarDesafio(false);
+        Engine.Frame();
+        Assert.True(au.clip == sn.audioSiseo && au.isPlaying);
+        Engine.Run(4);
+        Assert.Equal("animSaltoOK", anim.playing);
+        Assert.True(sn.transform.position.magnitude > 3);
+        Engine.Run(4);
+        Assert.True(sn.transform.position == Vector3.zero);
+        sn.esControlable = false; sn.factorAtaque = 1; sn.factorQuieto = 0;
+        Engine.Run(0.5f);
+        Assert.True(sn.EstaAtacando() == 3 && !sn.muroTrans.gameObject.active && Vector3.Dot(motor.inputMoveDirection, sn.transform.forward) > 0.9f);
+        Engine.Run(2);
+        Assert.True(sn.muroTrans.gameObject.active);
+        Engine.Run(1.2f);
+        Assert.True(Mathf.Abs(Vector3.Dot(motor.inputMoveDirection, sn.transform.right)) > 0.5f);
+    }
+
+    [Fact]
+    public void NavSnakeLungesWithDamageMovesAroundItsTargetAndDies()
+    {
+        Scene.New();
+        Transform hero = Scene.Add<Transform>("Chilpilla", 0, 0, 3);
+        Control_Serpiente_Auto_IA sn = Enemy<Control_Serpiente_Auto_IA>("Serpiente");
+        sn.GetComponent<Control_Enemigo_Estado>().valorDagno = 50;
+        Animator an = On<Animator>(sn);
+        NavMeshAgent ag = On<NavMeshAgent>(sn);
+        sn.target = hero; sn.factorCambio = 0; sn.factorAtaque = 1;
+        Engine.Frame();
+        sn.Activar();
+        Engine.Frame();
+        Assert.True(an.GetBool("ataque") && sn.tag == "Damage");
+        Engine.Run(1);
+        Assert.True(Vector3.Distance(sn.transform.position, hero.position + Vector3.up) < 0.2f);
+        sn.factorAtaque = 0; sn.factorCambio = 1;
+        Engine.Run(1.1f);
+        Assert.True(sn.tag == "Enemigo" && sn.estado == 4 && an.GetInteger("movimiento") != 0);
+        Vector2 d = Ahead(hero, ag.destination);
+        Assert.True(d.y > 1.9f && d.y < 4.1f && Mathf.Abs(d.x) < 3.1f && sn.transform.position.magnitude > 0.2f);
+        EnemyTests.Shoot(sn);
+        Assert.True(an.GetBool("damage") && sn.estado == 5);
+        an.Play("CapaBase.serpiente_Damage", 0);
+        Engine.Frame();
+        Assert.Equal(1, sn.estado);
+        EnemyTests.Shoot(sn);
+        Assert.True(an.GetBool("muerte") && !sn.activo && !ag.enabled);
+    }
+
+    [Fact]
+    public void EnemyShotHomesOnTheHeroExplodesFadesAndIsDestroyed()
+    {
+        Scene.New();
+        BoxCollider hero = Scene.Add<BoxCollider>("Chilpilla", 10.1f, 0, 1.6f);
+        hero.tag = "Player";
+        Control_Ataque_Player shot = Scene.Add<Control_Ataque_Player>("Magia", 10, 0, 0);
+        On<SphereCollider>(shot).radius = 0.1f;
+        On<Rigidbody>(shot).velocity = new Vector3(0, 0, 4);
+        Light luz = On<Light>(shot);
+        shot.VelSeguimiento = 1;
+        Scene.Fill(shot);
+        Engine.Frame();
+        Assert.True(shot.rigidbody.velocity.x > 0.1f);
+        Engine.Run(0.5f);
+        Assert.True(shot.particulaFinal.isPlaying && shot.sonidoEtapa3.isPlaying && shot.rigidbody.isKinematic && !shot.collider.enabled);
+        float brillo = luz.intensity;
+        Engine.Run(2);
+        Assert.True(luz.intensity < brillo && !shot.particulaPoder.isPlaying);
+        Engine.Run(4);
+        Assert.True(shot == null);
     }
 }
