@@ -465,7 +465,7 @@ public class Control_Moldareda_Movimientos : MonoBehaviour {
 			 	if(objClonAtaque2 !=null  && estadoAtaque2 > 3)
 					  objClonAtaque2.position =  huesoAtaque2.position;
 			 	
-			 	if(objClonAtaque2 !=null  && estadoAtaque2 > 1)
+			 	if(objClonAtaque2 !=null  && estadoAtaque2 <= 3 && estadoAtaque2 > 1)
 				  if ( objClonAtaque2.rigidbody.isKinematic == false){					  					  	
 					 	objClonAtaque2.LookAt(target.position+Vector3.up);					
 	 				  	objClonAtaque2.rigidbody.velocity =  (transform.forward*poderAtaque2)+(transform.up*AlturaAtaque2);

@@ -227,4 +227,80 @@ public class EnemyTests
         Engine.Run(4);
         Assert.True(shot == null);
     }
+
+    [Fact]
+    public void InvuncheTurnsThrowsALogOrRockAndShowsHitsDefenceAndDeath()
+    {
+        Scene.New();
+        Transform hero = Scene.Add<Transform>("Chilpilla", 0, 0, 10);
+        BoxCollider piso = Scene.Add<BoxCollider>("Piso", 0, 0, 10);
+        piso.size = new Vector3(4, 4, 4);
+        Control_Invunche inv = Enemy<Control_Invunche>("Invunche", 0);
+        Animator an = On<Animator>(inv);
+        inv.huesoBrazoLanzador = Scene.Add<Transform>("Brazo", 0, 3, 0);
+        foreach (string n in new[] { "tronco", "piedra" })
+        {
+            Control_Desaparece_ConTiempo d = Scene.Add<Control_Desaparece_ConTiempo>(n);
+            On<BoxCollider>(d);
+            d.piso = piso.transform;
+            typeof(Control_Invunche).GetField(n).SetValue(inv, d.transform);
+            Resources.Register(n, d.gameObject);
+        }
+        Scene.Fill(inv);
+        Engine.Frame();
+        inv.MirarPlayer(hero);
+        inv.TomarLanzarElemento();
+        Engine.Frame();
+        Transform held = null;
+        foreach (Transform t in inv.huesoBrazoLanzador) held = t;
+        Assert.True(an.GetBool("Ataca") && Vector3.Dot(inv.transform.forward, Vector3.forward) > 0.99f);
+        Engine.Run(1.1f);
+        Assert.True(held.parent == null && held.tag == "Damage" && held.rigidbody.velocity.z > 10);
+        Engine.Run(1);
+        Assert.True(held == null);
+        EnemyTests.Shoot(inv);
+        Assert.True(an.GetBool("GolpeAntes"));
+        an.Play("CapaBase.invunche_RecibeAntes", 0);
+        Engine.Frame();
+        inv.RecibeGolpe1(); inv.EjecutaDefensa(); inv.Morir();
+        Assert.True(!an.GetBool("GolpeAntes") && an.GetBool("Golpe1") && inv.defensa.isPlaying && an.GetBool("Muerte") && inv.sonidoMorir.isPlaying);
+    }
+
+    [Fact]
+    public void BossWalksInJumpsSummonsTheSnakeAndThrowsHerBallOnlyOnceItLeavesHerHand()
+    {
+        Scene.New();
+        Control_Moldareda_Movimientos mo = Enemy<Control_Moldareda_Movimientos>("Moldareda");
+        Animator an = On<Animator>(mo);
+        mo.moldaredaNav = On<NavMeshAgent>(mo);
+        mo.serpienteNav = Scene.Add<NavMeshAgent>("Serpiente");
+        mo.serpiente = mo.serpienteNav.transform;
+        On<Rigidbody>(mo.serpiente);
+        mo.fuerzaSerpiente = new Vector3(0, 0, 5);
+        mo.target = Scene.Add<Transform>("Chilpilla", 0, 0, -8);
+        mo.objetoAtaque2 = Scene.Add<Rigidbody>("Bola").transform;
+        On<SphereCollider>(mo.objetoAtaque2);
+        mo.poderAtaque2 = 10;
+        Scene.Fill(mo);
+        Engine.Frame();
+        mo.EjecutaCaminaMoldareda(); mo.EjecutaSaltoMoldareda(); mo.EjecutaMagiaSerpiente();
+        Engine.Frame();
+        Assert.True(an.GetBool("caminainicial") && an.GetBool("saltoInicial") && an.GetBool("lanzaSerpiente") && mo.magiaSerpiente.isPlaying);
+        Engine.Run(3.2f);
+        Assert.True(mo.serpiente.gameObject.active && mo.serpiente.rigidbody.velocity.z > 1 && !mo.serpienteNav.enabled);
+        Engine.Run(5);
+        Assert.True(an.GetBool("caminainicial") && !an.GetBool("saltoInicial") && mo.serpienteNav.enabled);
+        mo.estado = 1;
+        Engine.Run(0.1f);
+        Vector2 d = Ahead(mo.Objeto_Traslado_Modarda, mo.moldaredaNav.destination);
+        Assert.True(an.GetBool("Movimiento") && Mathf.Abs(d.x) <= 8 && Mathf.Abs(d.y) <= 5);
+        for (int i = 0; i < 1500 && mo.estado != 6; i++) Engine.Frame();
+        Engine.Run(1);
+        Rigidbody bola = GameObject.Find("Bola(Clone)").rigidbody;
+        Assert.True(bola.transform.position == mo.huesoAtaque2.position && bola.velocity == Vector3.zero && !bola.collider.enabled);
+        Engine.Run(1.5f);
+        Assert.True(bola.velocity.magnitude > 5 && bola.collider.enabled);
+        EnemyTests.Shoot(mo);
+        Assert.True(mo.estado == 8 && an.GetBool("Damage") && mo.GetComponent<Control_Enemigo_Estado>().vidaActual == 75);
+    }
 }
