@@ -1,3 +1,4 @@
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -29,7 +30,7 @@ public class EnemyTests
     // The clips that the scene gives a script, each named after its field.
     public static void Clips(Component c)
     {
-        foreach (System.Reflection.FieldInfo f in c.GetType().GetFields())
+        foreach (FieldInfo f in c.GetType().GetFields())
             if (f.FieldType == typeof(AnimationClip)) f.SetValue(c, new AnimationClip { name = f.Name });
             else if (f.FieldType == typeof(AudioClip)) f.SetValue(c, new AudioClip { name = f.Name });
     }
@@ -85,7 +86,7 @@ public class EnemyTests
         an.Play("CapaBase.enemigo_Ataque", 0);
         Engine.Run(1);
         Assert.Equal("Enemigo", en.tag);
-        for (int i = 0; i < 4; i++) EnemyTests.Shoot(en);
+        for (int i = 0; i < 4; i++) Shoot(en);
         Assert.True(an.GetBool("Muerto"));
         an.Play("CapaBase.enemigo_Muerte", 0);
         an.SetBool("Ataque", false);
@@ -121,7 +122,7 @@ public class EnemyTests
         float home = Vector3.Distance(ar.arra[0].position, ar.transform.position);
         Engine.Run(0.5f);
         Assert.True(Vector3.Distance(ar.arra[0].position, ar.transform.position) < home - 1);
-        EnemyTests.Shoot(ar);
+        Shoot(ar);
         Assert.True(ar._animArana.GetBool("Dano") && ar.GetComponent<Control_Enemigo_Estado>().vidaActual == 75);
     }
 
@@ -140,7 +141,7 @@ public class EnemyTests
         Engine.Run(5);
         Vector2 a = Ahead(hero, sapo.transform.position), d = Ahead(hero, sapo.agenteNav.destination);
         Assert.True(an.GetBool("Movimiento") && a.y > 1.9f && a.y < 4.1f && Mathf.Abs(a.x) < 3.1f && d.y > 1.9f && d.y < 4.1f);
-        EnemyTests.Shoot(sapo);
+        Shoot(sapo);
         Assert.Equal(75, sapo.GetComponent<Control_Enemigo_Estado>().vidaActual);
     }
 
@@ -196,12 +197,12 @@ public class EnemyTests
         Assert.True(sn.tag == "Enemigo" && sn.estado == 4 && an.GetInteger("movimiento") != 0);
         Vector2 d = Ahead(hero, ag.destination);
         Assert.True(d.y > 1.9f && d.y < 4.1f && Mathf.Abs(d.x) < 3.1f && sn.transform.position.magnitude > 0.2f);
-        EnemyTests.Shoot(sn);
+        Shoot(sn);
         Assert.True(an.GetBool("damage") && sn.estado == 5);
         an.Play("CapaBase.serpiente_Damage", 0);
         Engine.Frame();
         Assert.Equal(1, sn.estado);
-        EnemyTests.Shoot(sn);
+        Shoot(sn);
         Assert.True(an.GetBool("muerte") && !sn.activo && !ag.enabled);
     }
 
@@ -258,7 +259,7 @@ public class EnemyTests
         Assert.True(held.parent == null && held.tag == "Damage" && held.rigidbody.velocity.z > 10);
         Engine.Run(1);
         Assert.True(held == null);
-        EnemyTests.Shoot(inv);
+        Shoot(inv);
         Assert.True(an.GetBool("GolpeAntes"));
         an.Play("CapaBase.invunche_RecibeAntes", 0);
         Engine.Frame();
@@ -300,7 +301,7 @@ public class EnemyTests
         Assert.True(bola.transform.position == mo.huesoAtaque2.position && bola.velocity == Vector3.zero && !bola.collider.enabled);
         Engine.Run(1.5f);
         Assert.True(bola.velocity.magnitude > 5 && bola.collider.enabled);
-        EnemyTests.Shoot(mo);
+        Shoot(mo);
         Assert.True(mo.estado == 8 && an.GetBool("Damage") && mo.GetComponent<Control_Enemigo_Estado>().vidaActual == 75);
     }
 }
