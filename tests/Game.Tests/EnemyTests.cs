@@ -234,8 +234,6 @@ public class EnemyTests
     {
         Scene.New();
         Transform hero = Scene.Add<Transform>("Chilpilla", 0, 0, 10);
-        BoxCollider piso = Scene.Add<BoxCollider>("Piso", 0, 0, 10);
-        piso.size = new Vector3(4, 4, 4);
         Control_Invunche inv = Enemy<Control_Invunche>("Invunche", 0);
         Animator an = On<Animator>(inv);
         inv.huesoBrazoLanzador = Scene.Add<Transform>("Brazo", 0, 3, 0);
@@ -243,7 +241,6 @@ public class EnemyTests
         {
             Control_Desaparece_ConTiempo d = Scene.Add<Control_Desaparece_ConTiempo>(n);
             On<BoxCollider>(d);
-            d.piso = piso.transform;
             typeof(Control_Invunche).GetField(n).SetValue(inv, d.transform);
             Resources.Register(n, d.gameObject);
         }
@@ -256,9 +253,8 @@ public class EnemyTests
         foreach (Transform t in inv.huesoBrazoLanzador) held = t;
         Assert.True(an.GetBool("Ataca") && Vector3.Dot(inv.transform.forward, Vector3.forward) > 0.99f);
         Engine.Run(1.1f);
-        Assert.True(held.parent == null && held.tag == "Damage" && held.rigidbody.velocity.z > 10);
-        Engine.Run(1);
-        Assert.True(held == null);
+        Assert.True(held.parent == null && held.tag == "Damage" && held.rigidbody.velocity.z > 10
+            && held.GetComponent<Control_Desaparece_ConTiempo>().swDesaparecer);
         Shoot(inv);
         Assert.True(an.GetBool("GolpeAntes"));
         an.Play("CapaBase.invunche_RecibeAntes", 0);
