@@ -570,7 +570,7 @@ public class Control_Desafio_Canion : MonoBehaviour {
 				}
 				
 				Debug.Log ("auxiliar " + auxiliar);
-				string[] distCinema = auxiliar.Split('|');
+				string[] distCinema = auxiliar.Split(new char[] {'|'}, System.StringSplitOptions.RemoveEmptyEntries);
 				if (distCinema.Length > 0) {
 					indiceCinematicaActivar1 = System.Int32.Parse(distCinema[0]) ;
 						if(distCinema.Length>1) {
