@@ -706,9 +706,9 @@ public class Control_Desafio_Final : MonoBehaviour
 				float alturaFondo = Mathf.Lerp( ((Component)FondoObjetivo).transform.position.y, alturaFondoObjetivo, 4 * Time.deltaTime );
 				Vector3 posicionFondo = ((Component)FondoObjetivo).transform.position;
 				((Component)FondoObjetivo).transform.position = new Vector3(posicionFondo.x, alturaFondo, posicionFondo.z);
-				// Compares the printed forms of the two heights, not the floats. The stage ends
-				// once the lerp lands close enough that both print the same.
-				if ( (string.Empty + ((Component)FondoObjetivo).transform.position.y) == (string.Empty + alturaFondoObjetivo) )
+				// The lerp alone stalls a few float steps short of the height, so the stage ends once
+				// it lands within 0.001 of it.
+				if ( Mathf.Abs( ((Component)FondoObjetivo).transform.position.y - alturaFondoObjetivo ) < 0.001f )
 				{
 					AlturaInicioCamaraObjetico = Altura_inicial_camara_desafio;
 					posicionCamaraObjetico = new Vector3(camaraDesafio.localPosition.x, AlturaInicioCamaraObjetico + (sumaHoriz + sumaVert) / 2, camaraDesafio.localPosition.z);
@@ -871,12 +871,12 @@ public class Control_Desafio_Final : MonoBehaviour
 		
 		if ( etapaDesafio == 23 )
 		{
-			int resultado = 0;
+			float resultado = 0;
 			if ( TipoDesafio > 5 )
 			{
-				// The area is truncated: base 3 and height 3 give 4.5, scored as 4, which can
-				// never equal an even-made target.
-				resultado = (int)(sumaHoriz * sumaVert / 2);
+				// The area keeps its half: base 3 and height 3 give 4.5, which equals no whole
+				// target.
+				resultado = sumaHoriz * sumaVert / 2;
 			}
 			
 			if ( TipoDesafio <= 5 )
@@ -918,10 +918,6 @@ public class Control_Desafio_Final : MonoBehaviour
 				((Component)trianguloAlto).transform.position = lugartrianguloAlto;
 				AlturaInicioCamaraObjetico = Altura_inicial_camara_desafio;
 				Gui_General.MostrarDialogo( 5L, (Texture)miniaturaButa, textoMensaje8, false );
-				// These 0 values are what the next quiz round starts from. Because of the minimum
-				// check, they can only be raised first.
-				sumaHoriz = 0;
-				sumaVert = 0;
 				estadoMoldareda.SetVidaActual( 5 );
 				estadoMoldareda.AsignaGUIActual();
 				((Component)FondoObjetivo).gameObject.SetActive( false );
