@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -9,12 +10,26 @@ using Xunit;
 // Builds scene objects for the tests, as the game's scenes would hold them.
 public static class Scene
 {
-    // An empty world with its own PlayerPrefs file.
+    static List<KeyValuePair<FieldInfo, object>> statics;
+
+    // An empty world with its own PlayerPrefs file, and the game's static state as a new run of the game has it.
     public static void New()
     {
         Engine.Clear();
+        if (statics == null)
+        {
+            statics = new List<KeyValuePair<FieldInfo, object>>();
+            foreach (Type t in typeof(Gui_General).Assembly.GetTypes())
+                if (!t.IsGenericTypeDefinition)
+                    foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                        if (!f.IsLiteral && !f.IsInitOnly) statics.Add(new KeyValuePair<FieldInfo, object>(f, Copy(f.GetValue(null))));
+        }
+        else foreach (KeyValuePair<FieldInfo, object> s in statics) s.Key.SetValue(null, Copy(s.Value));
+        UnityEngine.Random.seed = 1;
         PlayerPrefs.path = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N") + ".prefs");
     }
+
+    static object Copy(object value) { return value is ICloneable && !(value is string) ? ((ICloneable)value).Clone() : value; }
 
     public static T Add<T>(string name, float x = 0, float y = 0, float z = 0) where T : Component
     {
