@@ -342,10 +342,10 @@ private int i;
 	    this.gameObject.transform.LookAt(objetivo);
 	    // Lunge a third of a unit toward the target, once per attack as the counter resets. The
 	    // step back when the counter passes 5 undoes it.
-	    if(retraso_ataque>=100)
+	    if(retraso_ataque>=100){
 	     this.gameObject.transform.Translate(Vector3.forward/3);
-	    if(retraso_ataque>=100)
 	     retraso_ataque=0;
+	    }
 	   }
 	   else{
 		    if(retraso_ataque>=5 && retraso_ataque<5+velocidad)

@@ -80,18 +80,8 @@ public abstract class Inventory_Coleccionable : MonoBehaviour
     // Al tocarlo el Player: lo agrega al inventario y muestra el dialogo
     public virtual void AgregaInventario()
     {
-        if ( particleSystem )
-        {
-            particleSystem.Stop();
-        }
-        this.Entrega();
+        this.Toma();
         this.swMensaje = true;
-        this.inventariado = true;
-        // Sin collider no se puede volver a tomar
-        if ( collider )
-        {
-            collider.enabled = false;
-        }
         if ( audio && audio.clip )
         {
             audio.Play();
@@ -100,6 +90,13 @@ public abstract class Inventory_Coleccionable : MonoBehaviour
     
     // Los que se tienen desde el inicio: sin dialogo ni sonido, directo a la capa Inventory
     public virtual void AgregaInventarioInicial()
+    {
+        this.Toma();
+        this.CambiaCapa(this.capaInventario);
+    }
+    
+    // Lo entrega al inventario; sin collider no se puede volver a tomar
+    private void Toma()
     {
         if ( particleSystem )
         {
@@ -111,11 +108,10 @@ public abstract class Inventory_Coleccionable : MonoBehaviour
         {
             collider.enabled = false;
         }
-        this.CambiaCapa(this.capaInventario);
     }
     
     // Pasa el objeto y todos sus hijos a la capa dada
-    public virtual void CambiaCapa(int capa)
+    private void CambiaCapa(int capa)
     {
         foreach (Component parte in gameObject.GetComponentsInChildren(typeof(Transform)))
         {

@@ -6,19 +6,17 @@ public class CharacterMotor : MonoBehaviour
 {
     public Vector3 inputMoveDirection = Vector3.zero;
     public bool inputJump = false;
-    public float maxSpeed = 6, jumpHeight = 1;
-    float jumpSpeed;
+    const float speed = 6, takeOff = 4.43f; // a jump one unit high under gravity
+    float rise; // vertical speed of a jump under way, 0 on the ground
 
     public void Update()
     {
         Vector3 move = inputMoveDirection.magnitude > 1 ? inputMoveDirection.normalized : inputMoveDirection;
-        transform.position += move * maxSpeed * Time.deltaTime;
-        if (inputJump && jumpSpeed == 0) jumpSpeed = Mathf.Sqrt(2 * 9.81f * jumpHeight);
-        if (jumpSpeed != 0)
-        {
-            transform.position += Vector3.up * jumpSpeed * Time.deltaTime;
-            jumpSpeed -= 9.81f * Time.deltaTime;
-            if (jumpSpeed < -Mathf.Sqrt(2 * 9.81f * jumpHeight)) jumpSpeed = 0;
-        }
+        transform.position += move * speed * Time.deltaTime;
+        if (inputJump && rise == 0) rise = takeOff;
+        if (rise == 0) return;
+        transform.position += Vector3.up * rise * Time.deltaTime;
+        rise -= 9.81f * Time.deltaTime;
+        if (rise < -takeOff) rise = 0;
     }
 }

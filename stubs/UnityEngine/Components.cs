@@ -61,7 +61,7 @@ namespace UnityEngine
         public bool IsName(string name) { return path == name || (path.Length > 0 && path.Substring(path.IndexOf('.') + 1) == name); }
     }
 
-    public enum WrapMode { Default = 0, Once = 1, Loop = 2 }
+    public enum WrapMode { Default = 0, Loop = 2 }
 
     public class AnimationClip : Object { }
 
@@ -167,14 +167,13 @@ namespace UnityEngine
 
     public class LineRenderer : Renderer
     {
-        internal Dictionary<int, Vector3> positions = new Dictionary<int, Vector3>();
-        public void SetPosition(int index, Vector3 position) { positions[index] = position; }
+        public void SetPosition(int index, Vector3 position) { }
     }
 
     public class Texture : Object
     {
-        public virtual int width { get; set; }
-        public virtual int height { get; set; }
+        public int width { get; set; }
+        public int height { get; set; }
     }
 
     public class Texture2D : Texture
@@ -182,7 +181,6 @@ namespace UnityEngine
         Color[] pixels;
         public Texture2D(int width, int height) { this.width = width; this.height = height; pixels = new Color[width * height]; }
         public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = color; }
-        internal Color GetPixel(int x, int y) { return pixels[y * width + x]; }
         public void Apply() { }
     }
 

@@ -26,7 +26,7 @@ namespace UnityEngine
         {
             foreach (GameObject g in objects) g.destroyed = true;
             objects.Clear(); pendingDestroy.Clear(); coroutines.Clear(); Physics.contacts.Clear();
-            time = 0; Time.timeScale = 1; Time.realtimeSinceStartup = 0;
+            LoadScene = null; time = 0; Time.timeScale = 1; Time.realtimeSinceStartup = 0;
             Application.loadedLevel = 0; Application.pendingLevel = -1; Application.quitRequested = false;
             Input.Reset(); GUI.Reset(); Resources.prefabs.Clear(); MovieTexture.playing.Clear();
             PlayerPrefs.values.Clear();
@@ -257,7 +257,6 @@ namespace UnityEngine
         internal bool Ready()
         {
             if (waiting is WaitForSeconds) return Engine.time >= until;
-            if (waiting is WWW) return ((WWW)waiting).isDone;
             if (waiting is AsyncOperation) return ((AsyncOperation)waiting).isDone;
             if (waiting is Coroutine) return ((Coroutine)waiting).done;
             return true;
@@ -287,7 +286,7 @@ namespace UnityEngine
         public static float realtimeSinceStartup { get; internal set; }
     }
 
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, LinuxPlayer = 13 }
+    public enum RuntimePlatform { OSXPlayer = 1, LinuxPlayer = 13 }
 
     public static class Application
     {
@@ -323,7 +322,7 @@ namespace UnityEngine
         public bool isDone { get { return progress >= 1; } }
     }
 
-    public enum KeyCode { None = 0, B = 98, N = 110, Escape = 27, LeftControl = 306, LeftAlt = 308 }
+    public enum KeyCode { B = 98, N = 110, Escape = 27, LeftControl = 306, LeftAlt = 308 }
 
     public static class Input
     {
@@ -394,19 +393,15 @@ namespace UnityEngine
 
     public sealed class WWWForm
     {
-        internal Dictionary<string, string> fields = new Dictionary<string, string>();
-        public void AddField(string fieldName, string value) { fields[fieldName] = value; }
+        public void AddField(string fieldName, string value) { }
     }
 
-    // The only server that the game names is its licence server; here no server answers: a request completes
-    // with empty text and an error.
+    // The only server that the game names is its licence server; here no server answers, so the form is not sent
+    // and a request completes at once with empty text.
     public sealed class WWW
     {
-        public WWW(string url, WWWForm form) { this.url = url; }
-        internal string url;
+        public WWW(string url, WWWForm form) { }
         public string text { get { return ""; } }
-        public string error { get { return "Cannot connect to destination host"; } }
-        public bool isDone { get { return true; } }
     }
 
     public static class Debug
@@ -460,5 +455,5 @@ namespace UnityEngine
         }
     }
 
-    public enum CursorMode { Auto, ForceSoftware }
+    public enum CursorMode { Auto }
 }

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum ScaleMode { StretchToFill = 0, ScaleAndCrop = 1, ScaleToFit = 2 }
+    public enum ScaleMode { ScaleAndCrop = 1, ScaleToFit = 2 }
 
     public class GUIStyle { }
 
@@ -22,7 +22,6 @@ namespace UnityEngine
             public string kind, text;
             public Rect rect;
             public Texture texture;
-            public override string ToString() { return kind + " " + (text ?? (texture != null ? texture.name : "")); }
         }
 
         public static List<Drawing> Drawn = new List<Drawing>();

@@ -119,8 +119,7 @@ namespace UnityEngine
         // Unity's own SendMessage: the host sends mouse messages through it.
         public void SendMessage(string message)
         {
-            foreach (Component c in components.ToArray())
-                if (c is MonoBehaviour && ((Behaviour)c).enabled) Engine.Send(c, message, null);
+            foreach (Component c in components.ToArray()) Engine.Send(c, message, null);
         }
 
         public static GameObject Find(string name)
@@ -175,7 +174,7 @@ namespace UnityEngine
         }
     }
 
-    public enum Space { World, Self }
+    public enum Space { World }
 
     public class Transform : Component, IEnumerable
     {
@@ -227,8 +226,7 @@ namespace UnityEngine
         public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
         public void Rotate(Vector3 axis, float angle, Space relativeTo)
         {
-            if (relativeTo == Space.World) rotation = Quaternion.Mul(Quaternion.AngleAxis(angle, axis), rotation);
-            else localRot = Quaternion.Mul(localRot, Quaternion.AngleAxis(angle, axis));
+            rotation = Quaternion.Mul(Quaternion.AngleAxis(angle, axis), rotation);
         }
         public void RotateAround(Vector3 point, Vector3 axis, float angle)
         {

@@ -78,13 +78,6 @@ public class BridgeChallengeTests
         return Scene.Fill(d);
     }
 
-    // Game-wide state that other tests may leave set: a mirroring piece, a video, the tutorial or the inventory.
-    public static void Playable()
-    {
-        Control_Chilpilla_Levita_Objeto.reflexion = Control_Video_Por_Cinematica.isPlaying = false;
-        Control_Tutorial_Inicio.bloqueo = Control_Inventario.swMuestra = false;
-    }
-
     static void Press(string button)
     {
         Input.SetButton(button, true);
@@ -108,7 +101,6 @@ public class BridgeChallengeTests
     public void PiecesPlacedInTimeUnlockTheHeroAndATimeOutReloadsTheLevelIntoTheChallenge()
     {
         Scene.New();
-        Playable();
         Control_Desafio_Levita_Objeto d = Build();
         Engine.LoadScene = n => d = Build();
         Engine.Run(0.5f);
@@ -130,7 +122,6 @@ public class BridgeChallengeTests
         Assert.NotEqual(camera, d.CamaraPlayer.transform.position);
         Control_Desafio_Levita_Objeto first = d;
         Engine.Run(5);
-        Engine.LoadScene = null;
         Assert.NotSame(first, d);
         Assert.Equal(2, d.estado_desafio); // the reloaded level starts the challenge with the hero away
         Assert.Equal(0, PlayerPrefs.GetInt("estadoDesafioEscalera"));

@@ -6,7 +6,6 @@ public class CameraTests
     // The follow camera on its own Camera object, behind the hero (tagged Player, facing +z) at the origin.
     public static Control_Camara Camara()
     {
-        Control_Video_Por_Cinematica.isPlaying = false;
         Transform hero = Scene.Fill(Scene.Add<Control_Chilpilla_Estado>("Chilpilla")).transform;
         hero.tag = "Player";
         Control_Camara cam = Scene.Add<Camera>("Camara", 0, 1, -5).gameObject.AddComponent<Control_Camara>();

@@ -105,7 +105,6 @@ public class GnomeWallChallengeTests
     public void SixRightWallsOpenTheDoorsAndGiveTheScrollAndAWrongWallFadesAndSinks()
     {
         Scene.New();
-        BridgeChallengeTests.Playable();
         Control_Desafio_Muralla_Gnomos d = Build();
         Control_Chilpilla_Muralla power = d.miPersonaje.GetComponent<Control_Chilpilla_Muralla>();
         Engine.Run(0.5f);

@@ -8,11 +8,6 @@ public class HeroTests
     public static Control_Chilpilla_Estado Hero()
     {
         Scene.New();
-        // The statics a new game starts with.
-        Gui_General.deltaMensaje = 0; Gui_General.bloqueoDialogo = false; Control_Tutorial_Inicio.bloqueo = false;
-        Control_Inventario.swMuestra = false; Control_Video_Por_Cinematica.isPlaying = false;
-        Control_Dialogo_Personaje.estadoProximoDialogo = false; Control_Chilpilla_Levita_Objeto.reflexion = false;
-        Control_Desafio_Conversion_Unidades_General.unidadConversion = 0;
         GameObject g = GuiGeneralTests.Hud().miPersonaje.gameObject;
         g.tag = "Player"; g.layer = LayerMask.NameToLayer("Player");
         g.AddComponent<Animator>(); g.AddComponent<Rigidbody>(); g.AddComponent<TrailRenderer>();

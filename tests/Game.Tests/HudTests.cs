@@ -70,7 +70,6 @@ public class HudTests
         Assert.True(hud.listaMenuSalir[0].MenuSelect.gameObject.activeInHierarchy);
         Press("Jump");
         Assert.True(Application.quitRequested);
-        Press("Start"); // closes the menu: its state is static and would outlive this test
     }
 
     [Fact]

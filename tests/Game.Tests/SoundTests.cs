@@ -45,7 +45,6 @@ public class SoundTests
     public void BackgroundMusicPlaysItsTracksByTheirOrderAndKeepsSilentDuringAVideo()
     {
         Scene.New();
-        Control_Video_Por_Cinematica.isPlaying = false;
         Control_Musica_Ambiente music = Scene.Add<Control_Musica_Ambiente>("Musica");
         AudioSource a = music.gameObject.AddComponent<AudioSource>();
         AudioClip first = new AudioClip { length = 1 }, second = new AudioClip { length = 1 };
