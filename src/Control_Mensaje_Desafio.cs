@@ -37,8 +37,8 @@ public class Control_Mensaje_Desafio : MonoBehaviour {
 	// Update is called once per frame
 	public virtual void Update () 
 	{
-		// The timer only advances while no other message is on screen, so messages never overlap.
-		if(SwPlay==true&&Gui_General.swMensaje==false) //si se ha SwPlay esta a true y gui_general no esta mostrando un mensaje
+		// The timer only advances while no other message is on screen or sliding out, so messages never overlap.
+		if(SwPlay==true&&Gui_General.swMensaje==false&&Gui_General.deltaMensaje<=0.1f) //si se ha SwPlay esta a true y gui_general no esta mostrando un mensaje
 		{ 
 			TiempoActualMensaje-=Time.deltaTime; //actualiza el tiempo para saber cuando cambiar el mensaje
 			if(TiempoActualMensaje<0)

@@ -101,8 +101,8 @@ public static class Player
             menu.listaMenuPincipal[i] = new ItemMenuPrincipal { Menu = Entry(menu, main[i], i), MenuSelect = Entry(menu, main[i] + " selected", i) };
         menu.listaMenuEscena = new ItemMenuEscena[8];
         for (int i = 0; i < 8; i++)
-            menu.listaMenuEscena[i] = new ItemMenuEscena { ItemEscena = i + 1, Menu = Tex("level " + (i + 1)).transform,
-                MenuSelect = Tex("level " + (i + 1) + " selected").transform, MenuBloqueo = Tex("level " + (i + 1) + " locked").transform };
+            menu.listaMenuEscena[i] = new ItemMenuEscena { ItemEscena = i + 1, Menu = Entry(menu, "level " + (i + 1), 1, i),
+                MenuSelect = Entry(menu, "level " + (i + 1) + " selected", 1, i), MenuBloqueo = Tex("level " + (i + 1) + " locked").transform };
 
         Activacion act = menu.Activacion = new GameObject("activation").AddComponent<Activacion>();
         act.Control_Inicio_Menu = menu;
@@ -141,15 +141,17 @@ public static class Player
         return t;
     }
 
-    // A main-menu entry: play starts, levels opens the level picker, quit quits.
-    static Transform Entry(Control_Inicio_Menu menu, string name, int slot)
+    // A main-menu entry: play starts, levels opens the level picker, quit quits; a level entry (its index given)
+    // is selected by a hover and acts as Jump on a click.
+    static Transform Entry(Control_Inicio_Menu menu, string name, int slot, int level = -1)
     {
         GUITexture t = Tex(name);
         t.gameObject.AddComponent<BoxCollider>();
         Menu_Gui_Mouse m = t.gameObject.AddComponent<Menu_Gui_Mouse>();
         m.Control_Inicio_Menu = menu;
         m.IdentificadorMenu = slot;
-        m.MouseBotonComenzar = slot == 0; m.IncrementaEscena = slot == 1; m.MouseBotonSalir = slot == 2;
+        if (level >= 0) { m.IdentificadorEscena = level; m.MouseBoton = true; }
+        else { m.MouseBotonComenzar = slot == 0; m.IncrementaEscena = slot == 1; m.MouseBotonSalir = slot == 2; }
         return t.transform;
     }
 

@@ -329,13 +329,15 @@ namespace UnityEngine
         static Dictionary<string, float> axes = new Dictionary<string, float>();
         static Dictionary<string, bool> buttons = new Dictionary<string, bool>(), before = new Dictionary<string, bool>();
         static HashSet<KeyCode> keys = new HashSet<KeyCode>();
-        internal static void Reset() { axes.Clear(); buttons.Clear(); before.Clear(); keys.Clear(); }
+        static string joystick;
+        internal static void Reset() { axes.Clear(); buttons.Clear(); before.Clear(); keys.Clear(); joystick = null; }
         internal static void EndFrame() { before = new Dictionary<string, bool>(buttons); }
 
         // Host-side.
         public static void SetAxis(string name, float value) { axes[name] = value; }
         public static void SetButton(string name, bool down) { buttons[name] = down; }
         public static void SetKey(KeyCode key, bool down) { if (down) keys.Add(key); else keys.Remove(key); }
+        public static void SetJoystick(string name) { joystick = name; } // null: none connected
 
         static bool Is(Dictionary<string, bool> d, string name) { bool v; return d.TryGetValue(name, out v) && v; }
         public static float GetAxis(string name) { float v; return axes.TryGetValue(name, out v) ? v : 0; }
@@ -344,7 +346,7 @@ namespace UnityEngine
         public static bool GetButtonDown(string name) { return Is(buttons, name) && !Is(before, name); }
         public static bool GetButtonUp(string name) { return !Is(buttons, name) && Is(before, name); }
         public static bool GetKey(KeyCode key) { return keys.Contains(key); }
-        public static string[] GetJoystickNames() { return new string[0]; }
+        public static string[] GetJoystickNames() { return joystick == null ? new string[0] : new[] { joystick }; }
     }
 
     public static class PlayerPrefs

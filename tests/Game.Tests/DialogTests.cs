@@ -88,23 +88,30 @@ public class DialogTests
     }
 
     [Fact]
-    public void ChallengeHintsFollowOneAnotherInKeyboardWordingForTheirTime()
+    public void ChallengeHintsFollowTheChallengeMessageInKeyboardOrGamepadWordingForTheirTime()
     {
         Scene.New();
         Gui_General hud = GuiGeneralTests.Hud();
         Control_Mensaje_Desafio hints = Scene.Add<Control_Mensaje_Desafio>("Desafio");
         hints.listaMensGamePadTeclado = new[] {
-            new ItemMensajeGamePadTeclado { MensajeGamePag = "Pulsa A", MensajeTeclado = "Pulsa la barra espaciadora" },
+            new ItemMensajeGamePadTeclado { MensajeGamePag = "Pulsa A para saltar", MensajeTeclado = "Pulsa la barra espaciadora" },
             new ItemMensajeGamePadTeclado { MensajeGamePag = "Usa el stick", MensajeTeclado = "Usa las flechas del teclado" } };
         Engine.Run(0.5f);
+        Gui_General.MostrarMensaje(1, "Cruza el rio"); // a challenge turns its hints on while it shows its own message
         hints.SwPlay = true;
         Engine.Run(2.5f);
         Assert.True(Gui_General.swMensaje);
         Assert.Equal("Pulsa la barra espaciadora", hud.objTextoMensajeSolo.text.Replace("\n", ""));
-        Engine.Run(3);
+        Engine.Run(3.5f);
         Assert.True(Gui_General.swMensaje);
         Assert.Equal("Usa las flechas del teclado", hud.objTextoMensajeSolo.text.Replace("\n", ""));
-        Engine.Run(4);
+        Engine.Run(4.5f);
         Assert.False(hints.SwPlay || Gui_General.swMensaje);
+        Input.SetJoystick("Gamepad");
+        hints.SwPlay = true;
+        Engine.Run(2);
+        Assert.Equal("Pulsa A para saltar", hud.objTextoMensajeSolo.text.Replace("\n", ""));
+        Engine.Run(1.5f); // its own 19 letters give it 2 s, where the keyboard wording has 3
+        Assert.False(Gui_General.swMensaje);
     }
 }

@@ -59,7 +59,7 @@ public class TitleTests
     }
 
     [Fact]
-    public void HoverSelectsAnEntryAndAClickActsOnceAsJump()
+    public void HoverSelectsAnEntryOfTheMenuOrLevelPickerAndAClickActsOnceAsJump()
     {
         Menu();
         Player.Do("over quit");
@@ -69,8 +69,14 @@ public class TitleTests
         Player.Do("over play");
         Assert.True(Shown("play selected"));
         Assert.Equal(0, Application.loadedLevel);
-        Player.Do("click play selected");
-        Assert.Equal(1, Application.loadedLevel);
+        Player.Do("click levels");
+        Player.Do("click level 1 selected"); // the entry with scene id 0 closes the picker (Menu_Gui_Mouse's rule)
+        Assert.False(Shown("level picker"));
+        Player.Do("click levels selected");
+        Player.Do("over level 3");
+        Assert.True(Shown("level 3 selected"));
+        Player.Do("click level 3 selected");
+        Assert.Equal(3, Application.loadedLevel);
     }
 
     [Fact]
