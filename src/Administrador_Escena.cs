@@ -123,7 +123,7 @@ public class Administrador_Escena : MonoBehaviour {
 			if (Gui_General.swDialogo==activo){
 				tiempoDialogo=0;
 			}
-			if (!Gui_General.swDialogo && Gui_General.estadoDialogo==activo && !Gui_General.swBarra){
+			if (!Gui_General.swDialogo && !Gui_General.swMensaje && Gui_General.estadoDialogo==activo && !Gui_General.swBarra){
 				// Messages follow the same one-at-a-time order with their own timer, which is
 				// zeroed while a message is shown.
 				foreach(ClaseDialogo temp in listaMensajes)

@@ -61,7 +61,8 @@ public class SceneManagerTests
         Scene.New();
         Administrador_Escena adm = Level();
         Gui_General hud = GameObject.Find("Gui").GetComponent<Gui_General>();
-        adm.listaMensajes = new[] { new ClaseDialogo { tiempoInicio = 0.2f, tiempoDuracion = 1, textoDialogo = "Aviso" } };
+        adm.listaMensajes = new[] { new ClaseDialogo { tiempoInicio = 0.2f, tiempoDuracion = 1, textoDialogo = "Aviso" },
+            new ClaseDialogo { tiempoInicio = 0.1f, tiempoDuracion = 1, textoDialogo = "Cuidado" } };
         adm.listaDialogos = new[] {
             new ClaseDialogo { tiempoInicio = 0.5f, tiempoDuracion = 1, textoDialogo = "Primero" },
             new ClaseDialogo { tiempoInicio = 0.5f, tiempoDuracion = 1, textoDialogo = "Segundo" } };
@@ -75,6 +76,7 @@ public class SceneManagerTests
         Assert.False(Gui_General.swDialogo);
         Engine.Run(0.6f);
         Assert.Equal("Segundo", hud.objTextoDialogo.text);
+        Assert.Equal("Cuidado", hud.objTextoMensajeSolo.text); // after Aviso's time, not over it
     }
 
     [Fact]
