@@ -347,6 +347,7 @@ public class Control_Desafio_Final : MonoBehaviour
 				auxTiempo = 4;
 				magiaRuende.loop = true;
 				magiaRuende.Play();
+				ruendeChilpilla.EjecutaMovimientoRuende();
 				etapaDesafio = 12;
 				camaraVibrar.Vibrar( 12 );
 			}
@@ -590,8 +591,8 @@ public class Control_Desafio_Final : MonoBehaviour
 			if ( auxTiempo < 0 )
 			{
 				((Component)Objetos_Muro_Bloqueo.transform).active = true;
-				// Waits for life to be exactly 1, not at or below it, before starting the quiz.
-				if ( estadoMoldareda.GetVidaActual() == 1 )
+				// Waits for life to be 1 or below (hits during the wait can take it past 1) before starting the quiz.
+				if ( estadoMoldareda.GetVidaActual() <= 1 )
 				{
 					movMoldareda.estado = 7;
 					auxTiempo = 0;

@@ -26,6 +26,7 @@ public class FinalChallengeTests
         Gui_General hud = GuiGeneralTests.Hud();
         hero = hud.miPersonaje;
         hero.gameObject.AddComponent<Rigidbody>();
+        hero.gameObject.AddComponent<Animator>();
         f = Scene.Add<Control_Desafio_Final>("DesafioFinal");
         f.miPlayer = hero;
         f.estadoChilpilla = hero.GetComponent<Control_Chilpilla_Estado>();
@@ -35,6 +36,7 @@ public class FinalChallengeTests
         f.musica = CannonChallengeTests.Music();
         f.cimematicaInicio = CannonChallengeTests.Cutscene("Inicio", hero, 3);
         f.cinematicaRuende = CannonChallengeTests.Cutscene("Ruende", hero, 2);
+        f.ruendeChilpilla = hero.gameObject.AddComponent<Control_Chilpilla_Ruende>();
         f.cimematicaDesafio = CannonChallengeTests.Cutscene("Desafio", hero, 2);
         f.cinematicaRuende.continuaOtra = f.cimematicaDesafio.vieneDeOtra = true;
         f.cinematicaRuende.cinematicaSiguiente = f.cimematicaDesafio;
@@ -104,10 +106,11 @@ public class FinalChallengeTests
         Engine.Frame();
     }
 
-    // Shots at the boss while she walks or attacks until her life is 1, then the quiz is drawn and shown.
-    void Weaken()
+    // Shots at the boss while she walks or attacks until her life is down to the given one (a hit a second),
+    // then the quiz is drawn and shown.
+    void Weaken(int life = 1)
     {
-        while (f.estadoMoldareda.GetVidaActual() > 1)
+        while (f.estadoMoldareda.GetVidaActual() > life)
         {
             Until(() => f.movMoldareda.estado == 3 || f.movMoldareda.estado == 6, 20);
             Shoot(f.moldareda);
@@ -163,10 +166,12 @@ public class FinalChallengeTests
         Until(() => f.etapaDesafio == 10 && f.serpiente.gameObject.activeInHierarchy, 60);
         Assert.Equal(f.textoMensaje5, Gui_General.textoDialogoContenido);
         Shoot(f.serpiente);
+        Until(() => f.etapaDesafio == 12, 10);
+        Assert.Equal(1, hero.GetComponent<Animator>().GetInteger("PoderMuralla")); // the hero summons Ruende
         Until(() => f.etapaDesafio == 19, 40);
         Assert.Equal(0, f.ruendeEstado.vidaActual);
         Assert.NotEqual(0, f.Activacion_Pirata1.EstadoAnimacion);
-        Weaken();
+        Weaken(0); // her five lives go within the fight's 5 s wait: past 1, the quiz starts all the same
     }
 
     [Fact]
@@ -185,6 +190,7 @@ public class FinalChallengeTests
         Assert.Equal(new[] { 1, 1 }, Triangle());
         Answer(Pair(Right));
         Assert.Equal(24, f.etapaDesafio);
+        Assert.Equal(0, hero.GetComponent<Animator>().GetInteger("PoderMuralla")); // the summoning's 12 s are over
         Until(() => loaded == 0, 10);
         Assert.Equal(4, f.VideoFinal.GetEtapa());
     }
