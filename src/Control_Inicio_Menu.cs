@@ -83,8 +83,6 @@ public class Control_Inicio_Menu : MonoBehaviour
 	
 	public void Start()
 	{
-		// SetInt solo para el nivel 0
-		PlayerPrefs.SetInt("EscenaActual",17);
 		textoGUI.gameObject.SetActive(false);
 		textoGUIActivar.gameObject.SetActive(false);
 		tituloGUI.gameObject.SetActive(false);

@@ -26,6 +26,8 @@ using System;
 			
 			if(inicioAutomatico)
 			Play ();
+			else
+			stopped = true;
 		}
 		
 		// Update is called once per frame
@@ -39,7 +41,7 @@ using System;
 			
 			
 			// A track that ended by itself starts the next one; Pause and Stop set flags that
-			// prevent this.
+			// prevent this, as does a start with inicioAutomatico off.
 			if(!audio.isPlaying  && paused==false && stopped==false){
 			
 				if(tipoReproduccion == TipoPlay.Aleatorio){																		

@@ -42,8 +42,8 @@ public class Control_Velocidad_Retardo_Animator : MonoBehaviour
             animador.enabled = false; 
         }
         
-        // The delay only counts down while Update passes the guard above.
-        aplicaRetardoInicio -= Time.deltaTime;
+        // The delay counts down only while the Animator is on the named state.
+        if(estadoAnimacion.nameHash == estado) aplicaRetardoInicio -= Time.deltaTime;
         if(estadoAnimacion.nameHash == estado && aplicaRetardoInicio < 0 && !animador.enabled)
         {
              animador.enabled = true;

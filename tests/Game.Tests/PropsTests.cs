@@ -147,8 +147,11 @@ public class PropsTests
         Scene.New();
         Control_Velocidad_Retardo_Animator c = Scene.Add<Control_Velocidad_Retardo_Animator>("Puente");
         Animator a = c.gameObject.AddComponent<Animator>();
-        a.Play("Base Layer.Caer", 0);
+        a.Play("Base Layer.Quieto", 0);
         c.nombreEstado = "Base Layer.Caer"; c.aplicaRetardoInicio = 1; c.changeSpeed = true; c.speed = 2;
+        Engine.Run(1.5f); // the state comes later than the delay, which counts from it
+        Assert.True(a.enabled);
+        a.Play("Base Layer.Caer", 0);
         Engine.Run(0.5f);
         Assert.False(a.enabled);
         Assert.Equal(1, a.speed);

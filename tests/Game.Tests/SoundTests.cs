@@ -50,7 +50,11 @@ public class SoundTests
         AudioClip first = new AudioClip { length = 1 }, second = new AudioClip { length = 1 };
         music.listaPistas = new[] { new ItemMusica { pista = first, volumen = 0.5f }, new ItemMusica { pista = second } };
         music.inicioAutomatico = true;
+        Control_Musica_Ambiente idle = Scene.Add<Control_Musica_Ambiente>("Musica2");
+        AudioSource b = idle.gameObject.AddComponent<AudioSource>();
+        idle.listaPistas = music.listaPistas;
         Engine.Run(0.5f);
+        Assert.Null(b.clip); // no auto start: silent until played
         Assert.Same(first, a.clip);
         Assert.Equal(0.5f, a.volume);
         Engine.Run(1);

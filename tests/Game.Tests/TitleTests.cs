@@ -33,13 +33,16 @@ public class TitleTests
         Assert.True(Shown("play selected"));
         Player.Do("jump");
         Assert.Equal(1, Application.loadedLevel);
+        Assert.Equal(1, PlayerPrefs.GetInt("EscenaActual")); // a first run has reached level 1 only
     }
 
     [Fact]
     public void LevelPickerOpensOnLevelsSkipsUnreachedLevelsAndLoadsTheChosenOne()
     {
-        Menu();
-        PlayerPrefs.SetInt("EscenaActual", 3);
+        Scene.New();
+        PlayerPrefs.SetInt("EscenaActual", 3); // the progress of an earlier run, which the title keeps
+        Player.Title();
+        Player.Do("wait 5");
         Player.Do("down");
         Player.Do("right");
         Assert.True(Shown("level picker"));
@@ -62,6 +65,7 @@ public class TitleTests
     public void HoverSelectsAnEntryOfTheMenuOrLevelPickerAndAClickActsOnceAsJump()
     {
         Menu();
+        PlayerPrefs.SetInt("EscenaActual", 4);
         Player.Do("over quit");
         Assert.True(Shown("quit selected"));
         Player.Do("click quit selected");
