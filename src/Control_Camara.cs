@@ -202,6 +202,7 @@ public class Control_Camara : MonoBehaviour {
 						Centralizador=Centralizador + ArrayTotal;
 
 				}
+				ItemRiel=Centralizador;
 				SwInicioRiel=false;
 				Debug.Log ("PASO Inicio Riel");
 			}
@@ -237,12 +238,12 @@ public class Control_Camara : MonoBehaviour {
 						}
 					}else{
 						// When every candidate is beyond distancia, the index moves to the
-						// farthest neighbour, pushing the camera further along the rail.
+						// nearest neighbour, bringing the camera closer along the rail.
 						if(Da > distancia && Db > distancia && Dc > distancia){
 							if(TrasladaAtras==false){
-								if(Db > Da && Db > Dc )
+								if(Db < Da && Db < Dc )
 									ItemRiel=Item1;
-								if(Dc > Da && Dc > Db )
+								if(Dc < Da && Dc < Db )
 									ItemRiel=Item2;
 							}
 						}
@@ -261,7 +262,7 @@ public class Control_Camara : MonoBehaviour {
 					if(EstadoCambioCamara==0 && Angulo > 90 && TrasladaAtras==false){
 						AnguloActual=Angulo;
 						TrasladaAtras=true;
-						if(Db > Dc)
+						if(Db < Dc)
 							TrasladaCant=20;else{
 							TrasladaCant=-20;
 						}

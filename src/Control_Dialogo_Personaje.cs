@@ -195,7 +195,7 @@ public class Control_Dialogo_Personaje : MonoBehaviour
 			GUI.DrawTexture(new Rect((posPantalla.x - (imagenBoton.width / 2)),(posPantalla.y - imagenBoton.height),((float)(imagenBoton.width) * 0.8f),((float)(imagenBoton.height) * 0.8f)),imagenBoton,ScaleMode.ScaleToFit, true);
 			if(iconoDialogo != null)
 				iconoDialogo.gameObject.SetActive(false);
-		} else if(iconoDialogo!=null && !iconoDialogo.gameObject.active){
+		} else if(iconoDialogo!=null && !iconoDialogo.gameObject.active && !done && !(previusTarget != null && previusTarget.activo)){
 			iconoDialogo.gameObject.SetActive(true);
 		}
 	}

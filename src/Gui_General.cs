@@ -153,6 +153,10 @@ public class Gui_General : MonoBehaviour
 	[System.NonSerialized]public static float muestraTiempoFadeANegro = 1;
 	[System.NonSerialized]public static float tiempoFadeANegro;
 	[System.NonSerialized]public static bool tipoFadeANegro = false;
+	
+	// The 1×1 textures TexturaColor recolours, and how many are in use since OnGUI last began.
+	private static System.Collections.Generic.List<Texture2D> texturasColor = new System.Collections.Generic.List<Texture2D>();
+	private static int usadasColor = 0;
 	//********************************************************//
 	
 	[System.NonSerialized]public static float anguloFlecha = 0;
@@ -197,6 +201,7 @@ public class Gui_General : MonoBehaviour
     	tiempoFadeANegro = 0;
     	tiempoDestello = 0;
     	tipoDestelloANegro = false;
+    	tipoFadeANegro = false;
     	
 		// Captured once here for LargoPoderes().
 		largoPoderes = textoPoderes.Length;
@@ -695,11 +700,13 @@ public class Gui_General : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Builds a new 1×1 texture on each call. GUI.DrawTexture stretches it over the whole rect.
+	/// Recolours the next unused 1×1 texture, made the first time it is needed; each OnGUI of
+	/// Gui_General starts again from the first. GUI.DrawTexture stretches it over the whole rect.
 	/// </summary>
 	public static Texture2D TexturaColor(Color coloT, float alfa)
 	{
-		Texture2D textura = new Texture2D(1, 1);
+		if(usadasColor == texturasColor.Count) texturasColor.Add(new Texture2D(1, 1));
+		Texture2D textura = texturasColor[usadasColor++];
 		Color colorT = coloT;
 		colorT.a = alfa;
 		int i;
@@ -719,6 +726,7 @@ public class Gui_General : MonoBehaviour
     	Rect fondo = new Rect();
     	Rect posImagen = new Rect();
     	float fat = 0;
+    	usadasColor = 0;
     	
     	//****************************************************************************//
     	//Parte de Damage y Destellos
@@ -741,13 +749,13 @@ public class Gui_General : MonoBehaviour
     		}
     		
     	//*********************************************************//
-    		if(!(tiempoFadeANegro <= 0)){
+    		if(tiempoFadeANegro > 0 || tipoFadeANegro == swmenu){
     			// Fades to black over the first half and back over the second. With T = 2, both t
-    			// = 1.5 and t = 0.5 give alpha 0.5.
+    			// = 1.5 and t = 0.5 give alpha 0.5. With indefinido it stays black after the first half.
     			if(!(tiempoFadeANegro <= (muestraTiempoFadeANegro*0.5f))){
 	    			GUI.DrawTexture(new Rect(-10, -10, Screen.width + 10, Screen.height + 10), TexturaColor(Color.black, ((muestraTiempoFadeANegro - tiempoFadeANegro)/(muestraTiempoFadeANegro*0.5f))));
 	    		}else{
-	    			GUI.DrawTexture(new Rect(-10, -10, Screen.width + 10, Screen.height + 10), TexturaColor(Color.black, (tiempoFadeANegro)/(muestraTiempoFadeANegro*0.5f)));
+	    			GUI.DrawTexture(new Rect(-10, -10, Screen.width + 10, Screen.height + 10), TexturaColor(Color.black, tipoFadeANegro ? 1 : (tiempoFadeANegro)/(muestraTiempoFadeANegro*0.5f)));
 	    		}
     		}
     	//*********************************************************//

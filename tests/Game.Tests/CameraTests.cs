@@ -92,6 +92,29 @@ public class CameraTests
     }
 
     [Fact]
+    public void OnARailTheCameraClosesInAndTurnsToTheNearerSide()
+    {
+        Scene.New();
+        Control_Camara cam = Camara();
+        cam.RielCamara = new Vector3[21];
+        for (int i = 0; i < 21; i++) cam.RielCamara[i] = new Vector3(i - 10, 1, -4);
+        cam.SwRielCamara = true;
+        cam.ItemRiel = 10;
+        cam.miPersonaje.position = new Vector3(6, 0, 0);
+        Engine.Run(1);
+        Assert.Equal(14, cam.ItemRiel); // all nodes near x 0 are beyond distancia: it moves to x 4, 4.6 away
+        cam.ItemRiel = 10;
+        cam.miPersonaje.position = new Vector3(-3, 0, 0);
+        cam.miPersonaje.rotation = Quaternion.Euler(new Vector3(0, 180, 0));
+        Engine.Run(1);
+        Assert.Equal(10, cam.ItemRiel);
+        Input.SetAxis("Horizontal", 1); // the hero turns to face the camera: it slides to x -1, the nearer side
+        Engine.Run(0.5f);
+        Assert.Equal(9, cam.ItemRiel);
+        Assert.Equal(-1, cam.transform.position.x, 1);
+    }
+
+    [Fact]
     public void AHeightZoneEasesTheCameraUpWhileTheHeroIsInside()
     {
         Scene.New();

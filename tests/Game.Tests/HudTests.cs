@@ -127,6 +127,9 @@ public class HudTests
         Engine.Run(1.1f);
         Assert.Contains(GUI.Drawn, d => d.rect.y == -1 && d.rect.height == hud.factorBarra * Screen.height);
         Assert.Equal(plain + 2 + 1 + 2, GUI.Drawn.Count);
+        Texture bar = GUI.Drawn.Find(d => d.rect.y == -1).texture;
+        Engine.Frame();
+        Assert.Same(bar, GUI.Drawn.Find(d => d.rect.y == -1).texture); // the next frame recolours it, makes no new one
         Engine.Run(1);
         Assert.Equal(plain + 2, GUI.Drawn.Count);
         Gui_General.OcultarBarraCinematica();
