@@ -602,7 +602,8 @@ public class Control_Desafio_Canion : MonoBehaviour {
 			}
 		}
 		// Failure: the enemy groups flagged activoM walk to destino1. Both cinematic indexes take
-		// the same first split entry, so state 14 waits on that one cinematic.
+		// the same first split entry, so state 14 waits on that one cinematic; with no group
+		// flagged it goes straight to state 14.
 		if (estadoDesafio == 9) {
 			enemigos.gameObject.SetActive(true);
 	
@@ -631,14 +632,18 @@ public class Control_Desafio_Canion : MonoBehaviour {
 					}
 				}
 				
-				string[] distCinema = auxiliar.Split('|');
-				indiceCinematicaActivar1 = System.Int32.Parse(distCinema[0]) ;
-				indiceCinematicaActivar2 = System.Int32.Parse(distCinema[0]) ;
-				
-				
-				enemigosPasan[indiceCinematicaActivar1].Cinematica.Start();
-				enemigosPasan[indiceCinematicaActivar1].Cinematica.Play();
-				accion = false;
+				string[] distCinema = auxiliar.Split(new char[] {'|'}, System.StringSplitOptions.RemoveEmptyEntries);
+				if (distCinema.Length > 0) {
+					indiceCinematicaActivar1 = System.Int32.Parse(distCinema[0]) ;
+					indiceCinematicaActivar2 = System.Int32.Parse(distCinema[0]) ;
+					
+					
+					enemigosPasan[indiceCinematicaActivar1].Cinematica.Start();
+					enemigosPasan[indiceCinematicaActivar1].Cinematica.Play();
+					accion = false;
+				}else{
+					estadoDesafio=14;
+				}
 			}
 			if (!accion) {
 				if(indiceCinematicaActivar2 != 300){

@@ -52,6 +52,7 @@ public class Control_Escena10_Canion : MonoBehaviour
 					indexObj++;
 					enCamino=-1;
 					avanceCamino=0;
+					audioGirar.Play();
 					ControlDesafioCanion.chilpillaAnimator.SetInteger("AjustarAngulo",1);
 				}
 			}
@@ -62,6 +63,7 @@ public class Control_Escena10_Canion : MonoBehaviour
 					indexObj--;	
 					enCamino = +1;
 					avanceCamino=0;
+					audioGirar.Play();
 					ControlDesafioCanion.chilpillaAnimator.SetInteger("AjustarAngulo",-1);
 				}
 			}
@@ -116,7 +118,6 @@ public class Control_Escena10_Canion : MonoBehaviour
 
 			// At rest the shown angle is indexObj*Grados, e.g. index 3 with 15 gives 45.
 			ControlDesafioCanion.gradosShow=indexObj*Grados;
-			audioGirar.Play();
 		}	
 			else
 		ControlDesafioCanion.gradosShow=(int)((indexObj+enCamino)*Grados*(1-avanceCamino)+indexObj*Grados*avanceCamino);

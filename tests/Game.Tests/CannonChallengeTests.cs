@@ -152,6 +152,7 @@ public class CannonChallengeTests
         Engine.Run(1);
         Assert.Equal(0, c.estadoDesafio);
         Board(new Vector3(100, 0, 10));
+        Assert.False(crank.audioGirar.isPlaying); // the crank at rest is silent
         Input.SetAxis("Horizontal", -1);
         Engine.Frame();
         Input.SetAxis("Horizontal", 0);
@@ -190,7 +191,7 @@ public class CannonChallengeTests
     }
 
     [Fact]
-    public void AllShotsRightEndTheChallengeWhenOnlyOnePirateGroupPasses()
+    public void WithOnePirateGroupAllShotsRightEndTheChallengeAndAMissOnAnotherAngleReloadsTheLevel()
     {
         Scene.New();
         Build();
@@ -200,5 +201,13 @@ public class CannonChallengeTests
         Engine.Run(3);
         Assert.Equal(15, c.estadoDesafio);
         Assert.Equal(c.enemigosPasan[0].posicion[0].position, c.enemigosTran[0].position);
+
+        Scene.New();
+        Build();
+        Board(new Vector3(100, 0, 10));
+        int right = int.Parse(c.textoAngulo.text);
+        c.enemigosPasan = new[] { c.enemigosPasan[right == 60 ? 0 : 3] }; // no group for the angle asked
+        Fire(right == 15 ? 30 : 15);
+        Assert.Equal(new[] { 1 }, saved);
     }
 }
