@@ -556,6 +556,10 @@ public class Control_Desafio_Conversion_Unidades_General : MonoBehaviour
             elemento = recorridoInicio.Current;
             hijo = elemento as Transform;
             UnityRuntimeServices.Update(recorridoInicio, elemento);
+            if (hijo.GetInstanceID() == rocaInicial.GetInstanceID() || hijo.GetInstanceID() == rocaFinal.GetInstanceID())
+            {
+                continue;
+            }
             rocaEnEspera = hijo.GetComponent("Control_Desafio_Conversion_Unidades_Roca") as Control_Desafio_Conversion_Unidades_Roca;
             rocaEnEspera.AlturaMover = alturaOculto;
         }

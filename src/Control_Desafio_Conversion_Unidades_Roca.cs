@@ -18,6 +18,8 @@ public class Control_Desafio_Conversion_Unidades_Roca : MonoBehaviour
 
     private float auxTiempoUpdate;
 
+    private bool pasoFisica;
+
     public virtual void Start()
     {
     }
@@ -64,23 +66,30 @@ public class Control_Desafio_Conversion_Unidades_Roca : MonoBehaviour
         Vector3 position = Roca.position;
         position.y = y;
         Roca.position = position;
-        Roca.rotation.Set(0f, 0f, 0f, 0f);
+        Roca.rotation = Quaternion.identity;
         if ((bool)(UnityEngine.Object)collider.attachedRigidbody)
         {
             Debug.Log(collider.attachedRigidbody.gameObject.tag);
         }
     }
 
+    public virtual void FixedUpdate()
+    {
+        pasoFisica = true;
+    }
+
     /// <summary>
-    /// If the stay timer did not advance since the last frame, the player is no longer touching the
-    /// stone. This clears tengoMiPersonaje even when no exit event arrives.
+    /// If the stay timer did not advance since the last frame that ran a physics step, the player
+    /// is no longer touching the stone. This clears tengoMiPersonaje even when no exit event
+    /// arrives; a frame without a physics step has no stay call and clears nothing.
     /// </summary>
     public virtual void LateUpdate()
     {
-        if (auxTiempoStay == auxTiempoUpdate)
+        if (auxTiempoStay == auxTiempoUpdate && pasoFisica)
         {
             tengoMiPersonaje = false;
         }
         auxTiempoUpdate = auxTiempoStay;
+        pasoFisica = false;
     }
 }

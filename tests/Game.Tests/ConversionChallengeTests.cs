@@ -115,4 +115,15 @@ public class ConversionChallengeTests
         Engine.Run(3);
         Assert.All(d.rocas.Cast<Transform>(), s => Assert.True(s.position.y < -5));
     }
+
+    [Fact]
+    public void BeforeTheRunTheStartAndFinalStonesAmongTheStonesStayRaisedAndLevel()
+    {
+        Build();
+        d.rocaInicial.parent = d.rocaFinal.parent = d.rocas;
+        d.rocaFinal.rotation = Quaternion.Euler(new Vector3(0, 0, 20));
+        Engine.Run(2);
+        Assert.True(d.rocaInicial.position.y > 0.5f && d.rocaFinal.position.y > 0.5f);
+        Assert.Equal(Quaternion.identity, d.rocaFinal.rotation);
+    }
 }
