@@ -307,10 +307,10 @@ public class Control_Desafio_Coordenadas : MonoBehaviour
             if (transform.GetInstanceID() != this.ultimoIDPoder)
             {
               this.ultimoIDPoder = transform.GetInstanceID();
-              // A hit needs the snapped aim to equal the target exactly; both sides hold whole
-              // numbers because actualX/actualY only change in steps of 1 and are clamped to
-              // integer bounds.
-              if ((double) this.actualX == (double) this.desafioX && (double) this.actualY == (double) this.desafioY)
+              // A hit needs a drawn target (estadoActual) and the snapped aim to equal it exactly;
+              // both sides hold whole numbers because actualX/actualY only change in steps of 1
+              // and are clamped to integer bounds.
+              if (this.estadoActual && (double) this.actualX == (double) this.desafioX && (double) this.actualY == (double) this.desafioY)
               {
                 this.estado = 9;
                 return;

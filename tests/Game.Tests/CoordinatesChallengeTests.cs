@@ -127,4 +127,19 @@ public class CoordinatesChallengeTests
         Assert.Equal(d.siguienteTarjet, Control_Camara.targetObjeto);
         Assert.False(d.estadoChilpilla.estadoMiraPoder);
     }
+
+    [Fact]
+    public void AShotBeforeTheElfDrawsANewTargetIsNoHit()
+    {
+        Build();
+        Engine.Run(1);
+        hero.transform.position = new Vector3(0, 0, 12);
+        int[] t = Target();
+        ShootAt(t[0], t[1]);
+        for (int i = 0; i < 1000 && d.estado != 8; i++) Engine.Frame();
+        ShootAt(t[0], t[1]); // the last target again
+        Engine.Frame();
+        Assert.Equal(0, elf.huesoMano.childCount);
+        Assert.Equal(8, d.estado);
+    }
 }
