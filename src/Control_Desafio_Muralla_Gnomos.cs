@@ -415,8 +415,10 @@ public class Control_Desafio_Muralla_Gnomos : MonoBehaviour {
 			EstadoDesafio = 26;
 
 		// State 27 has no handler, so the machine stops here.
-		if(EstadoDesafio==26)
+		if(EstadoDesafio==26){
+			ControlPuertaFinal.CerrarPuerta();
 			EstadoDesafio = 27;
+		}
 		
 	}
 	/// <summary>

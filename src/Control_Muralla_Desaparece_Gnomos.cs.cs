@@ -53,9 +53,7 @@ using System;
 			
 			if(tiempoAux<=0)
 			{
-			 // The check is on this object's collider, but it is the wall's collider that gets
-			 // disabled.
-			 if(collider)
+			 if(muro.collider)
 			  muro.collider.enabled = false;
 			  
 			}	

@@ -171,4 +171,20 @@ public class GnomeWallChallengeTests
         Engine.Run(1);
         Assert.InRange(wall.transform.position.y, 0.6f, 0.8f);
     }
+
+    [Fact]
+    public void AWallWhoseColliderIsOnItsMuroAloneTurnsThatColliderOff()
+    {
+        Scene.New();
+        Control_Muralla_Playa beach = Scene.Add<Control_Muralla_Playa>("Muralla");
+        beach.controlMuralla = Scene.Add<Control_Chilpilla_Estado>("Chilpilla");
+        beach.controlMuralla.estadoMuralla = true;
+        beach.muro = Scene.Add<BoxCollider>("Muro").transform;
+        Control_Muralla_Desaparece_Gnomos gnomes = Scene.Add<Control_Muralla_Desaparece_Gnomos>("MurallaGnomos");
+        gnomes.activarDesaparecer = gnomes.swDesaparece = true;
+        gnomes.muro = Scene.Add<BoxCollider>("MuroGnomos").transform;
+        Engine.Run(5.5f);
+        Assert.False(beach.muro.collider.enabled);
+        Assert.False(gnomes.muro.collider.enabled);
+    }
 }
