@@ -147,13 +147,14 @@ public class Control_Ataque_Magico : MonoBehaviour {
 					if( distancia < distMaxEnemigo)// Si es que esta lo suficientemente cerca del enemigo
 					if( distancia < mejorDistancia)// Si es que es mas cerca que otro enemigo
 					if( angle < anguloMaxEnemigo){
-						posEnemigo = ua.transform;
-						mejorDistancia = distancia;
-						
 						// --------- CONTROL DE linea entre  Player y enemigo -------------- (RayCast){{{
+						// The ray runs from the shot to the target and leaves out the Player layer and the
+						// target's own; a target with something in between is not taken.
 							
-							if(Physics.Raycast(transform.position,transform.position-posEnemigo.position,mejorDistancia,capaPlayer))// No considera esta linea al omitir by capaPlayer
-								posEnemigo = null;
+							if(!Physics.Raycast(transform.position,dirToTarget,distancia,~(1 << capaPlayer | 1 << ua.layer))){// No considera esta linea al omitir by capaPlayer
+								posEnemigo = ua.transform;
+								mejorDistancia = distancia;
+							}
 							
 						// -------------------}}}
 						

@@ -134,15 +134,17 @@ public class Control_Ataque_Player : MonoBehaviour {
 					if( distancia < distMaxEnemigo)// Si es que esta lo suficientemente cerca del enemigo
 					if( distancia < mejorDistancia)// Si es que es mas cerca que otro enemigo
 					if( angle < anguloMaxEnemigo){
-						posEnemigo = ua.transform;
-						mejorDistancia = distancia;
 						
 						
 						// --------- CONTROL de linea entre  Player y enemigo -------------- (RayCast){{{
+						// The ray runs from the shot to the target and leaves out the Enemigo layer and the
+						// target's own; a target with something in between is not taken.
 							
 						
-							if(Physics.Raycast(transform.position,transform.position-posEnemigo.position,mejorDistancia,capaEnemigo))// No considera esta linea al omitir by capaEnemigo
-								posEnemigo = null;
+							if(!Physics.Raycast(transform.position,dirToTarget,distancia,~(1 << capaEnemigo | 1 << ua.layer))){// No considera esta linea al omitir by capaEnemigo
+								posEnemigo = ua.transform;
+								mejorDistancia = distancia;
+							}
 							
 						// -------------------}}}
 						

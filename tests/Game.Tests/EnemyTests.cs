@@ -230,6 +230,20 @@ public class EnemyTests
     }
 
     [Fact]
+    public void EnemyShotDoesNotHomeOnTheHeroBehindAWall()
+    {
+        Scene.New();
+        BoxCollider hero = Scene.Add<BoxCollider>("Chilpilla", 10.1f, 0, 1.6f);
+        hero.tag = "Player"; hero.gameObject.layer = LayerMask.NameToLayer("Player");
+        Scene.Add<BoxCollider>("Muro", 10, 0, 0.8f).size = new Vector3(2, 2, 0.1f);
+        Control_Ataque_Player shot = Scene.Fill(Scene.Add<Control_Ataque_Player>("Magia", 10, 0, 0));
+        On<Rigidbody>(shot).velocity = new Vector3(0, 0, 4);
+        shot.VelSeguimiento = 1;
+        Engine.Frame();
+        Assert.Equal(new Vector3(0, 0, 4), shot.rigidbody.velocity);
+    }
+
+    [Fact]
     public void InvuncheTurnsThrowsALogOrRockAndShowsHitsDefenceAndDeath()
     {
         Scene.New();

@@ -219,6 +219,14 @@ public class HeroTests
         Assert.True(Vector3.Distance(tiro.transform.position, cerca.position) < 1);
         Engine.Run(5);
         Assert.True(tiro == null);
+        // With the enemies on their layer behind a wall, the next shot flies straight on.
+        cerca.gameObject.layer = lejos.gameObject.layer = LayerMask.NameToLayer("Enemigo");
+        Scene.Add<BoxCollider>("Muro", 0, 1, 3).size = new Vector3(6, 2, 0.2f);
+        tiro = Scene.Fill(Scene.Add<Control_Ataque_Magico>("Tiro", 0, 1, 0));
+        tiro.distMaxEnemigo = 10; tiro.anguloMaxEnemigo = 30;
+        tiro.gameObject.AddComponent<Rigidbody>().velocity = Vector3.forward * 5;
+        Engine.Frame();
+        Assert.Equal(Vector3.forward * 5, tiro.rigidbody.velocity);
     }
 
     [Fact]
