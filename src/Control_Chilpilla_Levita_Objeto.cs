@@ -596,10 +596,16 @@ public class Control_Chilpilla_Levita_Objeto : MonoBehaviour
 			ParticulaObjeto.Play();
 			GameObject objOriginal = objeto;
 
+			// The old clone is taken off its object first, so a copy of the same object does not
+			// hold it; the new clone loses the tag, so a new search does not list it.
 			if (objClon)
+			{
+				objClon.transform.parent = null;
 				Destroy(objClon);
+			}
 
 			objClon = Instantiate(objOriginal) as GameObject;
+			objClon.tag = "Untagged";
 
 			objClon.transform.parent = objOriginal.gameObject.transform;
 			objClon.transform.position = objOriginal.transform.position;

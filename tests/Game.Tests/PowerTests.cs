@@ -107,6 +107,13 @@ public class PowerTests
         Engine.Run(0.1f);
         Assert.True(caja.rigidbody.useGravity);
         Assert.False(caja.collider.isTrigger);
+        // Stepping sideways over the only object keeps one highlight copy; a new search lists only the object.
+        Input.SetButton("Jump", false);
+        Input.SetAxis("Horizontal", 1); Engine.Run(0.5f); Input.SetAxis("Horizontal", 0);
+        Assert.Equal(3, caja.GetComponentsInChildren(typeof(Transform)).Length);
+        lev.SetBuscaObjetoLevita(); Engine.Run(0.3f);
+        Input.SetAxis("Horizontal", 1); Engine.Frame(); Input.SetAxis("Horizontal", 0);
+        Assert.Same(caja, lev.GetObjetoTomado());
         Object.Destroy(lev);
         Engine.Frame();
         Assert.Equal(5, lev.estadoLevitaObjeto);
