@@ -589,8 +589,9 @@ public class Control_Chilpilla_Movimiento : MonoBehaviour {
 					auxTiempoSalto -=Time.deltaTime;
 					// While in the air the flag is only set back to grounded after auxTiempoSalto
 					// runs out, so the raycast cannot cancel a jump in its first half second. The
-					// ray starts deltaCentroPersonajeY above the pivot and reaches 0.2 below it.
-					if(auxTiempoSalto <=0 && Physics.Raycast(transform.position + transform.up * deltaCentroPersonajeY, -transform.up, deltaCentroPersonajeY+0.2f, capaPlayer))
+					// ray starts deltaCentroPersonajeY above the pivot and reaches 0.2 below it; it
+					// sees every layer but the Player layer.
+					if(auxTiempoSalto <=0 && Physics.Raycast(transform.position + transform.up * deltaCentroPersonajeY, -transform.up, deltaCentroPersonajeY+0.2f, ~(1 << capaPlayer)))
 					{				
 							estadoChilpilla.isGrounded =true;
 					}
@@ -620,7 +621,7 @@ public class Control_Chilpilla_Movimiento : MonoBehaviour {
 				}
 				//Aplica una velocidad para evitar que se quede encajado entre cuerpos
 				if(estadoColisionAire == true && estadoChilpilla.jumping == false && estadoChilpilla.inAir == true && auxTiempoSalto <=0){
-				rigidbody.AddRelativeForce(10*rigidbody.mass * vectorColision.normalized , ForceMode.Force);
+				rigidbody.AddForce(10*rigidbody.mass * vectorColision.normalized , ForceMode.Force);
 				vectorColision = Vector3.zero;
 				estadoColisionAire=false;
 				Debug.Log( Time.realtimeSinceStartup + "Aplica fuerza colision en aire 2");

@@ -138,6 +138,20 @@ public class HeroTests
         Assert.False(anim.applyRootMotion);
         Assert.Equal(mov.jumpSpeed / hero.rigidbody.mass, hero.rigidbody.velocity.y, 1);
         Assert.True(hero.rigidbody.velocity.x > 0);
+        // It lands on an enemy's back (the Enemigo layer); once that goes and movement is held, a wall
+        // touched in mid-air pushes it away from the wall.
+        Input.SetButton("Jump", false); Input.SetAxis("Vertical", 0);
+        GameObject.Find("Piso").transform.position = Vector3.down * 50;
+        hero.transform.position = Vector3.zero; hero.rigidbody.velocity = Vector3.zero;
+        Transform enemigo = Scene.Add<BoxCollider>("Enemigo", 0, -0.5f, 0).transform;
+        enemigo.gameObject.layer = LayerMask.NameToLayer("Enemigo");
+        Engine.Run(0.6f);
+        Assert.True(hero.isGrounded && !hero.jumping);
+        enemigo.position = Vector3.down * 50; mov.bloqueoMovimiento = true;
+        Engine.Frame();
+        Scene.Add<BoxCollider>("Muro", 1, 1, 0);
+        Engine.Run(0.1f);
+        Assert.True(hero.rigidbody.velocity.x < -0.1f && Mathf.Abs(hero.rigidbody.velocity.z) < 0.01f);
     }
 
     [Fact]
