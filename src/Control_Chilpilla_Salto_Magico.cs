@@ -67,12 +67,15 @@ public class Control_Chilpilla_Salto_Magico : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-
+        // Keeps a press made in a frame with no physics step for the next FixedUpdate.
+        if (Input.GetButtonDown("Jump"))
+            salto = true;
     }
 
     public void FixedUpdate()
     {
         PoderSaltoMagico();
+        salto = false;
     }
 
 
@@ -100,7 +103,7 @@ public class Control_Chilpilla_Salto_Magico : MonoBehaviour
             return;
         }
         // guarda 5 de energia
-        if (Input.GetButtonDown("Jump") && etapaSaltoMagico == 1)
+        if ((salto || Input.GetButtonDown("Jump")) && etapaSaltoMagico == 1)
         {
 
             // Costs poderOcupado energy, 5 by default, at the moment of jumping.
