@@ -301,8 +301,11 @@ public class Control_Ataque_Butas_Piratas : MonoBehaviour {
 						ataque = 0;
 						// Setting encuentro false sends both back to the approach phase toward a
 						// point offset diagonally by coordePerse; flipping the sign alternates the
-						// side each time.
+						// side each time. startRelojEspera keeps them from meeting again until one
+						// reaches that point.
 						targetActual = new Vector3(target.position.x - coordePerse,target.position.y,target.position.z - coordePerse);
+						agente1.destination = targetActual;
+						agente2.destination = targetActual;
 						coordePerse *= -1;
 						
 						encuentro = false;
@@ -360,6 +363,7 @@ public class Control_Ataque_Butas_Piratas : MonoBehaviour {
 			// last destination and speed.
 			if(distancia >= distanciaCorrer){// Si es mayor de distancia debe correr hacia target
 					agente1.destination = targetActual;
+					agente1.speed = velAgentCorrer1;
 					animController1.SetBool("Run",true);
 					animController1.speed = velAnimacionRun1;
 			}
@@ -373,6 +377,7 @@ public class Control_Ataque_Butas_Piratas : MonoBehaviour {
 				agente1.Stop();
 				animController1.SetBool("Run",false);
 				animController1.SetBool("Walk",false);
+				startRelojEspera = false;
 			}
 			
 			
@@ -382,8 +387,8 @@ public class Control_Ataque_Butas_Piratas : MonoBehaviour {
 			distancia = Vector3.Distance(transforms1.position,transforms2.position);
 			
 			// Reaching fighting range from either side starts the duel for both, since encuentro
-			// is shared.
-			if(distancia < distanciaPelea){
+			// is shared; after an escape, only once a fighter has reached the new point.
+			if(distancia < distanciaPelea && !startRelojEspera){
 				animController1.SetBool("Run",false);
 				animController1.SetBool("Walk",false);
 				agente1.Stop();
@@ -408,6 +413,7 @@ public class Control_Ataque_Butas_Piratas : MonoBehaviour {
 			
 			if(distancia >= distanciaCorrer){
 				agente2.destination = targetActual;
+				agente2.speed = velAgentCorrer2;
 				animController2.SetBool("Run",true);
 				animController2.speed = velAnimacionRun2;
 			}
@@ -421,6 +427,7 @@ public class Control_Ataque_Butas_Piratas : MonoBehaviour {
 				agente2.Stop();
 				animController2.SetBool("Run",false);
 				animController2.SetBool("Walk",false);
+				startRelojEspera = false;
 			}
 			
 			
@@ -429,7 +436,7 @@ public class Control_Ataque_Butas_Piratas : MonoBehaviour {
 			// Si es que ya esta cerca del otro se pone bkn
 			distancia = Vector3.Distance(transforms1.position,transforms2.position);
 			
-			if(distancia < distanciaPelea){
+			if(distancia < distanciaPelea && !startRelojEspera){
 				agente2.Stop();
 				animController2.SetBool("Run",false);
 				animController2.SetBool("Walk",false);
