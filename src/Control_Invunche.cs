@@ -94,8 +94,6 @@ public class Control_Invunche : MonoBehaviour
 			// target y is 3.
 			itp=miPlayer.position+(transform.position.y-miPlayer.position.y)*Vector3.up; //orienta el invunche hacia el jugador solo en el plano horizontal
 			transform.LookAt(itp);
-			// The head aims 2 units above the player's pivot.
-			animador.SetLookAtPosition(miPlayer.position+Vector3.up*2);
 		}
 		
 		// The throw fires once auxTiempoLanzar drops below zero, which is tiempoLanzar seconds
@@ -123,6 +121,16 @@ public class Control_Invunche : MonoBehaviour
 		}
 		// The timer keeps falling even while nothing is held. It is reset on every grab.
 		auxTiempoLanzar-=Time.deltaTime;              
+	}
+	// The head aims 2 units above the player's pivot; the Animator takes look-at only in its IK
+	// callback.
+	public virtual void OnAnimatorIK(int capa)
+	{
+		if(miPlayer)
+		{
+			animador.SetLookAtWeight(1);
+			animador.SetLookAtPosition(miPlayer.position+Vector3.up*2);
+		}
 	}
 	public virtual void Rotar() //activa la animacion de rotacion y el gruñido
 	{

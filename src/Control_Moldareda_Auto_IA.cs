@@ -77,8 +77,8 @@ public class Control_Moldareda_Auto_IA : MonoBehaviour
 			AnimatorMoldareda.SetBool("Movimiento",true);
 		}
 		// On reaching the point, it returns to state 1 so a fresh destination is picked next
-		// frame.
-		if(estado==2&&agenteNav.remainingDistance<0.1f) //ha llegado a la posición
+		// frame. The check waits a frame after the destination is set, until the path is found.
+		else if(estado==2&&agenteNav.remainingDistance<0.1f) //ha llegado a la posición
 			estado=1; //vuelve a calcular la trayectoria			
 		if(estadoMoldareda.GetVidaActual()>=1&&estado>0) //si tiene vida y ha empezado la persecución se dirige al destino
 		{

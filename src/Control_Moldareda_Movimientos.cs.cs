@@ -158,8 +158,8 @@ public class Control_Moldareda_Movimientos : MonoBehaviour {
 			estado =3;
 		}
 				
-			// 3-Caminando a destino
-			if(estado ==3){		
+			// 3-Caminando a destino (from the frame after the spot is chosen, once its path is found)
+			else if(estado ==3){		
 			
 				factor_tiempo_camina-=Time.deltaTime;
 				
@@ -255,9 +255,6 @@ public class Control_Moldareda_Movimientos : MonoBehaviour {
 			
 			//Mira a la Chilpilla
 				if(estadoMoldareda.GetVidaActual()>=1 && estado  > 0){
-					animador.SetLookAtPosition(target.position);
-					// Look-at weight is clamped by the Animator to 0..1, so 2 acts as full weight.
-					animador.SetLookAtWeight (2);
 					Quaternion rotacionMirada = transform.rotation;
 					rotacionMirada.x = 0;
 					transform.rotation = rotacionMirada;
@@ -268,7 +265,14 @@ public class Control_Moldareda_Movimientos : MonoBehaviour {
 			
 		}
 			
-			
+		// The head's look-at is taken by the Animator only in its IK callback.
+		public virtual void OnAnimatorIK (int capa){
+			if(estadoMoldareda.GetVidaActual()>=1 && estado  > 0){
+				animador.SetLookAtPosition(target.position);
+				// Look-at weight is clamped by the Animator to 0..1, so 2 acts as full weight.
+				animador.SetLookAtWeight (2);
+			}
+		}
 			
 		
 		public virtual  void  UpdateCamina (){

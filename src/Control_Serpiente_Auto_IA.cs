@@ -37,6 +37,7 @@ public class Control_Serpiente_Auto_IA : MonoBehaviour {
 			this.animador.SetBool ("damage",true);
 			this.estadoSerpiente.AplicaDagno (1);
 			this.rigidbody.isKinematic = false;
+			this.transform.gameObject.tag ="Enemigo";
 			this.estado =5;
 			
 		}
@@ -100,11 +101,12 @@ public class Control_Serpiente_Auto_IA : MonoBehaviour {
 				}
 			}
 			// EstadoNav is never reset, so after the first lunge every idle frame re-enables the
-			// agent that the lunge just disabled.
-			if (this.EstadoNav == 1 ) this.agenteNav.enabled = true;
+			// agent, which a lunge cut short by a hit leaves off; a lunge starting this frame keeps
+			// it off.
+			if (this.EstadoNav == 1 && this.estado != 6) this.agenteNav.enabled = true;
 		}
 		
-		if (this.estado == 2){
+		else if (this.estado == 2){
 			this.animador.SetBool ("ataque",false);
 			this.animador.SetInteger ("movimiento",0);
 			this.animador.SetBool ("damage",false);
@@ -113,7 +115,8 @@ public class Control_Serpiente_Auto_IA : MonoBehaviour {
 			this.Desactivar ();
 		}
 		
-		if (this.estado == 4){
+		// A destination is read from the frame after it is set, once its path is found.
+		else if (this.estado == 4){
 			this.auxTiempoMov += Time.deltaTime;
 			if (this.auxTiempoMov > this.tiempoMov || this.agenteNav.remainingDistance < 0.1f ) this.estado = 1;
 		}

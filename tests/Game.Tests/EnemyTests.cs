@@ -189,7 +189,7 @@ public class EnemyTests
         Engine.Frame();
         sn.Activar();
         Engine.Frame();
-        Assert.True(an.GetBool("ataque") && sn.tag == "Damage");
+        Assert.True(an.GetBool("ataque") && sn.tag == "Damage" && !ag.enabled);
         Engine.Run(1);
         Assert.True(Vector3.Distance(sn.transform.position, hero.position + Vector3.up) < 0.2f);
         sn.factorAtaque = 0; sn.factorCambio = 1;
@@ -202,8 +202,11 @@ public class EnemyTests
         an.Play("CapaBase.serpiente_Damage", 0);
         Engine.Frame();
         Assert.Equal(1, sn.estado);
+        sn.factorCambio = 0; sn.factorAtaque = 1; hero.position = sn.transform.position + Vector3.forward;
+        Engine.Frame();
+        Assert.Equal("Damage", sn.tag);
         Shoot(sn);
-        Assert.True(an.GetBool("muerte") && !sn.activo && !ag.enabled);
+        Assert.True(an.GetBool("muerte") && !sn.activo && !ag.enabled && sn.tag == "Enemigo");
     }
 
     [Fact]
