@@ -320,11 +320,11 @@ private int i;
 	   _animArana.SetBool("Descanso",false);
 	  }
 	  nav.destination=arra[i].position;
-	  caminar1.Play();
+	  if(!caminar1.isPlaying) caminar1.Play();
 	}else{//SI ESTA EN SEGUIMIENTO
 	  if (estado.GetVidaActual()>0){
 	  	nav.destination=objetivo.position;
-		 caminar1.Play();
+		 if(!caminar1.isPlaying) caminar1.Play();
 	  }
 	  float distpun=Vector3.Distance(objetivo.position, this.transform.position);
 	  if(distpun<=distAtaque && estado.GetVidaActual()>0 && _animChilpilla.GetBool("Defensa")==false){
@@ -361,7 +361,7 @@ private int i;
 	  // Between attack range and distPersigue, the spider keeps chasing.
 	  if(distpun>distAtaque && distpun<=distPersigue && estado.GetVidaActual()>0){
 	   _animArana.SetBool("Caminar",true);
-	   caminar1.Play();
+	   if(!caminar1.isPlaying) caminar1.Play();
 	   _animArana.SetBool("Ataque",false);
 	   nav.destination=objetivo.position;
 	  }
@@ -404,7 +404,7 @@ private int i;
    	if (state==2){_animArana.SetBool("Caminar",true);}
    	if (state==3){_animArana.SetBool("Descanso",true);}
    	_animArana.SetBool("Dano",false);
-    _animArana.SetBool("Descanso",false);
+    _animArana.SetBool("Descanso",state==3);
     nav.Resume();
    }
   }
@@ -413,7 +413,7 @@ private int i;
    seguimiento=false;
    nav.destination= arra[i].position;
    _animArana.SetBool("Caminar",true);
-   caminar2.Play();
+   if(!caminar2.isPlaying) caminar2.Play();
   }
  }
  //Funcion al detectar un collider

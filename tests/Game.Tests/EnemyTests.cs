@@ -108,7 +108,7 @@ public class EnemyTests
         ar.arra = new[] { Scene.Add<Transform>("P0", 0, 0, 4), Scene.Add<Transform>("P1", 4, 0, 4) };
         Scene.Fill(ar);
         Engine.Run(1.5f);
-        Assert.Equal(ar.arra[1].position, ar.nav.destination);
+        Assert.True(ar.arra[1].position == ar.nav.destination && ar.caminar1.time > 1);
         hero.position = ar.transform.position + new Vector3(0, 0, -3);
         Engine.Run(1);
         Vector3 p = ar.transform.position;
