@@ -104,12 +104,13 @@ public class Control_Duende_Malo  : MonoBehaviour
 		{
 			auxTiempo = 0;
 			actualTiempoPoderVel += Time.deltaTime;
-			// Cancelling jumps to the fade stage. Starting avancePoder at 0.5 makes the Stop in
-			// stage 3 happen immediately.
+			// Cancelling jumps to the fade stage once. Starting avancePoder at 0.5 makes the Stop
+			// in stage 3 happen immediately.
 			if(desaparece){
 				actualTiempoPoderVel = tiempoPoderVel;
 				etapaLanza = 3;
 				avancePoder = 0.5f;
+				desaparece = false;
 			}
 			if(actualTiempoPoderVel >= tiempoPoderVel && tempMagia)
 			{
@@ -149,14 +150,14 @@ public class Control_Duende_Malo  : MonoBehaviour
 						avancePoder = 0;
 					}
 					// The orb plays on 0.5 s, then stops emitting, and is destroyed 0.5 s after
-					// that. avancePoder keeps counting past 0.5 in stage 4, so the total is about
-					// 1 s.
+					// that; avancePoder restarts at 0 for stage 4, so the total is about 1 s.
 					if(etapaLanza == 3){
 						avancePoder += Time.deltaTime;
 						if(avancePoder >= 0.5f)
 						{
 							tempMagia.Stop();
 							etapaLanza = 4;			
+							avancePoder = 0;
 						}					
 					}
 					if(etapaLanza == 4){

@@ -51,10 +51,11 @@ public class CoordinatesChallengeTests
         Scene.Fill(d);
     }
 
-    // Waits for the elf to ready its spell (an orb in its hand), then reads the target shown.
+    // Waits for the elf to ready its spell (an orb in its hand), then reads the target shown a frame later.
     int[] Target()
     {
         for (int i = 0; i < 40 && elf.huesoMano.childCount == 0; i++) Engine.Run(0.5f);
+        Engine.Frame();
         MatchCollection m = Regex.Matches(d.guiCoordenada.text, "-?[0-9]+");
         return new[] { int.Parse(m[0].Value), int.Parse(m[1].Value) };
     }
