@@ -47,7 +47,7 @@ public class Control_Personaje_Enemigo : MonoBehaviour
 	{
 		// The Animator lives on the miPersonaje child, not on this object; Update returns early
 		// while either is missing.
-		this.animador = (Animator)(this.miPersonaje.GetComponent ( typeof (Animator ) ) );
+		if (this.miPersonaje) this.animador = (Animator)(this.miPersonaje.GetComponent ( typeof (Animator ) ) );
 		this.golpeado = false;
 		if (usaNavmesh && this.objetivo && this.objetoAgente){
 			// A separate NavMeshAgent copy is spawned and steered toward the target; this body
@@ -129,6 +129,7 @@ public class Control_Personaje_Enemigo : MonoBehaviour
 			this.deltaPos = this.transform.position;
 			this.estaCaminando = false;
 			this.atacando = false;
+			this.transform.tag = this.tagEnemigo;
 		}
 		else {
 			// A hit is applied once per Update: one point of damage, then golpeado is cleared;
@@ -160,7 +161,7 @@ public class Control_Personaje_Enemigo : MonoBehaviour
 			distancia=0;
 			this.auxDelayEntreAtaque += Time.deltaTime;
 			
-			distancia = Vector3.Distance (this.transform.position , this.objetivo.position );
+			distancia = this.objetivo ? Vector3.Distance (this.transform.position , this.objetivo.position ) : float.PositiveInfinity;
 			
 			if ( this.distanciaSeguir < distancia ){
 				this.animador.SetBool ("Caminar",false );
@@ -198,7 +199,7 @@ public class Control_Personaje_Enemigo : MonoBehaviour
 					
 					if ( this.animador.IsInTransition (0)==false && this.estadoAnimacion.nameHash == this.ataqueEstado  ) this.animador.SetBool ("Ataque",false );
 					
-					if (this.usaNavmesh && this.objetivo && this.animador.IsInTransition (0)==false){
+					if (this.usaNavmesh && this.objetivo && this.agenteNav && this.animador.IsInTransition (0)==false){
 						if (this.estadoAnimacion.nameHash == this.descansoEstado || this.estadoAnimacion.nameHash == this.caminarEstado  ){
 							if (this.agenteNav.enabled == si) this.agenteNav.destination = this.objetivo.position;
 							float distanciaAgente;
