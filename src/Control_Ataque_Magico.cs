@@ -131,9 +131,9 @@ public class Control_Ataque_Magico : MonoBehaviour {
 				
 				Transform posEnemigo = null;// Donde se guardara el enemigo mas primero
 				float mejorDistancia = Mathf.Infinity;
-				foreach(GameObject ua in enemigos)
+				foreach(GameObject enemigo in enemigos)
 				{
-					Vector3 posActual = ua.transform.position;
+					Vector3 posActual = enemigo.transform.position;
 					float distancia = Vector3.Distance(transform.position,posActual);
 					
 					Vector3 dirToTarget = posActual - transform.position;
@@ -151,8 +151,8 @@ public class Control_Ataque_Magico : MonoBehaviour {
 						// The ray runs from the shot to the target and leaves out the Player layer and the
 						// target's own; a target with something in between is not taken.
 							
-							if(!Physics.Raycast(transform.position,dirToTarget,distancia,~(1 << capaPlayer | 1 << ua.layer))){// No considera esta linea al omitir by capaPlayer
-								posEnemigo = ua.transform;
+							if(!Physics.Raycast(transform.position,dirToTarget,distancia,~(1 << capaPlayer | 1 << enemigo.layer))){// No considera esta linea al omitir by capaPlayer
+								posEnemigo = enemigo.transform;
 								mejorDistancia = distancia;
 							}
 							

@@ -121,9 +121,9 @@ public class Control_Ataque_Player : MonoBehaviour {
 				
 				Transform posEnemigo = null;// Donde se guardara el enemigo mas primero
 				float mejorDistancia = Mathf.Infinity;
-				foreach(GameObject ua in enemigos)
+				foreach(GameObject enemigo in enemigos)
 				{
-					Vector3 posActual = ua.transform.position;// En la posicion que estaba
+					Vector3 posActual = enemigo.transform.position;// En la posicion que estaba
 					float distancia = Vector3.Distance(transform.position,posActual);
 					
 					Vector3 dirToTarget = posActual - transform.position;// En linea y en vez de direccion uso un posible direccion //Solucion ... Direccion dinamica
@@ -141,8 +141,8 @@ public class Control_Ataque_Player : MonoBehaviour {
 						// target's own; a target with something in between is not taken.
 							
 						
-							if(!Physics.Raycast(transform.position,dirToTarget,distancia,~(1 << capaEnemigo | 1 << ua.layer))){// No considera esta linea al omitir by capaEnemigo
-								posEnemigo = ua.transform;
+							if(!Physics.Raycast(transform.position,dirToTarget,distancia,~(1 << capaEnemigo | 1 << enemigo.layer))){// No considera esta linea al omitir by capaEnemigo
+								posEnemigo = enemigo.transform;
 								mejorDistancia = distancia;
 							}
 							
