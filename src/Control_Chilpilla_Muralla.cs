@@ -190,27 +190,27 @@ public class Control_Chilpilla_Muralla : MonoBehaviour {
 
         if (estadoMurallaMagia == 2)
         {
-            float tmp1, tmp2;
-            tmp1 = Input.GetAxisRaw("Horizontal");
-            tmp2 = Input.GetAxisRaw("Vertical");
+            float horizontal, vertical;
+            horizontal = Input.GetAxisRaw("Horizontal");
+            vertical = Input.GetAxisRaw("Vertical");
             // swHoriz and swVert act as repeat delays: a held arrow changes a side by 0.5 at most
             // once every 0.25 seconds instead of every frame.
-            if (swHoriz < 0 && tmp1 < 0)
+            if (swHoriz < 0 && horizontal < 0)
             {
                 anchoChilpilla -= 0.5f;
                 swHoriz = 0.25f;
             }
-            if (swHoriz < 0 && tmp1 > 0)
+            if (swHoriz < 0 && horizontal > 0)
             {
                 anchoChilpilla += 0.5f;
                 swHoriz = 0.25f;
             }
-            if (swVert < 0 && tmp2 < 0)
+            if (swVert < 0 && vertical < 0)
             {
                 altoChilpilla -= 0.5f;
                 swVert = 0.25f;
             }
-            if (swVert < 0 && tmp2 > 0)
+            if (swVert < 0 && vertical > 0)
             {
                 altoChilpilla += 0.5f;
                 swVert = 0.25f;
@@ -304,7 +304,7 @@ public class Control_Chilpilla_Muralla : MonoBehaviour {
         if (estadoMurallaMagia == 4)
         {
             // Target height is the vertical gap between the top and bottom segments.
-            float posFinal = rectArriba.transform.position.y - rectAbajo.transform.position.y;
+            float alturaFinal = rectArriba.transform.position.y - rectAbajo.transform.position.y;
             Vector3 posFinal2 = Posicion_Rectangulo.transform.position + Vector3.up * altoChilpilla / 2;
             // Height grows 1.2 units per second and the centre rises half of that, keeping the
             // base in place while it grows.
@@ -314,7 +314,7 @@ public class Control_Chilpilla_Muralla : MonoBehaviour {
             // height.
             estadoChilpilla.bloqueaCambioPoder = true;
 
-            if (Muralla_Final.transform.localScale.y >= posFinal)
+            if (Muralla_Final.transform.localScale.y >= alturaFinal)
             {
                 // Rigidbody stays kinematic and without gravity until stage 6, so the wall does
                 // not move before release.
