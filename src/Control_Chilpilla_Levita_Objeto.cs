@@ -501,18 +501,18 @@ public class Control_Chilpilla_Levita_Objeto : MonoBehaviour
 						}
 					}
 
-					Control_Detecta_Colision tempDetectaColision;
+					Control_Detecta_Colision detectaColision;
 
-					tempDetectaColision = objDestacado.gameObject.GetComponent(typeof(Control_Detecta_Colision)) as Control_Detecta_Colision;
+					detectaColision = objDestacado.gameObject.GetComponent(typeof(Control_Detecta_Colision)) as Control_Detecta_Colision;
 					// Assumes the held object carries Control_Detecta_Colision. Without it, this
 					// line throws.
-					if (tempDetectaColision.estado_colision == true)
+					if (detectaColision.estado_colision == true)
 					{
 						suma_lugar_colision++;
 					}
 					else
 					{
-						if (tempDetectaColision.estado_colision == false)
+						if (detectaColision.estado_colision == false)
 						{
 							vector_Lugar_sin_colision_camara = objDestacado.transform.position;
 							float Distance = Vector3.Distance(vector_Lugar_sin_colision, objDestacado.transform.position);
@@ -525,7 +525,7 @@ public class Control_Chilpilla_Levita_Objeto : MonoBehaviour
 					}
 					// The object must collide on two frames in a row before it is snapped back,
 					// which filters out single-frame contacts.
-					if (tempDetectaColision.estado_colision == true && suma_lugar_colision == 2)
+					if (detectaColision.estado_colision == true && suma_lugar_colision == 2)
 					{
 						suma_lugar_colision = 0;
 						vector_lugar = vector_Lugar_sin_colision;
@@ -565,20 +565,20 @@ public class Control_Chilpilla_Levita_Objeto : MonoBehaviour
 		{
 			return;
 		}
-		GameObject objetoNuevo;
-		objetoNuevo = listaObjetos[lugarobjeto] as GameObject;
-		if (objetoNuevo)
+		GameObject objSoltado;
+		objSoltado = listaObjetos[lugarobjeto] as GameObject;
+		if (objSoltado)
 		{
-			objetoNuevo.rigidbody.useGravity = true;
+			objSoltado.rigidbody.useGravity = true;
 			// The particle system is detached first so it is not left parented to objClon when the
 			// clone is destroyed.
 			ParticulaObjeto.transform.parent = null;
 			ParticulaObjeto.Stop();
-			CambiaColliderTriggerObjeto(objetoNuevo, false);
-			objetoNuevo.rigidbody.constraints = RigidbodyConstraints.FreezePositionX | RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotation;
-			objetoNuevo.transform.position = new Vector3(objetoNuevo.transform.position.x,
-			                                             objetoNuevo.transform.position.y - .001f,
-			                                             objetoNuevo.transform.position.z);
+			CambiaColliderTriggerObjeto(objSoltado, false);
+			objSoltado.rigidbody.constraints = RigidbodyConstraints.FreezePositionX | RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotation;
+			objSoltado.transform.position = new Vector3(objSoltado.transform.position.x,
+			                                            objSoltado.transform.position.y - .001f,
+			                                            objSoltado.transform.position.z);
 			tipo_poder = 0;
 			estadoLevitaObjeto = 1;
 			// The highlight clone is removed only when the selected object still exists.
@@ -594,7 +594,6 @@ public class Control_Chilpilla_Levita_Objeto : MonoBehaviour
 		if (objeto && ParticulaObjeto)
 		{
 			ParticulaObjeto.Play();
-			GameObject objOriginal = objeto;
 
 			// The old clone is taken off its object first, so a copy of the same object does not
 			// hold it; the new clone loses the tag, so a new search does not list it.
@@ -604,11 +603,11 @@ public class Control_Chilpilla_Levita_Objeto : MonoBehaviour
 				Destroy(objClon);
 			}
 
-			objClon = Instantiate(objOriginal) as GameObject;
+			objClon = Instantiate(objeto) as GameObject;
 			objClon.tag = "Untagged";
 
-			objClon.transform.parent = objOriginal.gameObject.transform;
-			objClon.transform.position = objOriginal.transform.position;
+			objClon.transform.parent = objeto.gameObject.transform;
+			objClon.transform.position = objeto.transform.position;
 			// The clone has its rigidbody and collider removed so it does not collide with, or get
 			// pushed by, the object it overlays.
 			Destroy(objClon.rigidbody);
@@ -628,9 +627,9 @@ public class Control_Chilpilla_Levita_Objeto : MonoBehaviour
 	{
 		if (Objeto)
 		{
-			foreach (Collider element in Objeto.GetComponentsInChildren(typeof(Collider)))
+			foreach (Collider colisionador in Objeto.GetComponentsInChildren(typeof(Collider)))
 			{
-				element.isTrigger = estado;
+				colisionador.isTrigger = estado;
 			}
 		}
 	}
@@ -643,13 +642,13 @@ public class Control_Chilpilla_Levita_Objeto : MonoBehaviour
 			// materials are fully recoloured.
 			rend.material = mat;
 			int i = 0;
-			Material[] materials = rend.materials;
+			Material[] materiales = rend.materials;
 			while (i < rend.materials.Length)
 			{
-				materials[i] = mat;
+				materiales[i] = mat;
 				i++;
 			}
-			rend.materials = materials;
+			rend.materials = materiales;
 		}
 	}
 
@@ -660,9 +659,9 @@ public class Control_Chilpilla_Levita_Objeto : MonoBehaviour
 	public void CambiaMaterialObjeto(Transform transf, Material mat)
 	{
 		CambiaMaterialRenderer(transf.renderer, mat);
-		foreach (Transform elementTransform in transf)
+		foreach (Transform hijo in transf)
 		{
-			CambiaMaterialObjeto(elementTransform, mat);
+			CambiaMaterialObjeto(hijo, mat);
 		}
 	}
 
