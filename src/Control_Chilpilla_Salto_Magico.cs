@@ -84,7 +84,7 @@ public class Control_Chilpilla_Salto_Magico : MonoBehaviour
     /// </summary>
     public void EjecutarSaltoMagico(float v, float h)
     {
-        Vector3 tmp;
+        Vector3 nuevaPosicion;
         float distanciaPosiciones;
         float a;
         float f = 0;
@@ -94,7 +94,7 @@ public class Control_Chilpilla_Salto_Magico : MonoBehaviour
         float x;
         float z;
 
-        LineRenderer draw = objetoSaltoMagicoRuta.GetComponent("LineRenderer") as LineRenderer;
+        LineRenderer lineaRuta = objetoSaltoMagicoRuta.GetComponent("LineRenderer") as LineRenderer;
 
         // With no power left the jump cannot run and the power is reset to 0.
         if (estadoChilpilla.GetPoderActual() <= 0)
@@ -150,18 +150,18 @@ public class Control_Chilpilla_Salto_Magico : MonoBehaviour
 
             distanciaActualSaltoMagico = 0;
 
-            tmp = posicionSaltoMagico;
+            nuevaPosicion = posicionSaltoMagico;
 
             // The camera's vertical part is removed so aiming moves the target across the ground
             // only.
-            tmp += Vector3.Normalize(miCamara.forward * v - Vector3.up * miCamara.forward.y * v) * factorMovSaltoMagico;
-            tmp += Vector3.Normalize(miCamara.right * h - Vector3.up * miCamara.right.y * h) * factorMovSaltoMagico;
+            nuevaPosicion += Vector3.Normalize(miCamara.forward * v - Vector3.up * miCamara.forward.y * v) * factorMovSaltoMagico;
+            nuevaPosicion += Vector3.Normalize(miCamara.right * h - Vector3.up * miCamara.right.y * h) * factorMovSaltoMagico;
 
             // Moves past distanciaMaximaSalto are refused and the target is pulled slightly back
             // toward the character.
-            if (Vector3.Distance(transform.position, tmp) < distanciaMaximaSalto)
+            if (Vector3.Distance(transform.position, nuevaPosicion) < distanciaMaximaSalto)
             {
-                posicionSaltoMagico = tmp;
+                posicionSaltoMagico = nuevaPosicion;
             }
             else
             {
@@ -199,7 +199,7 @@ public class Control_Chilpilla_Salto_Magico : MonoBehaviour
                 
              
               
-                draw.SetPosition((int) z, transform.position + objetoSaltoMagicoRuta.forward * i + objetoSaltoMagicoRuta.up * t);
+                lineaRuta.SetPosition((int) z, transform.position + objetoSaltoMagicoRuta.forward * i + objetoSaltoMagicoRuta.up * t);
             }
         
             x = (-1 / f);
@@ -220,7 +220,7 @@ public class Control_Chilpilla_Salto_Magico : MonoBehaviour
 
                 
 
-                draw.SetPosition((int) z, transform.position + objetoSaltoMagicoRuta.forward * i + objetoSaltoMagicoRuta.up * t);
+                lineaRuta.SetPosition((int) z, transform.position + objetoSaltoMagicoRuta.forward * i + objetoSaltoMagicoRuta.up * t);
                 }
             
             
@@ -295,7 +295,7 @@ public class Control_Chilpilla_Salto_Magico : MonoBehaviour
     public void PoderSaltoMagico()
     {
 
-        TrailRenderer line = transform.GetComponent("TrailRenderer") as TrailRenderer;
+        TrailRenderer estela = transform.GetComponent("TrailRenderer") as TrailRenderer;
 
         // Outside the power and with no jump in progress, only the distance panel is hidden and
         // the unit cleared.
@@ -352,8 +352,8 @@ public class Control_Chilpilla_Salto_Magico : MonoBehaviour
 
             // Trail grows ten units per second up to about 5 in flight and shrinks twice as fast
             // after landing; the jump ends once it reaches 0.
-            if(line.time < 5)
-             line.time= line.time + Time.deltaTime * 10 ;
+            if(estela.time < 5)
+             estela.time= estela.time + Time.deltaTime * 10 ;
 
             animador.SetBool("saltoMagico", true);
             estadoChilpilla.bloqueaCambioPoder = true;
@@ -363,9 +363,9 @@ public class Control_Chilpilla_Salto_Magico : MonoBehaviour
             objetoSaltoMagicoBase.gameObject.SetActive(false);
             objetoSaltoMagicoRuta.gameObject.SetActive(false);
             animador.SetBool("saltoMagico", false);
-            if (line.time > 0)
-                line.time = line.time - Time.deltaTime * 20;
-            if (line.time <= 0)
+            if (estela.time > 0)
+                estela.time = estela.time - Time.deltaTime * 20;
+            if (estela.time <= 0)
             {
 
                 estadoChilpilla.bloqueaCambioPoder = false;
