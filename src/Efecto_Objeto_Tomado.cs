@@ -24,7 +24,6 @@ public class Efecto_Objeto_Tomado : MonoBehaviour
     
     public virtual void Update ()
     {
-        Boolean _true = true;
         // The position is reapplied every frame, so the effect stays at the captured point even if
         // its parent moves.
         transform.position = posicion;
@@ -40,7 +39,7 @@ public class Efecto_Objeto_Tomado : MonoBehaviour
             emision1.emit = true;
             emision2.emit = true;
         }
-        else if(tiempo < 0 && emision1.emit == _true && emision2.emit == _true)
+        else if(tiempo < 0 && emision1.emit == true && emision2.emit == true)
         {
             emision1.emit = false;
             emision2.emit = false;

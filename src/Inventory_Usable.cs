@@ -74,7 +74,6 @@ public class Inventory_Usable : MonoBehaviour
     // Update is called once per frame
     public virtual void Update()
     {
-        bool z = true;
         // Bobbing runs only while untouched on Default. Once taken, used or moved off Default, the
         // object spins instead.
         if (transform.gameObject.layer == this.capaDefault && !this.inventariado && !this.usado )
@@ -86,9 +85,8 @@ public class Inventory_Usable : MonoBehaviour
             {
                 cicloTemp = 0;
             }
-            float y = this.alturaI + Mathf.Sin(cicloTemp) * this.variacion;
             Vector3 v = transform.position;
-            v.y = y;
+            v.y = this.alturaI + Mathf.Sin(cicloTemp) * this.variacion;
             transform.position = v;
         }
         else
@@ -96,7 +94,7 @@ public class Inventory_Usable : MonoBehaviour
             this.transform.Rotate(Vector3.up + Vector3.forward + Vector3.left);
             // The dialog call repeats every frame until Gui_General.swDialogo reports it open. The
             // layer change and camera placement come first so imagenObjeto shows this object.
-            if( this.swMensaje == z )
+            if( this.swMensaje )
             {
                 this.CambiaCapa(null, this.capaMensaje);
                 // The camera sits one unit along -Z and faces the object.
@@ -112,18 +110,18 @@ public class Inventory_Usable : MonoBehaviour
                     Gui_General.MostrarDialogo((long)this.tiempoMensaje, this.imagenObjeto, this.textoMensaje, this.permiteSalir, this.permiteBloqueo);
                 }
             }
-            if (Gui_General.swDialogo == z && this.swMensaje == z)
+            if (Gui_General.swDialogo && this.swMensaje)
             {
                 this.swMensaje = false;
             }
             // Nothing is finalised until the dialog has closed and the message flag is cleared.
             if (!Gui_General.swDialogo && !this.swMensaje)
             {
-                if (this.inventariado == z)
+                if (this.inventariado)
                 {
                     this.CambiaCapa(null, this.capaInventario);
                 }
-                if (this.usado == z)
+                if (this.usado)
                 {
                     GameObject.Destroy(this.transform.gameObject);
                 }
@@ -142,9 +140,7 @@ public class Inventory_Usable : MonoBehaviour
         // magiaTomado must be assigned and carry Efecto_Objeto_Tomado. Otherwise activarEmision is
         // called on null.
         Transform efecto = (Transform)UnityEngine.Object.Instantiate(this.magiaTomado);
-        Efecto_Objeto_Tomado efectoTomado = null;
-        object t = efecto.GetComponent("Efecto_Objeto_Tomado");
-        efectoTomado = t as Efecto_Objeto_Tomado;
+        Efecto_Objeto_Tomado efectoTomado = efecto.GetComponent("Efecto_Objeto_Tomado") as Efecto_Objeto_Tomado;
         efectoTomado.activarEmision(transform.gameObject);
         this.inventariado = true;
         // No collider means the pickup cannot be triggered again.
@@ -169,9 +165,7 @@ public class Inventory_Usable : MonoBehaviour
         }
         this.swMensaje = true;
         Transform efecto = (Transform)UnityEngine.Object.Instantiate(this.magiaTomado);
-        Efecto_Objeto_Tomado efectoTomado = null;
-        object t = efecto.GetComponent("Efecto_Objeto_Tomado");
-        efectoTomado = t as Efecto_Objeto_Tomado;
+        Efecto_Objeto_Tomado efectoTomado = efecto.GetComponent("Efecto_Objeto_Tomado") as Efecto_Objeto_Tomado;
         efectoTomado.activarEmision(transform.gameObject);
         if ( collider )
         {
@@ -205,21 +199,18 @@ public class Inventory_Usable : MonoBehaviour
     
     public virtual void Usar()
     {
-        bool z = true;
         if ( particleSystem )
         {
             particleSystem.Stop();
         }
         // With usarImagenMensaje off no dialog opens, so Update destroys the object as soon as no
         // other dialog is showing.
-        if ( this.usarImagenMensaje == z )
+        if ( this.usarImagenMensaje )
         {
             this.swMensaje = true;
         }
         Transform efecto = (Transform)UnityEngine.Object.Instantiate(this.magiaTomado);
-        Efecto_Objeto_Tomado efectoTomado = null;
-        object t = efecto.GetComponent("Efecto_Objeto_Tomado");
-        efectoTomado = t as Efecto_Objeto_Tomado;
+        Efecto_Objeto_Tomado efectoTomado = efecto.GetComponent("Efecto_Objeto_Tomado") as Efecto_Objeto_Tomado;
         efectoTomado.activarEmision(transform.gameObject);
         this.usado = true;
         if ( collider )
@@ -246,8 +237,8 @@ public class Inventory_Usable : MonoBehaviour
         IEnumerator hijos = UnityRuntimeServices.GetEnumerator(objeto.transform);
         while (hijos.MoveNext())
         {
-            Transform child = (hijos.Current as Transform);
-            CambiaCapa(child.gameObject, capa);
+            Transform hijo = (hijos.Current as Transform);
+            CambiaCapa(hijo.gameObject, capa);
         }
     }
     
