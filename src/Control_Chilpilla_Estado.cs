@@ -175,18 +175,12 @@ public class Control_Chilpilla_Estado : MonoBehaviour {
 
 				// Both x and z scale grow from 0 toward 1 as estadoRevivir counts down. If
 				// tiempoRevivir is 0 (Start sets it so), the division gives NaN or infinity.
-				float aux = 1-(estadoRevivir/tiempoRevivir);
-
 				Vector3 escala = this.transform.localScale;
-				escala.x = aux;
+				escala.x = 1-(estadoRevivir/tiempoRevivir);
 				this.transform.localScale = escala;
 
-				float aux2 = 1-(estadoRevivir/tiempoRevivir);
-
-
-
 				escala = this.transform.localScale;
-				escala.z = aux2;
+				escala.z = 1-(estadoRevivir/tiempoRevivir);
 				this.transform.localScale = escala;
 
 				estadoRevivir-=Time.deltaTime;
@@ -259,14 +253,12 @@ public class Control_Chilpilla_Estado : MonoBehaviour {
 				if(poderActual == 0){
 					// With no power selected, the x and z parts of the rotation quaternion are
 					// zeroed directly. The result is not renormalised.
-					int aux2 = 0;
 					Quaternion rotacion = transform.rotation;
-					rotacion.x =  aux2;
+					rotacion.x = 0;
 					transform.rotation = rotacion;
 
-					int aux =0 ;
 					rotacion = transform.rotation;
-					rotacion.z =  aux;
+					rotacion.z = 0;
 					transform.rotation = rotacion;
 				}
 

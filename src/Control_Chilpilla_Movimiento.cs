@@ -169,13 +169,11 @@ public class Control_Chilpilla_Movimiento : MonoBehaviour {
 				animador.SetBool("Cayendo",true);
 				animador.SetBool("Piso",false);
 				//ajusta las velocidades en el eje Z y X
-				float vZ = ultimaVelocidad.z;
 				Vector3 vZVector = rigidbody.velocity;
-				vZVector.z = vZ;
+				vZVector.z = ultimaVelocidad.z;
 				rigidbody.velocity = vZVector;
-				float vX = ultimaVelocidad.x;
 				Vector3 vXVector = rigidbody.velocity;
-				vXVector.x = vX;
+				vXVector.x = ultimaVelocidad.x;
 				rigidbody.velocity = vXVector;
 			//Esta en aire
 			}else if(estadoChilpilla.jumping == true || estadoChilpilla.inAir==true)
@@ -187,13 +185,11 @@ public class Control_Chilpilla_Movimiento : MonoBehaviour {
 					animador.SetBool("Piso",false);
 						// Adds a small push in the facing direction each step, scaled by
 						// deltaTime, as a light form of air control.
-						float vZ2 = rigidbody.velocity.z + transform.forward.z * Time.deltaTime;
 						Vector3 vZVector2 = rigidbody.velocity;
-						vZVector2.z = vZ2;
+						vZVector2.z = rigidbody.velocity.z + transform.forward.z * Time.deltaTime;
 						rigidbody.velocity = vZVector2;
-						float vX2 = rigidbody.velocity.x + transform.forward.x * Time.deltaTime;
 						Vector3 vXVector2 = rigidbody.velocity;
-						vXVector2.x = vX2;
+						vXVector2.x = rigidbody.velocity.x + transform.forward.x * Time.deltaTime;
 						rigidbody.velocity = vXVector2;
 				}
 			}
@@ -272,9 +268,8 @@ public class Control_Chilpilla_Movimiento : MonoBehaviour {
 			{
 				// The heading is the camera yaw plus the angle from the input, so pushing forward
 				// always moves away from the camera.
-				float tempAngulo = miCamara.eulerAngles.y + angulo;
 				Vector3 tempVectorRotacion = transform.eulerAngles;
-				tempVectorRotacion.y= tempAngulo;
+				tempVectorRotacion.y= miCamara.eulerAngles.y + angulo;
 				transform.eulerAngles = tempVectorRotacion;
 			}else if(estadoChilpilla.isGrounded==true)
 			{//Para que gire el personaje junto con la camara
