@@ -27,8 +27,7 @@ public class Control_Direccion_Personaje : MonoBehaviour
 	
 	public virtual void Update()
 	{
-		bool verdadero = true;
-		if(EstadoActivacion == verdadero){
+		if(EstadoActivacion == true){
 			// caminando a lugar
 			if(EstadoAnimacion == 0){
 				AgentePersonaje.destination = Target_Personaje.transform.position;
