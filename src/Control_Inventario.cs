@@ -362,10 +362,6 @@ public class Control_Inventario : MonoBehaviour
 	
 	public void Update()
 	{
-		//Verificar Estado Botones!
-		bool swBotonVerdadero = true;
-		bool swBotonFalso = false;
-		
 		//Recorre las Paginaciones!
 		for(int i=0; i <= listaPaginacion.Length - 1; i++)
 		{
@@ -409,7 +405,7 @@ public class Control_Inventario : MonoBehaviour
 			swMuestra = true;
 			swMuestraCamUsa = true;
 		}
-		else if(Input.GetButtonDown("Fire4") && swMuestra == swBotonVerdadero)
+		else if(Input.GetButtonDown("Fire4") && swMuestra == true)
 		{
 			Time.timeScale = 1;
 			swMuestra = false;
@@ -419,7 +415,7 @@ public class Control_Inventario : MonoBehaviour
 		}
 	
 		//Controles Horizontales
-		else if(Input.GetButtonDown("Fire6") && swMuestra == swBotonVerdadero)
+		else if(Input.GetButtonDown("Fire6") && swMuestra == true)
 		{
 			//Mueve la Posicion de Camara Dependiendo del Caso!
 			if(lugar_horizonte == 1)
@@ -441,7 +437,7 @@ public class Control_Inventario : MonoBehaviour
 				swMuestraCamCon = false;
 			}
 		}
-		else if(Input.GetButtonDown("Fire5") && swMuestra == swBotonVerdadero)
+		else if(Input.GetButtonDown("Fire5") && swMuestra == true)
 		{
 			//Mueve la Posicion de Camara Dependiendo del Caso!
 			if(lugar_horizonte == 1)
@@ -465,7 +461,7 @@ public class Control_Inventario : MonoBehaviour
 		}
 		
 		//Mover El Cursos de Seleccion Horizontal
-		else if(movHorizontal > 0.1f  && swMuestra == swBotonVerdadero && lugar_horizonte == 1 && TiempoEsperaMov < 0)
+		else if(movHorizontal > 0.1f  && swMuestra == true && lugar_horizonte == 1 && TiempoEsperaMov < 0)
 		{
 			TiempoEsperaMov = 0.2f;
 			
@@ -479,7 +475,7 @@ public class Control_Inventario : MonoBehaviour
 				ir_abajo = false;
 			}
 		}
-		else if(movHorizontal < -0.1f && swMuestra == swBotonVerdadero && lugar_horizonte == 1 && TiempoEsperaMov < 0)
+		else if(movHorizontal < -0.1f && swMuestra == true && lugar_horizonte == 1 && TiempoEsperaMov < 0)
 		{
 			TiempoEsperaMov = 0.2f;
 			
@@ -500,7 +496,7 @@ public class Control_Inventario : MonoBehaviour
 		}
 	
 		//Mover Cursos Lateral Habilidades!
-		else if(movHorizontal > 0.1f  && swMuestra == swBotonVerdadero && lugar_horizonte == 2 && TiempoEsperaMov < 0)
+		else if(movHorizontal > 0.1f  && swMuestra == true && lugar_horizonte == 2 && TiempoEsperaMov < 0)
 		{
 			TiempoEsperaMov = 0.2f;
 		
@@ -511,7 +507,7 @@ public class Control_Inventario : MonoBehaviour
 				lugar_invent_hab++;
 			}
 		}
-		else if(movHorizontal < -0.1f  && swMuestra == swBotonVerdadero && lugar_horizonte == 2 && TiempoEsperaMov < 0)
+		else if(movHorizontal < -0.1f  && swMuestra == true && lugar_horizonte == 2 && TiempoEsperaMov < 0)
 		{
 			TiempoEsperaMov = 0.2f;
 		
@@ -522,7 +518,7 @@ public class Control_Inventario : MonoBehaviour
 		}
 	
 		//Mover Cursos Lateral Conocimiento!
-		else if(movHorizontal > 0.1f  && swMuestra == swBotonVerdadero && lugar_horizonte == 3 && TiempoEsperaMov < 0)
+		else if(movHorizontal > 0.1f  && swMuestra == true && lugar_horizonte == 3 && TiempoEsperaMov < 0)
 		{
 			TiempoEsperaMov = 0.2f;
 		
@@ -531,7 +527,7 @@ public class Control_Inventario : MonoBehaviour
 				lugar_invent_con++;
 			}
 		}
-		else if(movHorizontal < -0.1f  && swMuestra == swBotonVerdadero && lugar_horizonte == 3 && TiempoEsperaMov < 0)
+		else if(movHorizontal < -0.1f  && swMuestra == true && lugar_horizonte == 3 && TiempoEsperaMov < 0)
 		{
 			TiempoEsperaMov = 0.2f;
 		
@@ -542,7 +538,7 @@ public class Control_Inventario : MonoBehaviour
 		}
 		
 		//Mover El Cursor De Seleccion Vertical
-		else if(movVertical > 0.1f  && swMuestra == swBotonVerdadero  && lugar_horizonte == 1 && TiempoEsperaMov < 0)
+		else if(movVertical > 0.1f  && swMuestra == true  && lugar_horizonte == 1 && TiempoEsperaMov < 0)
 		{
 			TiempoEsperaMov = 0.2f;
 			
@@ -570,7 +566,7 @@ public class Control_Inventario : MonoBehaviour
 			//Verifica las Flechas de Apoyo!
 			verificaFlechas();
 		}
-		else if(movVertical < -0.1f && swMuestra == swBotonVerdadero && lugar_horizonte == 1 && TiempoEsperaMov < 0)
+		else if(movVertical < -0.1f && swMuestra == true && lugar_horizonte == 1 && TiempoEsperaMov < 0)
 		{
 			TiempoEsperaMov = 0.2f;
 			
@@ -600,7 +596,7 @@ public class Control_Inventario : MonoBehaviour
 		}
 
 		//Boton para Usar el Objeto del Inventario - Solamente para Panel de Usables
-		else if(Input.GetButtonDown("Jump") && swMuestra == swBotonVerdadero && lugar_horizonte == 1)
+		else if(Input.GetButtonDown("Jump") && swMuestra == true && lugar_horizonte == 1)
 		{
 			Debug.Log(listaObjetos.Count);
 			
@@ -734,27 +730,27 @@ public class Control_Inventario : MonoBehaviour
 		}
 		
 		//Movimiento del Plane de Seleccion Horizontal
-		if(ir_derecha == swBotonVerdadero && swMuestra == swBotonVerdadero)
+		if(ir_derecha == true && swMuestra == true)
 		{
 			planeSeleccion.position = Vector3.Lerp(planeSeleccion.position,GameObject.Find(lugar_fil+"-"+lugar_col).transform.position,RealDeltaTime*5);
 		}
-		if(ir_izquierda == swBotonVerdadero && swMuestra == swBotonVerdadero)
+		if(ir_izquierda == true && swMuestra == true)
 		{
 			planeSeleccion.position = Vector3.Lerp(planeSeleccion.position,GameObject.Find(lugar_fil+"-"+lugar_col).transform.position,RealDeltaTime*5);
 		}
 		
 		//Movimiento del Plane de Seleccion Vertical
-		if(ir_arriba == swBotonVerdadero && swMuestra == swBotonVerdadero)
+		if(ir_arriba == true && swMuestra == true)
 		{
 			planeSeleccion.position = Vector3.Lerp(planeSeleccion.position,GameObject.Find(lugar_fil+"-"+lugar_col).transform.position,RealDeltaTime*5);
 		}
-		if(ir_abajo == swBotonVerdadero && swMuestra == swBotonVerdadero)
+		if(ir_abajo == true && swMuestra == true)
 		{
 			planeSeleccion.position = Vector3.Lerp(planeSeleccion.position,GameObject.Find(lugar_fil+"-"+lugar_col).transform.position,RealDeltaTime*5);
 		}
 		
 		//Mueve Camara Inventario - Panel Usables
-		if(swMuestraCamUsa == swBotonVerdadero)
+		if(swMuestraCamUsa == true)
 		{
 			lugar_horizonte = 1;
 			
@@ -798,7 +794,7 @@ public class Control_Inventario : MonoBehaviour
 		}
 		
 		//Mueve Camara Inventario - Panel Habilidades
-		if(swMuestraCamHab == swBotonVerdadero)
+		if(swMuestraCamHab == true)
 		{
 			lugar_horizonte = 2;
 			
@@ -857,7 +853,7 @@ public class Control_Inventario : MonoBehaviour
 		}
 		
 		//Mueve Camara Inventario - Panel Conocimiento
-		if(swMuestraCamCon == swBotonVerdadero)
+		if(swMuestraCamCon == true)
 		{
 			lugar_horizonte = 3;
 			
@@ -914,7 +910,7 @@ public class Control_Inventario : MonoBehaviour
 		}
 		
 		//Activa la Camara del Inventario
-		if((swMuestra == swBotonVerdadero) && (camera.enabled == false))
+		if((swMuestra == true) && (camera.enabled == false))
 		{
 			camera.enabled = true;
 			camaraPlayer.camera.enabled = false;
@@ -925,11 +921,11 @@ public class Control_Inventario : MonoBehaviour
 			}	
 			
 			//Cambia Posicion a Usables!
-			ir_derecha = swBotonVerdadero;
+			ir_derecha = true;
 		}
 		
 		//Desactiva la Camara del Inventario
-		if((swMuestra == swBotonFalso) && (camera.enabled == swBotonVerdadero))
+		if((swMuestra == false) && (camera.enabled == true))
 		{
 			swMuestraCamUsa = false;
 			swMuestraCamHab = false;
@@ -1213,11 +1209,8 @@ public class Control_Inventario : MonoBehaviour
 	//Muestra los Objetos
 	public void OnGUI()
 	{
-		//Verificar Estado Botones!
-		bool swBotonVerdadero = true;
-		
 		//Muestra la Seleccion Usables!
-		if(swMuestra == swBotonVerdadero && lugar_horizonte == 1)
+		if(swMuestra == true && lugar_horizonte == 1)
 		{
 			Vector2 pos = camera.WorldToScreenPoint(planeSeleccion.position);
 			
@@ -1226,7 +1219,7 @@ public class Control_Inventario : MonoBehaviour
 		}
 		
 		//Muestra el Icono de la Flecha Arriba
-		if(muestra_flecha_arriba == swBotonVerdadero && swMuestra == swBotonVerdadero && lugar_horizonte == 1)
+		if(muestra_flecha_arriba == true && swMuestra == true && lugar_horizonte == 1)
 		{
 			Vector2 miFlecha;
 			miFlecha = camera.WorldToScreenPoint(lugar_flecha_arriba);
@@ -1238,7 +1231,7 @@ public class Control_Inventario : MonoBehaviour
 		}
 		
 		//Muestra el Icono de la Flecha Abajo
-		if(muestra_flecha_abajo == swBotonVerdadero && swMuestra == swBotonVerdadero && lugar_horizonte == 1)
+		if(muestra_flecha_abajo == true && swMuestra == true && lugar_horizonte == 1)
 		{
 			Vector2 miFlecha;
 			miFlecha = camera.WorldToScreenPoint(lugar_flecha_abajo);
@@ -1250,7 +1243,7 @@ public class Control_Inventario : MonoBehaviour
 		}
 		
 		//Dibuja la Textura de la Habilidad
-		if(swMuestra == swBotonVerdadero && lugar_horizonte == 2)
+		if(swMuestra == true && lugar_horizonte == 2)
 		{
 			int i;
 			i = 0;
@@ -1276,7 +1269,7 @@ public class Control_Inventario : MonoBehaviour
 		}
 		
 		//Dibuja la Textura del Conocimiento
-		if(swMuestra == swBotonVerdadero && lugar_horizonte == 3)
+		if(swMuestra == true && lugar_horizonte == 3)
 		{
 			int i;
 			i = 0;
