@@ -309,19 +309,19 @@ public class Gui_General : MonoBehaviour
 				if(delta <= 0.001f){
 		    		//Menu Sin Salir
 				    	int i1 = 0;
-				    	int MovMenuSalir = 0;
+				    	int MovMenuV = 0;
 				    	int MovMenuH = 0;
 				    	// The axis value is truncated to int, so only a full deflection (±1)
 				    	// counts as a move. The 0.1 comparisons then amount to "equals 1" and
 				    	// "equals -1".
-				    	MovMenuSalir = (int)Input.GetAxisRaw("Vertical");
+				    	MovMenuV = (int)Input.GetAxisRaw("Vertical");
 				    	MovMenuH = (int)Input.GetAxisRaw("Horizontal");
 				    	
 				    	// TiempoEsperaMov is a 0.2 s real-time delay between moves. It keeps a
 				    	// held stick from stepping through several items at once.
 				    	TiempoEsperaMov -= RealDeltaTime;
 				    	
-				    	if((MovMenuSalir > 0.1f) && (TiempoEsperaMov < 0)){
+				    	if((MovMenuV > 0.1f) && (TiempoEsperaMov < 0)){
 				    		if(!swMenuEscena){
 					    		TiempoEsperaMov = 0.2f;
 					    		// LugarMenuGeneral wraps within 0..2: up from 0 goes to 2, and
@@ -336,7 +336,7 @@ public class Gui_General : MonoBehaviour
 					    			LugarMenuGeneral -= 1;
 					    		}
 				    		}
-				    	}else if((MovMenuSalir < -0.1f) && (TiempoEsperaMov < 0)){
+				    	}else if((MovMenuV < -0.1f) && (TiempoEsperaMov < 0)){
 				    		if(!swMenuEscena){
 					    		TiempoEsperaMov = 0.2f;
 					    		if(LugarMenuGeneral == 2){
@@ -669,10 +669,10 @@ public class Gui_General : MonoBehaviour
 	    
 		// Splits on single spaces only, so repeated spaces produce empty words. A null texto
 		// throws here.
-		aTexto = texto.Split(" "[0]);
+		aTexto = texto.Split(' ');
 		objeto.text = String.Empty;
 	    for (int i = 0; i < aTexto.Length; i++){
-	        String sTexto = (aTexto[i] as String).Trim();
+	        String sTexto = aTexto[i].Trim();
 	        if (i == 0)
 	            texto_temp = sTexto;
 	        else
