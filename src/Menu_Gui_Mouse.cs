@@ -36,8 +36,8 @@ public class Menu_Gui_Mouse : MonoBehaviour
     
     public virtual void OnMouseDown()
     {
-        bool z = true;
-        if ( this.IncrementaEscena == z )
+        bool activo = true;
+        if ( this.IncrementaEscena == activo )
         {
             this.Control_Inicio_Menu.swMenuEscena = true;
         }
@@ -50,15 +50,15 @@ public class Menu_Gui_Mouse : MonoBehaviour
             }
         }
         // All three button flags have the same effect here: each raises AccionMouse.
-        if ( this.MouseBoton == z )
+        if ( this.MouseBoton == activo )
         {
             this.Control_Inicio_Menu.AccionMouse = true;
         }
-        if ( this.MouseBotonComenzar == z )
+        if ( this.MouseBotonComenzar == activo )
         {
             this.Control_Inicio_Menu.AccionMouse = true;
         }
-        if ( this.MouseBotonSalir == z )
+        if ( this.MouseBotonSalir == activo )
         {
             this.Control_Inicio_Menu.AccionMouse = true;
         }
