@@ -152,7 +152,7 @@ public class Control_Tutorial_Inicio : MonoBehaviour
 				tiempoDuracion = tutorial[0].tiempo;
 				// Counts frames, not seconds. tiempo 200 is about 3.3 s at 60 fps.
 				fatorMostrarEfecto+=1;
-				Destellar((270),(50),(170),(150),tutorial[0].destello.width,tutorial[0].destello.height,tutorial[0].cs.width,tutorial[0].cs.height);
+				Destellar(270,50,170,150,tutorial[0].destello.width,tutorial[0].destello.height,tutorial[0].cs.width,tutorial[0].cs.height);
 				MostrarVida=true;
 				if(fatorMostrarEfecto>=tiempoDuracion)
 				{
@@ -173,7 +173,7 @@ public class Control_Tutorial_Inicio : MonoBehaviour
 			{
 				tiempoDuracion = tutorial[1].tiempo;
 				fatorMostrarEfecto+=1;
-				Destellar((tutorial[1].destello.width/2)+25,(-5),(-10),(40),tutorial[1].destello.width,tutorial[1].destello.height,tutorial[1].cs.width,tutorial[1].cs.height);
+				Destellar((tutorial[1].destello.width/2)+25,-5,-10,40,tutorial[1].destello.width,tutorial[1].destello.height,tutorial[1].cs.width,tutorial[1].cs.height);
 				MostrarPoder=true;
 				if(fatorMostrarEfecto>=tiempoDuracion)
 				{
@@ -197,7 +197,7 @@ public class Control_Tutorial_Inicio : MonoBehaviour
 			{					
 				tiempoDuracion = tutorial[2].tiempo;
 				fatorMostrarEfecto+=1;
-				Destellar(((tutorial[2].destello.width/2)+26),(-37),(-10),(40),tutorial[2].destello.width,tutorial[2].destello.height,tutorial[2].cs.width,tutorial[2].cs.height);
+				Destellar((tutorial[2].destello.width/2)+26,-37,-10,40,tutorial[2].destello.width,tutorial[2].destello.height,tutorial[2].cs.width,tutorial[2].cs.height);
 				MostrarFlecha=true;
 				if(fatorMostrarEfecto>=tiempoDuracion)
 				{
@@ -229,7 +229,7 @@ public class Control_Tutorial_Inicio : MonoBehaviour
 				{
 					tiempoDuracion = tutorial[3].tiempo;
 					fatorMostrarEfecto+=1;
-					Destellar((407),(160),(0),(230),416,95,tutorial[3].cs.width,tutorial[3].cs.height);
+					Destellar(407,160,0,230,416,95,tutorial[3].cs.width,tutorial[3].cs.height);
 					MostrarDialogo=true;
 					bloqueoTutorial();
 					if(fatorMostrarEfecto>=tiempoDuracion)
@@ -268,7 +268,7 @@ public class Control_Tutorial_Inicio : MonoBehaviour
 				{
 					tiempoDuracion = tutorial[4].tiempo;
 					fatorMostrarEfecto+=1;
-					Destellar((10),(160),(-(180)),(230),426,95,tutorial[4].cs.width,tutorial[4].cs.height);
+					Destellar(10,160,-180,230,426,95,tutorial[4].cs.width,tutorial[4].cs.height);
 					MostrarMensaje=true;
 					bloqueoTutorial();
 					if(fatorMostrarEfecto>=tiempoDuracion)
@@ -305,7 +305,7 @@ public class Control_Tutorial_Inicio : MonoBehaviour
 				{
 					tiempoDuracion = tutorial[5].tiempo;
 					fatorMostrarEfecto+=1;
-					Destellar((-(105)),(50),(-(200)),(150),tutorial[5].destello.width,tutorial[5].destello.height,tutorial[5].cs.width,tutorial[5].cs.height);
+					Destellar(-105,50,-200,150,tutorial[5].destello.width,tutorial[5].destello.height,tutorial[5].cs.width,tutorial[5].cs.height);
 					MostrarMagia=true;
 					bloqueoTutorial();
 					if(fatorMostrarEfecto>=tiempoDuracion)
@@ -360,7 +360,7 @@ public class Control_Tutorial_Inicio : MonoBehaviour
 			GUI.DrawTexture(tamano,tutorial[5].cs);	
 		}
 		if(MostrarMenu){
-			GUI.DrawTexture(new Rect(-(10),-(10),(Screen.width+10),(Screen.height+10)),ControlGui.FondoMenuInferior);
+			GUI.DrawTexture(new Rect(-10,-10,Screen.width+10,Screen.height+10),ControlGui.FondoMenuInferior);
 		}
 	}
 	/// <summary>
@@ -376,21 +376,21 @@ public class Control_Tutorial_Inicio : MonoBehaviour
 		{
 			tamanoDestello.height = altoD+(Time.deltaTime*factorDestello);
 			tamanoDestello.width = anchoD+(Time.deltaTime*factorDestello);
-			tamanoDestello.x = (Screen.width /2)-(xD)-(Time.deltaTime*factorDestello);
-			tamanoDestello.y = Mathf.Floor(Screen.height)-(altoD)-(yD)+(Gui_General.posBarra)-(Time.deltaTime*factorDestello);
+			tamanoDestello.x = (Screen.width /2)-xD-(Time.deltaTime*factorDestello);
+			tamanoDestello.y = Mathf.Floor(Screen.height)-altoD-yD+Gui_General.posBarra-(Time.deltaTime*factorDestello);
 		}else{
 			tamanoDestello.height = altoD;
 			tamanoDestello.width = anchoD;
-			tamanoDestello.x = (Screen.width /2)-(xD);
-			tamanoDestello.y = Mathf.Floor(Screen.height)-(altoD)-(yD)+(Gui_General.posBarra);
+			tamanoDestello.x = (Screen.width /2)-xD;
+			tamanoDestello.y = Mathf.Floor(Screen.height)-altoD-yD+Gui_General.posBarra;
 		}else{
 			fatorMostrarEfecto = 0;
 			estado = 0;
 		}
 		tamano.height = altoM;
 		tamano.width = anchoM;
-		tamano.x = (Screen.width /2)-(xM);
-		tamano.y = Mathf.Floor(Screen.height)-(altoM)-(yM)+(Gui_General.posBarra);
+		tamano.x = (Screen.width /2)-xM;
+		tamano.y = Mathf.Floor(Screen.height)-altoM-yM+Gui_General.posBarra;
 	}
 	
 	/// <summary>
