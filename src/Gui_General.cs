@@ -304,7 +304,7 @@ public class Gui_General : MonoBehaviour
 		    	
 				// Distance also counts y and z, so MenuEscena must sit at y 0.5 and z 0. Otherwise
 				// it never comes within 0.001 of this point and the menu never accepts input.
-				delta = Vector3.Distance(MenuEscena.position,new Vector3((Lugar_Menu), 0.5f, 0));
+				delta = Vector3.Distance(MenuEscena.position,new Vector3(Lugar_Menu, 0.5f, 0));
 				// Navigation and selection are ignored until the slide-in has finished.
 				if(delta <= 0.001f){
 		    		//Menu Sin Salir
@@ -397,9 +397,8 @@ public class Gui_General : MonoBehaviour
 					    	}
 					    }
 				    	
-				    	switch(Input.GetButtonDown("Jump"))
+				    	if(Input.GetButtonDown("Jump"))
 				    	{
-				    		case true:
 				    		if(!swMenuEscena){
 						    	switch(LugarMenuGeneral){
 						    		case 0:
@@ -450,14 +449,11 @@ public class Gui_General : MonoBehaviour
 									break;
 								}
 					    	}
-				    		break;
-				    		default:
-				    		break;
 				    	}
 		    	}else{
 		    		// Eases toward the target. At 60 fps, t = 0.0167*5 ≈ 0.083, so each frame
 		    		// closes about 8% of the remaining gap.
-		    		float novo_lugar = Mathf.Lerp(MenuEscena.position.x, (Lugar_Menu), RealDeltaTime*5);
+		    		float novo_lugar = Mathf.Lerp(MenuEscena.position.x, Lugar_Menu, RealDeltaTime*5);
 		    	    Vector3 v = MenuEscena.position;
 				    v.x = novo_lugar;
 				    MenuEscena.position = v;
@@ -488,7 +484,7 @@ public class Gui_General : MonoBehaviour
 			    	guiResumenInventario.gameObject.SetActive(true);
 			    	
 					Vector3 posMenu = MenuEscena.position;
-					posMenu.x = ((Lugar_Menu)-0.5f);
+					posMenu.x = (Lugar_Menu-0.5f);
 					MenuEscena.position = posMenu;
 					DesactivaMenuEscena = false;
 					bloqueoDialogo = false;
