@@ -136,7 +136,7 @@ public class Control_Inicio_Menu : MonoBehaviour
 		float wallPaperHeightReDo = 0;
 		float wallPaperPosReDox = 0;
 		float wallPaperPosReDoy = 0;
-		float titulo_ancho = 0;
+		float centroY = 0;
 		// Integer division: on a 1920x1080 screen this yields 1, not 1.78.
 		screenRatio = Screen.width / Screen.height;
 
@@ -156,20 +156,20 @@ public class Control_Inicio_Menu : MonoBehaviour
 			wallPaperHeightReDo = 50;
 			wallPaperPosReDox = Screen.width;
 			wallPaperPosReDoy = Screen.width/2;
-			titulo_ancho = Screen.height*0.3f-wallPaperHeightReDo/2;
+			centroY = Screen.height*0.3f-wallPaperHeightReDo/2;
 			Rect insetFondo = fondoGUI.pixelInset;
 			insetFondo.x         = wallPaperPosReDoy - wallPaperPosReDox/2;
-			insetFondo.y         = titulo_ancho - wallPaperHeightReDo/2;
+			insetFondo.y         = centroY - wallPaperHeightReDo/2;
 			insetFondo.width     = (wallPaperPosReDox-Screen.width);
 			insetFondo.height     = (wallPaperHeightReDo-Screen.height);
 			fondoGUI.pixelInset = insetFondo;
 			wallPaperPosReDoy = Screen.width/2;
-			titulo_ancho = Screen.height*0.3f-25;
+			centroY = Screen.height*0.3f-25;
 			wallPaperPosReDox  = wallPaperPosReDoy - Screen.width/2;
 
 			Vector2 offsetTexto = textoGUI.pixelOffset;
 			offsetTexto.x        = wallPaperPosReDox;
-			wallPaperPosReDoy = titulo_ancho - Screen.height/2;
+			wallPaperPosReDoy = centroY - Screen.height/2;
 			offsetTexto.y        = wallPaperPosReDoy;
 			textoGUI.pixelOffset = offsetTexto;
 		}
