@@ -46,13 +46,13 @@ public class Control_Checkpoint : MonoBehaviour {
 
 
 		if(SwActivaCheck==bandera){//Captura de Datos en el Checkpoint 
-			Transform ListaActiva= listaCheck[checkActivo];
-			Control_Checkpoint_Por_Trigger ControlPuerta= ListaActiva.GetComponent("Control_Checkpoint_Por_Trigger") as Control_Checkpoint_Por_Trigger;
+			Transform CheckActual= listaCheck[checkActivo];
+			Control_Checkpoint_Por_Trigger ControlCheck= CheckActual.GetComponent("Control_Checkpoint_Por_Trigger") as Control_Checkpoint_Por_Trigger;
 
-			if(ControlPuerta.DentroDeRiel==bandera){
+			if(ControlCheck.DentroDeRiel==bandera){
 				CheckEnRiel=true;
-				RielCamara=ControlPuerta.RielCamara;
-				ArrayRielCamara=ControlPuerta.ArrayRielCamara;
+				RielCamara=ControlCheck.RielCamara;
+				ArrayRielCamara=ControlCheck.ArrayRielCamara;
 				DirecCheck = listaCheck[checkActivo].position;
 			}else
 				CheckEnRiel=false;
