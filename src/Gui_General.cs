@@ -304,24 +304,24 @@ public class Gui_General : MonoBehaviour
 		    	
 				// Distance also counts y and z, so MenuEscena must sit at y 0.5 and z 0. Otherwise
 				// it never comes within 0.001 of this point and the menu never accepts input.
-				delta = Vector3.Distance(MenuEscena.position,new Vector3((Lugar_Menu), 0.5f, 0));
+				delta = Vector3.Distance(MenuEscena.position,new Vector3(Lugar_Menu, 0.5f, 0));
 				// Navigation and selection are ignored until the slide-in has finished.
 				if(delta <= 0.001f){
 		    		//Menu Sin Salir
 				    	int i1 = 0;
-				    	int MovMenuSalir = 0;
+				    	int MovMenuV = 0;
 				    	int MovMenuH = 0;
 				    	// The axis value is truncated to int, so only a full deflection (±1)
 				    	// counts as a move. The 0.1 comparisons then amount to "equals 1" and
 				    	// "equals -1".
-				    	MovMenuSalir = (int)Input.GetAxisRaw("Vertical");
+				    	MovMenuV = (int)Input.GetAxisRaw("Vertical");
 				    	MovMenuH = (int)Input.GetAxisRaw("Horizontal");
 				    	
 				    	// TiempoEsperaMov is a 0.2 s real-time delay between moves. It keeps a
 				    	// held stick from stepping through several items at once.
 				    	TiempoEsperaMov -= RealDeltaTime;
 				    	
-				    	if((MovMenuSalir > 0.1f) && (TiempoEsperaMov < 0)){
+				    	if((MovMenuV > 0.1f) && (TiempoEsperaMov < 0)){
 				    		if(!swMenuEscena){
 					    		TiempoEsperaMov = 0.2f;
 					    		// LugarMenuGeneral wraps within 0..2: up from 0 goes to 2, and
@@ -336,7 +336,7 @@ public class Gui_General : MonoBehaviour
 					    			LugarMenuGeneral -= 1;
 					    		}
 				    		}
-				    	}else if((MovMenuSalir < -0.1f) && (TiempoEsperaMov < 0)){
+				    	}else if((MovMenuV < -0.1f) && (TiempoEsperaMov < 0)){
 				    		if(!swMenuEscena){
 					    		TiempoEsperaMov = 0.2f;
 					    		if(LugarMenuGeneral == 2){
@@ -397,9 +397,8 @@ public class Gui_General : MonoBehaviour
 					    	}
 					    }
 				    	
-				    	switch(Input.GetButtonDown("Jump"))
+				    	if(Input.GetButtonDown("Jump"))
 				    	{
-				    		case true:
 				    		if(!swMenuEscena){
 						    	switch(LugarMenuGeneral){
 						    		case 0:
@@ -450,14 +449,11 @@ public class Gui_General : MonoBehaviour
 									break;
 								}
 					    	}
-				    		break;
-				    		default:
-				    		break;
 				    	}
 		    	}else{
 		    		// Eases toward the target. At 60 fps, t = 0.0167*5 ≈ 0.083, so each frame
 		    		// closes about 8% of the remaining gap.
-		    		float novo_lugar = Mathf.Lerp(MenuEscena.position.x, (Lugar_Menu), RealDeltaTime*5);
+		    		float novo_lugar = Mathf.Lerp(MenuEscena.position.x, Lugar_Menu, RealDeltaTime*5);
 		    	    Vector3 v = MenuEscena.position;
 				    v.x = novo_lugar;
 				    MenuEscena.position = v;
@@ -488,7 +484,7 @@ public class Gui_General : MonoBehaviour
 			    	guiResumenInventario.gameObject.SetActive(true);
 			    	
 					Vector3 posMenu = MenuEscena.position;
-					posMenu.x = ((Lugar_Menu)-0.5f);
+					posMenu.x = (Lugar_Menu-0.5f);
 					MenuEscena.position = posMenu;
 					DesactivaMenuEscena = false;
 					bloqueoDialogo = false;
@@ -669,10 +665,10 @@ public class Gui_General : MonoBehaviour
 	    
 		// Splits on single spaces only, so repeated spaces produce empty words. A null texto
 		// throws here.
-		aTexto = texto.Split(" "[0]);
+		aTexto = texto.Split(' ');
 		objeto.text = String.Empty;
 	    for (int i = 0; i < aTexto.Length; i++){
-	        String sTexto = (aTexto[i] as String).Trim();
+	        String sTexto = aTexto[i].Trim();
 	        if (i == 0)
 	            texto_temp = sTexto;
 	        else
