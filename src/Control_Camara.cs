@@ -96,8 +96,6 @@ public class Control_Camara : MonoBehaviour {
 	private int EstadoCambioCamara=0;
 
 	public virtual void LateUpdate () {
-		bool bandera;
-		bandera = true;
 		// Calculamos la posición de la cámara
 		Control_Chilpilla_Salto_Magico 		 	controlMagico 		= miPersonaje.GetComponent ("Control_Chilpilla_Salto_Magico") as Control_Chilpilla_Salto_Magico;
 		Control_Chilpilla_Estado 		 		controlEstado 		= miPersonaje.GetComponent ("Control_Chilpilla_Estado") as Control_Chilpilla_Estado;
@@ -107,7 +105,7 @@ public class Control_Camara : MonoBehaviour {
 		// dropped; with one, the rail is reloaded and the camera jumps to the checkpoint so the
 		// node search starts from there.
 		if(controlEstado.cantidadVidaActual<=0 && Control_Checkpoint.VerificaCheckEnRiel() != true) SwRielCamara=false;
-		if(controlEstado.cantidadVidaActual<=0 && Control_Checkpoint.VerificaCheckEnRiel()== bandera){
+		if(controlEstado.cantidadVidaActual<=0 && Control_Checkpoint.VerificaCheckEnRiel()== true){
 			RielCamara = Control_Checkpoint.ArrayRiel();
 			SwInicioRiel=true;
 			SwRielCamara=true;

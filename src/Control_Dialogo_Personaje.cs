@@ -63,7 +63,6 @@ public class Control_Dialogo_Personaje : MonoBehaviour
 	
 	public virtual void Update()
 	{	
-		bool text = true;		
 		// While the preceding dialogue in the chain is active, this one hides its icon and does
 		// nothing else.
 		if (previusTarget != null  && previusTarget.activo){
@@ -140,7 +139,7 @@ public class Control_Dialogo_Personaje : MonoBehaviour
 				}	
 				// A new line is queued only while no dialogue box is open and the GUI is in
 				// dialogue state.
-				if(!Gui_General.swDialogo && Gui_General.estadoDialogo == text){
+				if(!Gui_General.swDialogo && Gui_General.estadoDialogo == true){
 					bool existe = false;
 					foreach (ClaseDialogo datosDialogo in listaDialogos){		
 						if(datosDialogo.hecho == 0){
@@ -159,7 +158,7 @@ public class Control_Dialogo_Personaje : MonoBehaviour
 					}	
 					// When every entry is shown, the dialogue ends. If a cutscene is assigned, it
 					// ends only after the cutscene is also done.
-					if(!existe && !Gui_General.swDialogo && Gui_General.estadoDialogo == text){		
+					if(!existe && !Gui_General.swDialogo && Gui_General.estadoDialogo == true){		
 						if(cinematica != null){
 							if(cinematica.IsDone() == true)
 								activo = false;
@@ -176,7 +175,7 @@ public class Control_Dialogo_Personaje : MonoBehaviour
 				}
 				// The timer restarts whenever a box is open, so each tiempoInicio is measured from
 				// when the previous box closed.
-				if(Gui_General.swDialogo == text)
+				if(Gui_General.swDialogo == true)
 					tiempoDialogo = 0f;
 			}		
 		}

@@ -50,8 +50,7 @@ public class Control_Puerta_Final : MonoBehaviour {
 	}
 	
 	public virtual void  AbrirPuerta (){
-		var si=true;
-		if(swEstadoPuerta == si)
+		if(swEstadoPuerta == true)
 		{
 			EstadoPuerta = 1;
 		}

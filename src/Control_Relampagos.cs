@@ -27,15 +27,13 @@ public class Control_Relampagos : MonoBehaviour {
 	
 	public virtual void Update(){
 	
-	var si=true;
-	
 	if (Control_Relampagos.estado == false  )return;
 	
 	// Chance is per frame, so the flash rate depends on frame rate; 0.1 at 60 fps gives about six
 	// starts a second.
 	if (Random.value < this.posibilidadRayo  && !this.activo ) this.activo = true;
 	
-	if (this.activo == si  ){
+	if (this.activo == true  ){
 		if ( this.luzRayo ){
 			if (this.actualDuracionLuz < this.duracionLuz  ){
 				

@@ -32,11 +32,9 @@ public class Control_Riel_Camara : MonoBehaviour {
 	
 	public virtual void Update () {
 		
-	var si=true;
-	
 		// Comparing instance IDs stops the same rail from being reassigned and restarted while the
 		// camera already uses it.
-		if( this.EsIngreso == si && this.isPlayerAct == si  && this.RielCamara.GetInstanceID () != this.ControCamaraPlayer.IDRiel  ){
+		if( this.EsIngreso == true && this.isPlayerAct == true  && this.RielCamara.GetInstanceID () != this.ControCamaraPlayer.IDRiel  ){
 			
 			// The flag is cleared after acting, so each trigger entry applies once even if the
 			// player stays inside.
@@ -51,7 +49,7 @@ public class Control_Riel_Camara : MonoBehaviour {
 			this.ControCamaraPlayer.SwInicioRiel = true;
 			
 		}else{
-			if (this.EsIngreso == false && this.isPlayerAct == si ){
+			if (this.EsIngreso == false && this.isPlayerAct == true ){
 
 				this.ControCamaraPlayer.TrasladaDetrasPlayer ();
 				this.ControCamaraPlayer.RielCamara = null;

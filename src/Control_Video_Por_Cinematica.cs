@@ -35,9 +35,8 @@ public class Control_Video_Por_Cinematica : MonoBehaviour
     
     public virtual void Update ()
     {
-        Boolean _true = true;
         // Without a cinematic and without play(), the object waits indefinitely at stage 0.
-        if(cinematica || forzar == _true)
+        if(cinematica || forzar == true)
         {
             if(!forzar)
             {

@@ -32,7 +32,6 @@ public class Efecto_Alub : MonoBehaviour
    
    	public virtual void Start ()
    	{
-   	    Boolean _true = true;
    	    activado = false;
    	    terminado = false;
    	    // estado decides the collider mode: as a trigger it starts the event, as a solid collider
@@ -41,7 +40,7 @@ public class Efecto_Alub : MonoBehaviour
    	    {
    	        collider.isTrigger = false;;
    	    }
-   	    if(collider && estado == _true)
+   	    if(collider && estado == true)
    	    {
    	        collider.isTrigger = true;;
    	    }
@@ -51,8 +50,7 @@ public class Efecto_Alub : MonoBehaviour
    	
    	public virtual void OnTriggerEnter ( Collider col)
    	{
-   	    Boolean _true = true;
-   	    if(col.gameObject.tag == "Player" && estado == _true && !terminado)
+   	    if(col.gameObject.tag == "Player" && estado == true && !terminado)
    	    {
    	        Activar();
    	    }
