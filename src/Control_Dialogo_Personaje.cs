@@ -77,10 +77,10 @@ public class Control_Dialogo_Personaje : MonoBehaviour
 			}
 			// The distance test is inclusive, so standing exactly at distanciaProximidad counts as
 			// close enough.
-			if( swProximidad &&  !activo && !((bool)(Vector3.Distance(miPersonaje.position, miPlayer.position) > distanciaProximidad)))
+			if( swProximidad &&  !activo && !(Vector3.Distance(miPersonaje.position, miPlayer.position) > distanciaProximidad))
 				activo = true;
 			if( swBoton && !activo){
-				if(!((bool)(Vector3.Distance(miPersonaje.position, miPlayer.position) > distanciaBoton))){
+				if(!(Vector3.Distance(miPersonaje.position, miPlayer.position) > distanciaBoton)){
 					estadoProximoDialogo = true;
 					localProximoDialogo = true;
 					activoBoton = true;
@@ -149,7 +149,7 @@ public class Control_Dialogo_Personaje : MonoBehaviour
 							// tiempoInicio.
 							if(!(datosDialogo.tiempoInicio >= tiempoDialogo)){
 								datosDialogo.hecho = 1;
-								Gui_General.MostrarDialogo((long)datosDialogo.tiempoDuracion,(Texture) datosDialogo.miniatura,datosDialogo.textoDialogo,false);
+								Gui_General.MostrarDialogo((long)datosDialogo.tiempoDuracion,datosDialogo.miniatura,datosDialogo.textoDialogo,false);
 								if(audio!= null && audio.clip!=null)
 									audio.PlayDelayed(3f);
 							}
@@ -184,14 +184,14 @@ public class Control_Dialogo_Personaje : MonoBehaviour
 	public virtual void OnGUI()
 	{
 		if(estadoProximoDialogo && !Gui_General.swDialogo && imagenBoton != null
-				 && (bool)(camara != null) && activoBoton && !done && !activo){
-			Vector2 posPantalla = (Vector2)camara.WorldToScreenPoint(miPersonaje.position + miPersonaje.up * ((float)(2)));
+				 && camara != null && activoBoton && !done && !activo){
+			Vector2 posPantalla = camara.WorldToScreenPoint(miPersonaje.position + miPersonaje.up * 2f);
       		// WorldToScreenPoint has its origin at the bottom, while GUI has it at the top, so y
       		// is flipped.
       		posPantalla.y = Screen.height - posPantalla.y;  
 			// The rect is offset by the full image size but drawn at 0.8 scale, so the image sits
 			// slightly right of centre.
-			GUI.DrawTexture(new Rect((posPantalla.x - (imagenBoton.width / 2)),(posPantalla.y - imagenBoton.height),((float)(imagenBoton.width) * 0.8f),((float)(imagenBoton.height) * 0.8f)),imagenBoton,ScaleMode.ScaleToFit, true);
+			GUI.DrawTexture(new Rect((posPantalla.x - (imagenBoton.width / 2)),(posPantalla.y - imagenBoton.height),(imagenBoton.width * 0.8f),(imagenBoton.height * 0.8f)),imagenBoton,ScaleMode.ScaleToFit, true);
 			if(iconoDialogo != null)
 				iconoDialogo.gameObject.SetActive(false);
 		} else if(iconoDialogo!=null && !iconoDialogo.gameObject.active && !done && !(previusTarget != null && previusTarget.activo)){
@@ -201,6 +201,6 @@ public class Control_Dialogo_Personaje : MonoBehaviour
 	
 	public static bool EstoyProximoADialogo()
 	{
-		return (bool)(estadoProximoDialogo);
+		return estadoProximoDialogo;
 	}
 }
