@@ -289,10 +289,8 @@ public	class Control_Cinematica : MonoBehaviour
 
 		CreaRuta();
 
-		Control_Chilpilla_Estado pm = null;
-
-		pm = miPlayer.GetComponent("Control_Chilpilla_Estado") as Control_Chilpilla_Estado;
-		if(pm)pm.poderActual = 0;
+		Control_Chilpilla_Estado controlEstado = miPlayer.GetComponent("Control_Chilpilla_Estado") as Control_Chilpilla_Estado;
+		if(controlEstado)controlEstado.poderActual = 0;
 		
 		nodo_actual_posicion = 0;
 		nodo_actual_posicion_obj = 0;
@@ -404,8 +402,7 @@ public	class Control_Cinematica : MonoBehaviour
 
 		}
 
-		IEnumerator points2 = Interpolate.NewCatmullRom(ubicaciones, 10, false);
-		nodes = points2;
+		nodes = Interpolate.NewCatmullRom(ubicaciones, 10, false);
 		ultima_posicion = ubicaciones[listaPosicion.Length-1];
 
 
@@ -484,8 +481,7 @@ public	class Control_Cinematica : MonoBehaviour
 
 		}
 
-		IEnumerator points_obj = Interpolate.NewCatmullRom(objetivos, 10, false);
-		nodes_obj = points_obj;
+		nodes_obj = Interpolate.NewCatmullRom(objetivos, 10, false);
 		ultima_posicion_obj = objetivos[listaObjetivo.Length-1];
 
 
