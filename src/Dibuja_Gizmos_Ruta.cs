@@ -45,13 +45,12 @@ public class Dibuja_Gizmos_Ruta : MonoBehaviour
         Vector3 inicio = ubica[0];
         it.MoveNext();
         cant_ubicacion_nodo = 0;
-        IEnumerator recorrido = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(it);
         // The first pass only counts the samples until the sequence returns to the start point;
         // that count sizes the array.
-        while (recorrido.MoveNext())
+        while (it.MoveNext())
         {
             cant_ubicacion_nodo += 1;
-            if ((Vector3) recorrido.Current == inicio)
+            if ((Vector3) it.Current == inicio)
             {
                 break;
             }
@@ -64,10 +63,9 @@ public class Dibuja_Gizmos_Ruta : MonoBehaviour
         // A second generator replays the same sequence to fill the array sized by the first pass.
         IEnumerator it2 = Interpolate.NewCatmullRom(ubica, 50, false);
         it2.MoveNext();
-        IEnumerator recorrido2 = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(it2);
-        while (recorrido2.MoveNext())
+        while (it2.MoveNext())
         {
-            Vector3 actual = (Vector3) recorrido2.Current;
+            Vector3 actual = (Vector3) it2.Current;
             id += 1;
             array_posicion[(int) id] = actual;
             if (actual == inicio)
@@ -98,10 +96,9 @@ public class Dibuja_Gizmos_Ruta : MonoBehaviour
                 Vector3 inicio = ubicaciones[0];
                 Vector3 anterior = inicio;
                 it.MoveNext();
-                IEnumerator recorrido = UnityScript.Lang.UnityRuntimeServices.GetEnumerator(it);
-                while (recorrido.MoveNext())
+                while (it.MoveNext())
                 {
-                    Vector3 actual = (Vector3) recorrido.Current;
+                    Vector3 actual = (Vector3) it.Current;
                     Gizmos.DrawLine(anterior, actual);
                     anterior = actual;
                     // Stops when the curve comes back to the first point, which also ends a
