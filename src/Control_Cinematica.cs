@@ -61,8 +61,8 @@ public	class Control_Cinematica : MonoBehaviour
 	private float[] array_posicion_elemento;
 	private float avance_esperado_nodo_posicion;
 
-	private float factor_a_t_p;
-	private float factor_nodo_t_a;
+	private float factor_tiempo_actual;
+	private float factor_tiempo_nodo;
 
 	private	Vector3[] objetivos;
 
@@ -78,9 +78,9 @@ public	class Control_Cinematica : MonoBehaviour
 	private	IEnumerator nodes_obj;
 	private Vector3 ultima_posicion_obj = Vector3.zero;
 
-	private float factor_nodo_t_a_obj;
+	private float factor_tiempo_nodo_obj;
 	private float nodo_actual_posicion_obj;
-	private float factor_a_t_p_obj;
+	private float factor_tiempo_actual_obj;
 	private float avance_acomulado_nodo_posicion_obj;
 
 	private	float distanciamaxima_obj;
@@ -89,8 +89,8 @@ public	class Control_Cinematica : MonoBehaviour
 
 		// Both lists must hold at least one item; the first item's factor_tiempo seeds the
 		// smoothed speed.
-		factor_a_t_p = listaPosicion[0].factor_tiempo;
-		factor_a_t_p_obj = listaObjetivo[0].factor_tiempo;
+		factor_tiempo_actual = listaPosicion[0].factor_tiempo;
+		factor_tiempo_actual_obj = listaObjetivo[0].factor_tiempo;
 
 		reproduciendo = false;
 		delay = 0;
@@ -152,14 +152,14 @@ public	class Control_Cinematica : MonoBehaviour
 			if (Input.GetButtonUp("Jump") && reproduciendo == true && permiteSalir)
 				Stop();
 
-			float a = 0;
-			float b = 0;
+			float nodo = 0;
+			float nodo_obj = 0;
 
-			factor_nodo_t_a = listaPosicion[(int)array_posicion_elemento[(int)nodo_actual_posicion]].factor_tiempo;
+			factor_tiempo_nodo = listaPosicion[(int)array_posicion_elemento[(int)nodo_actual_posicion]].factor_tiempo;
 
 			// Speed eases toward the node's factor by factorCambioTiempo per frame, e.g. 1 toward
 			// 2 at 0.1 gives 1.1, then 1.19.
-			factor_a_t_p = Mathf.Lerp (factor_a_t_p, factor_nodo_t_a, factorCambioTiempo);
+			factor_tiempo_actual = Mathf.Lerp (factor_tiempo_actual, factor_tiempo_nodo, factorCambioTiempo);
 
 			// A positive retardo holds the camera at this node. It is counted down inside the list
 			// item and nothing here restores it, so the hold only happens on the first playback.
@@ -173,7 +173,7 @@ public	class Control_Cinematica : MonoBehaviour
 				if (listaPosicion[(int)array_posicion_elemento[(int)nodo_actual_posicion]].factor_tiempo > 0) 
 				{
 
-					avance_acomulado_nodo_posicion += (Time.deltaTime * factor_a_t_p);
+					avance_acomulado_nodo_posicion += (Time.deltaTime * factor_tiempo_actual);
 
 				}
 				else 
@@ -185,35 +185,35 @@ public	class Control_Cinematica : MonoBehaviour
 
 				// Scan forward from the current segment for the one whose time window holds the
 				// elapsed time; elapsed time only grows, so earlier segments are never rechecked.
-				a = nodo_actual_posicion;
+				nodo = nodo_actual_posicion;
 				while (nodo_actual_posicion < cant_ubicacion_nodo - 1) 
 				{
 
-					nodo_actual_posicion = a;
-					if (avance_acomulado_nodo_posicion >= arreglo_tiempo_posi[(int)a] && avance_acomulado_nodo_posicion <= arreglo_tiempo_posi[(int)(a+1)]) 
+					nodo_actual_posicion = nodo;
+					if (avance_acomulado_nodo_posicion >= arreglo_tiempo_posi[(int)nodo] && avance_acomulado_nodo_posicion <= arreglo_tiempo_posi[(int)(nodo+1)]) 
 					{
 
-						camaraCinematica.position = Vector3.Lerp (array_posicion[(int)a], array_posicion[(int)(a+1)], ((avance_acomulado_nodo_posicion-arreglo_tiempo_posi[(int)a])/(arreglo_tiempo_posi[(int)(a+1)]-arreglo_tiempo_posi[(int)a])));
+						camaraCinematica.position = Vector3.Lerp (array_posicion[(int)nodo], array_posicion[(int)(nodo+1)], ((avance_acomulado_nodo_posicion-arreglo_tiempo_posi[(int)nodo])/(arreglo_tiempo_posi[(int)(nodo+1)]-arreglo_tiempo_posi[(int)nodo])));
 						break;
 
 					}
-					a+=1;
+					nodo+=1;
 
 
 				}
 
 				// On the last segment the camera is held on the final sample.
-				if (a == (cant_ubicacion_nodo-1)) 
+				if (nodo == (cant_ubicacion_nodo-1)) 
 				{
-					camaraCinematica.position = array_posicion[(int)(a+1)];		
+					camaraCinematica.position = array_posicion[(int)(nodo+1)];		
 				}
 
 			}
 
 			// Same stepping for the look-at target, using its own timings.
-			factor_nodo_t_a_obj = listaObjetivo[(int)array_posicion_elemento_obj[(int)nodo_actual_posicion_obj]].factor_tiempo;
+			factor_tiempo_nodo_obj = listaObjetivo[(int)array_posicion_elemento_obj[(int)nodo_actual_posicion_obj]].factor_tiempo;
 
-			factor_a_t_p_obj = Mathf.Lerp (factor_a_t_p_obj, factor_nodo_t_a_obj, factorCambioTiempo);
+			factor_tiempo_actual_obj = Mathf.Lerp (factor_tiempo_actual_obj, factor_tiempo_nodo_obj, factorCambioTiempo);
 
 			if(listaObjetivo[(int)array_posicion_elemento_obj[(int)nodo_actual_posicion_obj]].retardo > 0)
 			{
@@ -223,7 +223,7 @@ public	class Control_Cinematica : MonoBehaviour
 				if (listaObjetivo[(int)array_posicion_elemento_obj[(int)nodo_actual_posicion_obj]].factor_tiempo > 0) 
 				{
 
-					avance_acomulado_nodo_posicion_obj += (Time.deltaTime * factor_a_t_p_obj);
+					avance_acomulado_nodo_posicion_obj += (Time.deltaTime * factor_tiempo_actual_obj);
 
 				}
 				else 
@@ -233,33 +233,33 @@ public	class Control_Cinematica : MonoBehaviour
 
 				}
 
-				b = nodo_actual_posicion_obj;
+				nodo_obj = nodo_actual_posicion_obj;
 				while (nodo_actual_posicion_obj < cant_ubicacion_nodo_obj - 1) {
 
-					nodo_actual_posicion_obj = b;
-					if (avance_acomulado_nodo_posicion_obj >= arreglo_tiempo_posi_obj[(int)b] && avance_acomulado_nodo_posicion_obj <= arreglo_tiempo_posi_obj[(int)(b+1)]) 
+					nodo_actual_posicion_obj = nodo_obj;
+					if (avance_acomulado_nodo_posicion_obj >= arreglo_tiempo_posi_obj[(int)nodo_obj] && avance_acomulado_nodo_posicion_obj <= arreglo_tiempo_posi_obj[(int)(nodo_obj+1)]) 
 					{
 
-						camaraCinematica.LookAt (Vector3.Lerp (array_posicion_obj[(int)b], array_posicion_obj[(int)(b+1)], ((avance_acomulado_nodo_posicion_obj-arreglo_tiempo_posi_obj[(int)b])/(arreglo_tiempo_posi_obj[(int)(b+1)]-arreglo_tiempo_posi_obj[(int)b]))));
+						camaraCinematica.LookAt (Vector3.Lerp (array_posicion_obj[(int)nodo_obj], array_posicion_obj[(int)(nodo_obj+1)], ((avance_acomulado_nodo_posicion_obj-arreglo_tiempo_posi_obj[(int)nodo_obj])/(arreglo_tiempo_posi_obj[(int)(nodo_obj+1)]-arreglo_tiempo_posi_obj[(int)nodo_obj]))));
 						
-						Debug.DrawLine(camaraCinematica.position, Vector3.Lerp (array_posicion_obj[(int)b], array_posicion_obj[(int)(b+1)], ((avance_acomulado_nodo_posicion_obj-arreglo_tiempo_posi_obj[(int)b])/(arreglo_tiempo_posi_obj[(int)(b+1)]-arreglo_tiempo_posi_obj[(int)b]))));
+						Debug.DrawLine(camaraCinematica.position, Vector3.Lerp (array_posicion_obj[(int)nodo_obj], array_posicion_obj[(int)(nodo_obj+1)], ((avance_acomulado_nodo_posicion_obj-arreglo_tiempo_posi_obj[(int)nodo_obj])/(arreglo_tiempo_posi_obj[(int)(nodo_obj+1)]-arreglo_tiempo_posi_obj[(int)nodo_obj]))));
 						break;
 
 					}
-					b+=1;
+					nodo_obj+=1;
 
 
 				}
-				if (b == (cant_ubicacion_nodo_obj-1)) 
+				if (nodo_obj == (cant_ubicacion_nodo_obj-1)) 
 				{
-					camaraCinematica.LookAt (array_posicion_obj[(int)(b+1)]);
+					camaraCinematica.LookAt (array_posicion_obj[(int)(nodo_obj+1)]);
 				}
 
 			}
 
 			// Finishes only when both paths reach their last segment; a chained cutscene is
 			// started once, and this one stays in that state until it is done.
-			if(b >= (cant_ubicacion_nodo_obj-1) && a >= (cant_ubicacion_nodo-1))
+			if(nodo_obj >= (cant_ubicacion_nodo_obj-1) && nodo >= (cant_ubicacion_nodo-1))
 			{
 				if(continuaOtra)
 				{
@@ -321,7 +321,7 @@ public	class Control_Cinematica : MonoBehaviour
 	/// </summary>
 	public void CreaRuta () {
 
-		float c = 0;
+		float muestra = 0;
 
 		ubicaciones = new Vector3[listaPosicion.Length];
 		for (int i=0; i<listaPosicion.Length; i++)
@@ -387,13 +387,13 @@ public	class Control_Cinematica : MonoBehaviour
 			}
 
 			DistanciaEntrePosision = Vector3.Distance(pos, last);
-			c += 1;
-			array_posicion_elemento[(int)c] = posi;
-			array_posicion[(int)c] = pos;
+			muestra += 1;
+			array_posicion_elemento[(int)muestra] = posi;
+			array_posicion[(int)muestra] = pos;
 			// Time share equals length share, e.g. a 0.5 step on a 20-unit path with
 			// tiempoMaxCamara 10 adds 0.25 s. A path of zero length divides by zero.
 			avance_esperado_nodo_posicion += (DistanciaEntrePosision*tiempoMaxCamara)/DistanciaMaxima;
-			arreglo_tiempo_posi[(int)c] = avance_esperado_nodo_posicion;
+			arreglo_tiempo_posi[(int)muestra] = avance_esperado_nodo_posicion;
 			last = pos;
 
 
@@ -452,7 +452,7 @@ public	class Control_Cinematica : MonoBehaviour
 		distanciaentreposision_obj = 0;
 		avance_esperado_nodo_posicion_obj = 0;
 		// The sample counter is reused for the target path and must restart at 0.
-		c = 0;
+		muestra = 0;
 
 
 		while (point_2_obj.MoveNext()) {
@@ -469,11 +469,11 @@ public	class Control_Cinematica : MonoBehaviour
 			}
 
 			distanciaentreposision_obj = Vector3.Distance(pos_obj, last_obj);
-			c += 1;
-			array_posicion_elemento_obj[(int)c] = posi_obj;
-			array_posicion_obj[(int)c] = pos_obj;
+			muestra += 1;
+			array_posicion_elemento_obj[(int)muestra] = posi_obj;
+			array_posicion_obj[(int)muestra] = pos_obj;
 			avance_esperado_nodo_posicion_obj += (distanciaentreposision_obj*tiempoMaxObjetivo)/distanciamaxima_obj;
-			arreglo_tiempo_posi_obj[(int)c] = avance_esperado_nodo_posicion_obj;
+			arreglo_tiempo_posi_obj[(int)muestra] = avance_esperado_nodo_posicion_obj;
 			last_obj = pos_obj;
 
 			if (last_obj == start_obj)
