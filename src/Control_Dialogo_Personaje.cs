@@ -37,18 +37,13 @@ public class Control_Dialogo_Personaje : MonoBehaviour
 	public Transform nextTarget;
 	
 	[NonSerialized]
-	public static bool estadoProximoDialogo;
+	public static bool estadoProximoDialogo = false;
 	private bool localProximoDialogo;
 	private Animator animadorPlayer;
 	private Animator animadorPersonaje;
 	private float tiempoDialogo;
 	private bool swPosiciones;
 	private bool activoBoton;
-	
-	static Control_Dialogo_Personaje()
-	{
-		estadoProximoDialogo = false;
-	}
 	
 	public virtual void Start()
 	{

@@ -10,15 +10,9 @@ using UnityScript.Lang;
 public class Control_Dialogo_Por_Trigger : MonoBehaviour
 {
 	public bool done;
-	public string texto;
+	public string texto = string.Empty;
 	public Texture2D miniatura;
-	public float duracion;
-	
-	public Control_Dialogo_Por_Trigger()
-	{
-		texto = string.Empty;
-		duracion = 10f;
-	}
+	public float duracion = 10f;
 	
 	public virtual void Start()
 	{

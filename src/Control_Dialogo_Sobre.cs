@@ -11,10 +11,6 @@ public class Control_Dialogo_Sobre : MonoBehaviour
 	public Transform Aldeano;
 	public Control_Dialogo_Personaje controlPersonaje;
 	
-	public Control_Dialogo_Sobre()
-	{
-	}
-	
 	public virtual void Start()
 	{
 	}
