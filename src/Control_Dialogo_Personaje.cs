@@ -37,18 +37,13 @@ public class Control_Dialogo_Personaje : MonoBehaviour
 	public Transform nextTarget;
 	
 	[NonSerialized]
-	public static bool estadoProximoDialogo;
+	public static bool estadoProximoDialogo = false;
 	private bool localProximoDialogo;
 	private Animator animadorPlayer;
 	private Animator animadorPersonaje;
 	private float tiempoDialogo;
 	private bool swPosiciones;
 	private bool activoBoton;
-	
-	static Control_Dialogo_Personaje()
-	{
-		estadoProximoDialogo = false;
-	}
 	
 	public virtual void Start()
 	{
@@ -63,7 +58,6 @@ public class Control_Dialogo_Personaje : MonoBehaviour
 	
 	public virtual void Update()
 	{	
-		bool text = true;		
 		// While the preceding dialogue in the chain is active, this one hides its icon and does
 		// nothing else.
 		if (previusTarget != null  && previusTarget.activo){
@@ -78,10 +72,10 @@ public class Control_Dialogo_Personaje : MonoBehaviour
 			}
 			// The distance test is inclusive, so standing exactly at distanciaProximidad counts as
 			// close enough.
-			if( swProximidad &&  !activo && !((bool)(Vector3.Distance(miPersonaje.position, miPlayer.position) > distanciaProximidad)))
+			if( swProximidad &&  !activo && !(Vector3.Distance(miPersonaje.position, miPlayer.position) > distanciaProximidad))
 				activo = true;
 			if( swBoton && !activo){
-				if(!((bool)(Vector3.Distance(miPersonaje.position, miPlayer.position) > distanciaBoton))){
+				if(!(Vector3.Distance(miPersonaje.position, miPlayer.position) > distanciaBoton)){
 					estadoProximoDialogo = true;
 					localProximoDialogo = true;
 					activoBoton = true;
@@ -140,7 +134,7 @@ public class Control_Dialogo_Personaje : MonoBehaviour
 				}	
 				// A new line is queued only while no dialogue box is open and the GUI is in
 				// dialogue state.
-				if(!Gui_General.swDialogo && Gui_General.estadoDialogo == text){
+				if(!Gui_General.swDialogo && Gui_General.estadoDialogo == true){
 					bool existe = false;
 					foreach (ClaseDialogo datosDialogo in listaDialogos){		
 						if(datosDialogo.hecho == 0){
@@ -150,7 +144,7 @@ public class Control_Dialogo_Personaje : MonoBehaviour
 							// tiempoInicio.
 							if(!(datosDialogo.tiempoInicio >= tiempoDialogo)){
 								datosDialogo.hecho = 1;
-								Gui_General.MostrarDialogo((long)datosDialogo.tiempoDuracion,(Texture) datosDialogo.miniatura,datosDialogo.textoDialogo,false);
+								Gui_General.MostrarDialogo((long)datosDialogo.tiempoDuracion,datosDialogo.miniatura,datosDialogo.textoDialogo,false);
 								if(audio!= null && audio.clip!=null)
 									audio.PlayDelayed(3f);
 							}
@@ -159,7 +153,7 @@ public class Control_Dialogo_Personaje : MonoBehaviour
 					}	
 					// When every entry is shown, the dialogue ends. If a cutscene is assigned, it
 					// ends only after the cutscene is also done.
-					if(!existe && !Gui_General.swDialogo && Gui_General.estadoDialogo == text){		
+					if(!existe && !Gui_General.swDialogo && Gui_General.estadoDialogo == true){		
 						if(cinematica != null){
 							if(cinematica.IsDone() == true)
 								activo = false;
@@ -176,7 +170,7 @@ public class Control_Dialogo_Personaje : MonoBehaviour
 				}
 				// The timer restarts whenever a box is open, so each tiempoInicio is measured from
 				// when the previous box closed.
-				if(Gui_General.swDialogo == text)
+				if(Gui_General.swDialogo == true)
 					tiempoDialogo = 0f;
 			}		
 		}
@@ -185,14 +179,14 @@ public class Control_Dialogo_Personaje : MonoBehaviour
 	public virtual void OnGUI()
 	{
 		if(estadoProximoDialogo && !Gui_General.swDialogo && imagenBoton != null
-				 && (bool)(camara != null) && activoBoton && !done && !activo){
-			Vector2 posPantalla = (Vector2)camara.WorldToScreenPoint(miPersonaje.position + miPersonaje.up * ((float)(2)));
+				 && camara != null && activoBoton && !done && !activo){
+			Vector2 posPantalla = camara.WorldToScreenPoint(miPersonaje.position + miPersonaje.up * 2f);
       		// WorldToScreenPoint has its origin at the bottom, while GUI has it at the top, so y
       		// is flipped.
       		posPantalla.y = Screen.height - posPantalla.y;  
 			// The rect is offset by the full image size but drawn at 0.8 scale, so the image sits
 			// slightly right of centre.
-			GUI.DrawTexture(new Rect((posPantalla.x - (imagenBoton.width / 2)),(posPantalla.y - imagenBoton.height),((float)(imagenBoton.width) * 0.8f),((float)(imagenBoton.height) * 0.8f)),imagenBoton,ScaleMode.ScaleToFit, true);
+			GUI.DrawTexture(new Rect((posPantalla.x - (imagenBoton.width / 2)),(posPantalla.y - imagenBoton.height),(imagenBoton.width * 0.8f),(imagenBoton.height * 0.8f)),imagenBoton,ScaleMode.ScaleToFit, true);
 			if(iconoDialogo != null)
 				iconoDialogo.gameObject.SetActive(false);
 		} else if(iconoDialogo!=null && !iconoDialogo.gameObject.active && !done && !(previusTarget != null && previusTarget.activo)){
@@ -202,6 +196,6 @@ public class Control_Dialogo_Personaje : MonoBehaviour
 	
 	public static bool EstoyProximoADialogo()
 	{
-		return (bool)(estadoProximoDialogo);
+		return estadoProximoDialogo;
 	}
 }
