@@ -105,7 +105,7 @@ public class Control_Desafio_Coordenadas : MonoBehaviour
 
   public virtual void Update()
   {
-    if (this.estado == 0 && (UnityEngine.Object) this.estadoChilpilla)
+    if (this.estado == 0 && this.estadoChilpilla)
     {
       this.limite1.gameObject.SetActive(false);
       this.limite2.gameObject.SetActive(false);
@@ -117,9 +117,9 @@ public class Control_Desafio_Coordenadas : MonoBehaviour
       // Resting height of the message panel, recorded before it is raised for the first time.
       this.posInicialGUI = this.guiMensaje.position.y;
     }
-    if (this.estado == 1 && (double) UnityEngine.Vector3.Distance(this.miPersonaje.position, this.transform.position) < (double) this.distanciaActivacion)
+    if (this.estado == 1 && Vector3.Distance(this.miPersonaje.position, this.transform.position) < this.distanciaActivacion)
       this.estado = 2;
-    if (this.estado == 2 && (UnityEngine.Object) this.cinematicaInicial)
+    if (this.estado == 2 && this.cinematicaInicial)
     {
       this.cinematicaInicial.Play();
       this.miPersonaje.position = this.posInicialPersonaje.position;
@@ -133,10 +133,10 @@ public class Control_Desafio_Coordenadas : MonoBehaviour
     if (this.estado == 3)
     {
       this.auxTiempo -= UnityEngine.Time.deltaTime;
-      if ((double) this.auxTiempo <= 0.0)
+      if (this.auxTiempo <= 0.0f)
       {
         // Dialogue duration scales with text length, one unit per four characters.
-        Gui_General.MostrarDialogo((long) (this.textoInicialDuende.Length / 4), this.miniaturaDuende, this.textoInicialDuende, false);
+        Gui_General.MostrarDialogo(this.textoInicialDuende.Length / 4, this.miniaturaDuende, this.textoInicialDuende, false);
         this.AudioInicial.PlayDelayed(1);
         this.estado = 101;
       }
@@ -153,9 +153,9 @@ public class Control_Desafio_Coordenadas : MonoBehaviour
       this.FondoEjeTematico.gameObject.SetActive(true);
       // The intro image stays until TiempoImagen accumulates 10 at factorTiempoImagen per second;
       // a factor of 0 would keep it showing.
-      if ((double) this.TiempoImagen < 10.0)
+      if (this.TiempoImagen < 10.0f)
       {
-        this.TiempoImagen += (float) this.factorTiempoImagen * UnityEngine.Time.deltaTime;
+        this.TiempoImagen += this.factorTiempoImagen * Time.deltaTime;
       }
       else
       {
@@ -165,19 +165,19 @@ public class Control_Desafio_Coordenadas : MonoBehaviour
         this.estado = 102;
       }
     }
-    if (this.estado == 102 && (UnityEngine.Object) this.Video && this.cinematicaInicial.IsDone())
+    if (this.estado == 102 && this.Video && this.cinematicaInicial.IsDone())
     {
       this.controlVideoDesafio.etapa = 2;
       this.estado = 103;
     }
     if (this.estado == 103)
     {
-      UnityEngine.Debug.Log((object) RuntimeServices.op_Addition("Etapa = ", (object) this.controlVideoDesafio.etapa));
+      Debug.Log("Etapa = " + this.controlVideoDesafio.etapa);
       // The video component advances etapa itself; reaching 4 unlocks the player's movement and
       // attack again.
       if (this.controlVideoDesafio.etapa == 4)
       {
-        UnityEngine.Debug.Log((object) "Susseful");
+        Debug.Log("Susseful");
         this.ChilpillaMovimiento.bloqueoAtaque = false;
         this.ChilpillaMovimiento.bloqueoMovimiento = false;
         Gui_General.swEje = false;
@@ -192,7 +192,7 @@ public class Control_Desafio_Coordenadas : MonoBehaviour
       this.limite1.gameObject.SetActive(true);
       this.limite2.gameObject.SetActive(true);
       this.estado = 5;
-      Gui_General.MostrarMensaje((long) (this.textoInstrucciones.Length / 4), this.textoInstrucciones);
+      Gui_General.MostrarMensaje(this.textoInstrucciones.Length / 4, this.textoInstrucciones);
       this.objetoOriginalMiraPoder = this.miraPoderChilpilla.objetoMiraPoder;
       this.cantidadActual = 1;
     }
@@ -213,7 +213,7 @@ public class Control_Desafio_Coordenadas : MonoBehaviour
       // The check runs before the Lerp, so the state switches the frame after the plane comes
       // within 0.1; Lerp by deltaTime only approaches the goal, so an exact match is never waited
       // on.
-      if ((double) UnityEngine.Vector3.Distance(this.planoCartesiano.position, this.posActualPlano) < 0.100000001490116)
+      if (Vector3.Distance(this.planoCartesiano.position, this.posActualPlano) < 0.1f)
         this.estado = 7;
       this.planoCartesiano.position = UnityEngine.Vector3.Lerp(this.planoCartesiano.position, this.posActualPlano, UnityEngine.Time.deltaTime);
       this.estadoActual = false;
@@ -231,42 +231,41 @@ public class Control_Desafio_Coordenadas : MonoBehaviour
     {
       // If the player is reviving, the round is restarted from state 4, which also resets
       // cantidadActual to 1.
-      if ((double) this.estadoChilpilla.estadoRevivir > 0.0)
+      if (this.estadoChilpilla.estadoRevivir > 0.0f)
       {
         this.estado = 4;
       }
       else
       {
         this.miDuende.LookAt(this.miPersonaje.position);
-        if (this.estadoActual && (double) this.tiempoActualDesafio < (double) this.tiempoPorDesafio)
+        if (this.estadoActual && this.tiempoActualDesafio < this.tiempoPorDesafio)
         {
           this.factorGUI -= UnityEngine.Time.deltaTime;
-          if ((double) this.factorGUI < 0.0)
+          if (this.factorGUI < 0.0f)
             this.factorGUI = 0.0f;
         }
         else
         {
           this.factorGUI += UnityEngine.Time.deltaTime;
-          if ((double) this.factorGUI > 1.0)
+          if (this.factorGUI > 1f)
             this.factorGUI = 1f;
         }
-        if ((double) this.tiempoActualDesafio >= (double) this.tiempoPorDesafio)
+        if (this.tiempoActualDesafio >= this.tiempoPorDesafio)
           this.tiempoActualDesafio = this.tiempoPorDesafio;
         // The message panel sits up to 0.3 above its starting height, scaled by factorGUI from 0
         // to 1.
-        float num1 = this.posInicialGUI + this.factorGUI * 0.3f;
-        UnityEngine.Vector3 position1 = this.guiMensaje.position;
-        position1.y = num1;
-        this.guiMensaje.position = position1;
+        Vector3 posicionMensaje = this.guiMensaje.position;
+        posicionMensaje.y = this.posInicialGUI + this.factorGUI * 0.3f;
+        this.guiMensaje.position = posicionMensaje;
         // Countdown shows whole seconds left; the timer is capped at the limit above so it never
         // goes negative.
-        this.guiTiempo.text = RuntimeServices.op_Addition((object) Mathf.Floor(this.tiempoPorDesafio - this.tiempoActualDesafio), string.Empty);
+        this.guiTiempo.text = Mathf.Floor(this.tiempoPorDesafio - this.tiempoActualDesafio) + string.Empty;
         // The first cantidadAyuda rounds label the axes ("x =", "y ="); later rounds show only the
         // bare pair.
         if (this.cantidadActual <= this.cantidadAyuda)
-          this.guiCoordenada.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("(  x = ", (object) this.desafioX), "  ,  y = "), (object) this.desafioY), "  )");
+          this.guiCoordenada.text = "(  x = " + this.desafioX + "  ,  y = " + this.desafioY + "  )";
         else
-          this.guiCoordenada.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("( ", (object) this.desafioX), "  ,  "), (object) this.desafioY), "  )");
+          this.guiCoordenada.text = "( " + this.desafioX + "  ,  " + this.desafioY + "  )";
         if (this.estadoChilpilla.poderActual == 2)
         {
           this.planoCartesiano.gameObject.SetActive(true);
@@ -280,7 +279,7 @@ public class Control_Desafio_Coordenadas : MonoBehaviour
           this.objetoMiraPoder.position = UnityEngine.Vector3.Lerp(this.objetoMiraPoder.position, this.posDeseada, UnityEngine.Time.deltaTime * 5f);
           // Input is only read once the marker has nearly reached its last target cell, so holding
           // a direction moves one cell at a time instead of one per frame.
-          if ((double) UnityEngine.Vector3.Distance(this.objetoMiraPoder.position, this.posDeseada) < 0.100000001490116)
+          if (Vector3.Distance(this.objetoMiraPoder.position, this.posDeseada) < 0.1f)
           {
             if ((double) axisRaw1 > 0.100000001490116)
               this.actualX += 1f;
@@ -299,7 +298,7 @@ public class Control_Desafio_Coordenadas : MonoBehaviour
             if ((double) this.actualY > (double) this.maxY)
               this.actualY = (float) this.maxY;
           }
-          if (RuntimeServices.EqualityOperator((object) UnityRuntimeServices.GetTypeOf((object) this.movimientoChilpilla.TransformPoder()), (object) typeof (Transform)))
+          if (RuntimeServices.EqualityOperator(UnityRuntimeServices.GetTypeOf(this.movimientoChilpilla.TransformPoder()), typeof (Transform)))
           {
             Transform transform = this.movimientoChilpilla.TransformPoder();
             // Each launched power is counted once, by its instance id; without this the same
@@ -320,7 +319,7 @@ public class Control_Desafio_Coordenadas : MonoBehaviour
                 // A wrong shot jumps the timer straight to the limit, so the timeout branch below
                 // fires the counterattack this same frame.
                 this.tiempoActualDesafio = this.tiempoPorDesafio;
-                this.poderLanzadoChilpilla = (Transform) null;
+                this.poderLanzadoChilpilla = null;
               }
             }
           }
@@ -336,11 +335,11 @@ public class Control_Desafio_Coordenadas : MonoBehaviour
         {
           this.tiempoActualDesafio += UnityEngine.Time.deltaTime;
           this.estadoChilpilla.estadoMiraPoder = true;
-          if ((double) this.tiempoActualDesafio < (double) this.tiempoPorDesafio)
+          if (this.tiempoActualDesafio < this.tiempoPorDesafio)
           {
             // A new target is only drawn once the message panel has fully slid back (factorGUI at
             // 1), so the coordinate text never changes while visible.
-            if (!this.estadoActual && (double) this.factorGUI >= 1.0)
+            if (!this.estadoActual && this.factorGUI >= 1f)
             {
               this.estadoActual = true;
               // Random.Range with int arguments excludes the upper bound, hence the +1 to let
@@ -351,19 +350,19 @@ public class Control_Desafio_Coordenadas : MonoBehaviour
               // Plane X maps to negative world Z and plane Y to world Y, spaced distanciaValores
               // apart; the aim marker uses the same mapping so a hit lands on posSolucion.
               // Example: desafioX = 3, distanciaValores = 1 gives z = plane z - 3.
-              this.posSolucion.z = this.planoCartesiano.position.z - (float) this.desafioX * this.distanciaValores;
-              this.posSolucion.y = this.planoCartesiano.position.y + (float) this.desafioY * this.distanciaValores;
+              this.posSolucion.z = this.planoCartesiano.position.z - this.desafioX * this.distanciaValores;
+              this.posSolucion.y = this.planoCartesiano.position.y + this.desafioY * this.distanciaValores;
               this.posSolucion.x = this.planoCartesiano.position.x;
               this.guiMensaje.gameObject.SetActive(true);
-              UnityEngine.Debug.Log((object) "Perapra ataque");
+              Debug.Log("Perapra ataque");
             }
           }
-          else if ((double) this.tiempoActualDesafio >= (double) this.tiempoPorDesafio)
+          else if (this.tiempoActualDesafio >= this.tiempoPorDesafio)
           {
             this.estadoDuende.LanzarAtaque(this.posSolucion, this.miPersonaje);
             // Remaining count is cantidadTotal - cantidadActual + 1 because the current round was
             // not won.
-            Gui_General.MostrarMensaje((long) (this.mensajeFallo.Length / 4), (Texture) this.imagenWrong, this.mensajeFallo.Replace(this.patronQuedan, RuntimeServices.op_Addition((object) (this.cantidadTotal - this.cantidadActual + 1), string.Empty)));
+            Gui_General.MostrarMensaje(this.mensajeFallo.Length / 4, this.imagenWrong, this.mensajeFallo.Replace(this.patronQuedan, (this.cantidadTotal - this.cantidadActual + 1) + string.Empty));
             this.estado = 5;
           }
         }
@@ -388,13 +387,13 @@ public class Control_Desafio_Coordenadas : MonoBehaviour
       // Flight takes 1 / factorVelocidadPoder seconds per leg: camera to solution point, then
       // solution point to the enemy.
       this.factorAvancePoder += UnityEngine.Time.deltaTime * this.factorVelocidadPoder;
-      if ((double) this.factorAvancePoder > 1.0)
+      if (this.factorAvancePoder > 1f)
         this.factorAvancePoder = 1f;
       // The launched power may have been destroyed meanwhile; the Unity bool conversion skips
       // moving it then.
-      if ((bool) (UnityEngine.Object) this.poderLanzadoChilpilla)
+      if (this.poderLanzadoChilpilla)
         this.poderLanzadoChilpilla.position = UnityEngine.Vector3.Lerp(this.miCamara.transform.position, this.posSolucion, this.factorAvancePoder);
-      if ((double) this.factorAvancePoder >= 1.0)
+      if (this.factorAvancePoder >= 1f)
       {
         this.estado = 11;
         this.factorAvancePoder = 0.0f;
@@ -403,11 +402,11 @@ public class Control_Desafio_Coordenadas : MonoBehaviour
     if (this.estado == 11)
     {
       this.factorAvancePoder += UnityEngine.Time.deltaTime * this.factorVelocidadPoder;
-      if ((double) this.factorAvancePoder > 1.0)
+      if (this.factorAvancePoder > 1f)
         this.factorAvancePoder = 1f;
-      if ((bool) (UnityEngine.Object) this.poderLanzadoChilpilla)
+      if (this.poderLanzadoChilpilla)
         this.poderLanzadoChilpilla.position = UnityEngine.Vector3.Lerp(this.posSolucion, this.miDuende.position + UnityEngine.Vector3.up, this.factorAvancePoder);
-      if ((double) this.factorAvancePoder >= 1.0)
+      if (this.factorAvancePoder >= 1f)
       {
         this.estado = 5;
         this.factorAvancePoder = 0.0f;
@@ -417,7 +416,7 @@ public class Control_Desafio_Coordenadas : MonoBehaviour
         if (this.cantidadTotal > this.cantidadActual)
         {
           // Shown before cantidadActual is incremented, so this already counts the round just won.
-          Gui_General.MostrarMensaje((long) (this.mensajeAcierto.Length / 4), (Texture) this.imagenOk, this.mensajeAcierto.Replace(this.patronQuedan, RuntimeServices.op_Addition((object) (this.cantidadTotal - this.cantidadActual), string.Empty)));
+          Gui_General.MostrarMensaje(this.mensajeAcierto.Length / 4, this.imagenOk, this.mensajeAcierto.Replace(this.patronQuedan, (this.cantidadTotal - this.cantidadActual) + string.Empty));
           ++this.cantidadActual;
           this.limite2.gameObject.SetActive(true);
         }
@@ -431,7 +430,7 @@ public class Control_Desafio_Coordenadas : MonoBehaviour
     if (this.estado == 12)
     {
       this.auxTiempo -= UnityEngine.Time.deltaTime;
-      if ((double) this.auxTiempo <= 0.0)
+      if (this.auxTiempo <= 0.0f)
         this.estado = 13;
     }
     if (this.estado == 13)
@@ -454,9 +453,9 @@ public class Control_Desafio_Coordenadas : MonoBehaviour
     if (this.estado == 14)
     {
       this.auxTiempo -= UnityEngine.Time.deltaTime;
-      if ((double) this.auxTiempo <= 0.0)
+      if (this.auxTiempo <= 0.0f)
       {
-        Gui_General.MostrarDialogo((long) (this.mensajeFinal2.Length / 5), this.miniaturaDuende, this.mensajeFinal2, false);
+        Gui_General.MostrarDialogo(this.mensajeFinal2.Length / 5, this.miniaturaDuende, this.mensajeFinal2, false);
         this.controlMusica.Play(this.pistaNormal);
         this.estado = 15;
       }
