@@ -122,7 +122,7 @@ public class Control_Desafio_Conversion_Unidades_General : MonoBehaviour
         // This is the resting height of the distance panel. The slide-in animation in Update
         // offsets from this value, so it must be read before any animation runs.
         posInicioDistancia = objFondoDistancia.position.y;
-        if ((bool)(UnityEngine.Object)miCamara)
+        if (miCamara)
         {
             controlCamara = miCamara.GetComponent("Control_Camara_Basico") as Control_Camara_Basico;
         }
@@ -147,7 +147,7 @@ public class Control_Desafio_Conversion_Unidades_General : MonoBehaviour
         object elemento = null;
         Transform hijo = null;
         UnityEngine.Random.seed = (int)Time.realtimeSinceStartup;
-        if (estadoDesafio == 101 && (bool)ImagenEjeTematico)
+        if (estadoDesafio == 101 && ImagenEjeTematico)
         {
             Gui_General.MostrarDestelloANegro(1, false);
             Gui_General.swEje = true;
@@ -159,7 +159,7 @@ public class Control_Desafio_Conversion_Unidades_General : MonoBehaviour
             // takes 5 seconds. A factor of 0 keeps it up forever.
             if (TiempoImagen < 10f)
             {
-                TiempoImagen = TiempoImagen + (float)factorTiempoImagen * Time.deltaTime;
+                TiempoImagen = TiempoImagen + factorTiempoImagen * Time.deltaTime;
             }
             else
             {
@@ -169,7 +169,7 @@ public class Control_Desafio_Conversion_Unidades_General : MonoBehaviour
                 estadoDesafio = 102;
             }
         }
-        if (estadoDesafio == 102 && (bool)Video)
+        if (estadoDesafio == 102 && Video)
         {
             controlVideoDesafio.etapa = 2;
             estadoDesafio = 103;
@@ -416,7 +416,7 @@ public class Control_Desafio_Conversion_Unidades_General : MonoBehaviour
                 roca = hijo.GetComponent("Control_Desafio_Conversion_Unidades_Roca") as Control_Desafio_Conversion_Unidades_Roca;
                 // A candidate must be unused, strictly closer to the final stone than the current
                 // one, and no more than maxDistancia away on the ground plane.
-                if (!roca.rocaUsada && !(Vector3.Distance(rocaFinal.position - Vector3.up * rocaFinal.position.y, transfActual.position - Vector3.up * transfActual.position.y) <= Vector3.Distance(rocaFinal.position - Vector3.up * rocaFinal.position.y, hijo.position - Vector3.up * hijo.position.y)) && !(Vector3.Distance(transfActual.position - Vector3.up * transfActual.position.y, hijo.position - Vector3.up * hijo.position.y) > (float)maxDistancia))
+                if (!roca.rocaUsada && !(Vector3.Distance(rocaFinal.position - Vector3.up * rocaFinal.position.y, transfActual.position - Vector3.up * transfActual.position.y) <= Vector3.Distance(rocaFinal.position - Vector3.up * rocaFinal.position.y, hijo.position - Vector3.up * hijo.position.y)) && !(Vector3.Distance(transfActual.position - Vector3.up * transfActual.position.y, hijo.position - Vector3.up * hijo.position.y) > maxDistancia))
                 {
                     candidatas.Add(hijo);
                 }

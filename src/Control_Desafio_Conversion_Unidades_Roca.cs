@@ -67,7 +67,7 @@ public class Control_Desafio_Conversion_Unidades_Roca : MonoBehaviour
         position.y = y;
         Roca.position = position;
         Roca.rotation = Quaternion.identity;
-        if ((bool)(UnityEngine.Object)collider.attachedRigidbody)
+        if (collider.attachedRigidbody)
         {
             Debug.Log(collider.attachedRigidbody.gameObject.tag);
         }
