@@ -150,25 +150,25 @@ public class Control_Desafio_Final : MonoBehaviour
 	{
 		// World positions saved here are written back when a quiz answer is wrong, so each retry
 		// starts from the same triangle.
-		lugartrianguloDerecha = ((Component)trianguloDerecha).transform.position;
-		lugartrianguloIzquierda = ((Component)trianguloIzquierda).transform.position;
-		lugartrianguloAlto = ((Component)trianguloAlto).transform.position;
-		lugargruposEsfera = ((Component)gruposEsfera).transform.position;
+		lugartrianguloDerecha = trianguloDerecha.transform.position;
+		lugartrianguloIzquierda = trianguloIzquierda.transform.position;
+		lugartrianguloAlto = trianguloAlto.transform.position;
+		lugargruposEsfera = gruposEsfera.transform.position;
 		SetEstadoGrupoEnemigos( false );
-		((Component)ruende).gameObject.SetActive( false );
-		((Component)gruposEsfera).gameObject.SetActive( false );
-		((Component)camaraDesafio).gameObject.SetActive( false );
+		ruende.gameObject.SetActive( false );
+		gruposEsfera.gameObject.SetActive( false );
+		camaraDesafio.gameObject.SetActive( false );
 		magiaRuende.Stop();
-		((Component)FondoObjetivo).gameObject.SetActive( false );
+		FondoObjetivo.gameObject.SetActive( false );
 		// Resting height of the objective panel. Stage 21 lerps back to it and compares against
 		// it.
 		alturaFondoObjetivo = FondoObjetivo.position.y;
 		Altura_inicial_camara_desafio = camaraDesafio.localPosition.y;
-		((Component)ImagenEjeTematico).gameObject.SetActive( false );
+		ImagenEjeTematico.gameObject.SetActive( false );
 		TiempoImagen = 0;
 		// Video must carry a Control_Video_Desafio, since stages 102 and 103 write and read its
 		// etapa.
-		controlVideoDesafio = (Control_Video_Desafio)((Component)Video).gameObject.GetComponent( typeof( Control_Video_Desafio ) );
+		controlVideoDesafio = (Control_Video_Desafio)Video.gameObject.GetComponent( typeof( Control_Video_Desafio ) );
 	}
 
 	/// <summary>
@@ -179,7 +179,7 @@ public class Control_Desafio_Final : MonoBehaviour
 	{
 		foreach ( Transform enemigo in grupoEnemigos )
 		{
-			((Component)enemigo).gameObject.SetActive( valor );
+			enemigo.gameObject.SetActive( valor );
 		}
 	}
 
@@ -222,7 +222,7 @@ public class Control_Desafio_Final : MonoBehaviour
 			if ( auxTiempo < 0 )
 			{
 				AudioChilpilla1.Play();
-				Gui_General.MostrarDialogo( (long)duracionDialogo1, (Texture)estadoChilpilla.miniatura, textoMensaje1, false );
+				Gui_General.MostrarDialogo( (long)duracionDialogo1, estadoChilpilla.miniatura, textoMensaje1, false );
 				auxTiempo = 5;
 				etapaDesafio = 3;
 			}
@@ -235,7 +235,7 @@ public class Control_Desafio_Final : MonoBehaviour
 		
 			if ( auxTiempo < 0 )
 			{
-				Gui_General.MostrarDialogo( (long)duracionDialogo2, (Texture)miniaturaButa, textoMensaje2, false );
+				Gui_General.MostrarDialogo( (long)duracionDialogo2, miniaturaButa, textoMensaje2, false );
 				AudioButasInicial.Play();
 				auxTiempo = 6;
 				etapaDesafio = 4;
@@ -250,7 +250,7 @@ public class Control_Desafio_Final : MonoBehaviour
 			if ( auxTiempo < 0 )
 			{
 				AudioChilpilla2.Play();
-				Gui_General.MostrarDialogo( (long)duracionDialogo3, (Texture)estadoChilpilla.miniatura, textoMensaje3, false );
+				Gui_General.MostrarDialogo( (long)duracionDialogo3, estadoChilpilla.miniatura, textoMensaje3, false );
 				auxTiempo = 11;
 				etapaDesafio = 5;
 			}
@@ -263,7 +263,7 @@ public class Control_Desafio_Final : MonoBehaviour
 
 			if ( auxTiempo < 0 )
 			{
-				Gui_General.MostrarDialogo( (long)duracionDialogo4, (Texture)estadoChilpilla.miniatura, textoMensaje4, false );
+				Gui_General.MostrarDialogo( (long)duracionDialogo4, estadoChilpilla.miniatura, textoMensaje4, false );
 				auxTiempo = 4;
 				etapaDesafio = 6;
 			}
@@ -293,7 +293,7 @@ public class Control_Desafio_Final : MonoBehaviour
 			{
 				musica.Play( pistaDesafio );
 				AudioButas.Play();
-				Gui_General.MostrarDialogo( (long)duracionDialogo4, (Texture)miniaturaButa, textoMensaje5, false );
+				Gui_General.MostrarDialogo( (long)duracionDialogo4, miniaturaButa, textoMensaje5, false );
 				etapaDesafio = 8;
 				auxTiempo = 14;
 			}
@@ -322,14 +322,14 @@ public class Control_Desafio_Final : MonoBehaviour
 		{
 			etapaDesafio = 10;
 			movSerpiente.Activar();
-			((Component)evitaGolpeAJose).gameObject.SetActive( true );
+			evitaGolpeAJose.gameObject.SetActive( true );
 		}
 		
 		// Derrota Serpiente
 		if ( etapaDesafio == 10 && estadoSerpiente.GetVidaActual() <= 0 )
 		{
 			auxTiempo = 5;
-			((Component)evitaGolpeAJose).gameObject.SetActive( false );
+			evitaGolpeAJose.gameObject.SetActive( false );
 			etapaDesafio = 11;
 		}
 		
@@ -342,8 +342,8 @@ public class Control_Desafio_Final : MonoBehaviour
 			{
 				miPlayer.position = posChilpillaRuende.position;
 				miPlayer.rotation = posChilpillaRuende.rotation;
-				((Component)ruende).transform.position = ((Component)posInicialRuende).transform.position;
-				((Component)ruende).transform.rotation = ((Component)posInicialRuende).transform.rotation;
+				ruende.transform.position = posInicialRuende.transform.position;
+				ruende.transform.rotation = posInicialRuende.transform.rotation;
 				auxTiempo = 4;
 				magiaRuende.loop = true;
 				magiaRuende.Play();
@@ -364,7 +364,7 @@ public class Control_Desafio_Final : MonoBehaviour
 			{
 				miPlayer.position = posChilpillaSacaRuende.position;
 				cinematicaRuende.Play();
-				((Component)ruende).gameObject.SetActive( true );
+				ruende.gameObject.SetActive( true );
 				etapaDesafio = 13;
 				auxTiempo = 1;
 			}
@@ -495,8 +495,8 @@ public class Control_Desafio_Final : MonoBehaviour
 
 			if ( auxTiempo < 0 )
 			{
-				Gui_General.MostrarDialogo( 8L, (Texture)miniaturaButa, textoMensaje6, false );
-				((Component)FondoObjetivo).transform.position = new Vector3(((Component)FondoObjetivo).transform.position.x, alturaFondoObjetivo + 0.2f, ((Component)FondoObjetivo).transform.position.z);
+				Gui_General.MostrarDialogo( 8L, miniaturaButa, textoMensaje6, false );
+				FondoObjetivo.transform.position = new Vector3(FondoObjetivo.transform.position.x, alturaFondoObjetivo + 0.2f, FondoObjetivo.transform.position.z);
 				Activacion_Pirata1.EstadoActivacion = true;
 				Activacion_Pirata2.EstadoActivacion = true;
 				Activacion_Pirata3.EstadoActivacion = true;
@@ -514,7 +514,7 @@ public class Control_Desafio_Final : MonoBehaviour
 		}
 		
 		// Termina video ruende
-		if ( etapaDesafio == 101 && (bool)ImagenEjeTematico )
+		if ( etapaDesafio == 101 && ImagenEjeTematico )
 		{
 			if ( cimematicaDesafio.IsDone() )
 			{
@@ -522,8 +522,8 @@ public class Control_Desafio_Final : MonoBehaviour
 				Gui_General.swEje = true;
 				ChilpillaControl.bloqueoAtaque = true;
 				ChilpillaControl.bloqueoMovimiento = true;
-				((Component)ImagenEjeTematico).gameObject.SetActive( true );
-				((Component)FondoEjeTematico).gameObject.SetActive( true );
+				ImagenEjeTematico.gameObject.SetActive( true );
+				FondoEjeTematico.gameObject.SetActive( true );
 				if ( TiempoImagen < 10 )
 				{
 					TiempoImagen += factorTiempoImagen * Time.deltaTime;
@@ -531,8 +531,8 @@ public class Control_Desafio_Final : MonoBehaviour
 				else
 				{
 					TiempoImagen = 0;
-					((Component)FondoEjeTematico).gameObject.SetActive( false );
-					((Component)ImagenEjeTematico).gameObject.SetActive( false );
+					FondoEjeTematico.gameObject.SetActive( false );
+					ImagenEjeTematico.gameObject.SetActive( false );
 					etapaDesafio = 102;
 				}
 			}
@@ -540,7 +540,7 @@ public class Control_Desafio_Final : MonoBehaviour
 		
 		// Starts the video by setting its stage to 2. Stage 103 then waits for the video object to
 		// report 4.
-		if ( etapaDesafio == 102 && (bool)Video && cimematicaDesafio.IsDone() )
+		if ( etapaDesafio == 102 && Video && cimematicaDesafio.IsDone() )
 		{
 			controlVideoDesafio.etapa = 2;
 			etapaDesafio = 103;
@@ -590,7 +590,7 @@ public class Control_Desafio_Final : MonoBehaviour
 
 			if ( auxTiempo < 0 )
 			{
-				((Component)Objetos_Muro_Bloqueo.transform).active = true;
+				Objetos_Muro_Bloqueo.transform.active = true;
 				// Waits for life to be 1 or below (hits during the wait can take it past 1) before starting the quiz.
 				if ( estadoMoldareda.GetVidaActual() <= 1 )
 				{
@@ -658,22 +658,22 @@ public class Control_Desafio_Final : MonoBehaviour
 				
 				if ( TipoDesafio > 5 )
 				{
-					((Component)Base).gameObject.SetActive( true );
-					((Component)Altura).gameObject.SetActive( true );
-					((Component)LadoA).gameObject.SetActive( false );
-					((Component)LadoB).gameObject.SetActive( false );
-					((Component)LadoC).gameObject.SetActive( false );
+					Base.gameObject.SetActive( true );
+					Altura.gameObject.SetActive( true );
+					LadoA.gameObject.SetActive( false );
+					LadoB.gameObject.SetActive( false );
+					LadoC.gameObject.SetActive( false );
 					Base.text = ("Base :  " + sumaHoriz);
 					Altura.text = ("Altura :  " + sumaVert);
 				}
 				
 				if ( TipoDesafio <= 5 )
 				{
-					((Component)Base).gameObject.SetActive( false );
-					((Component)Altura).gameObject.SetActive( false );
-					((Component)LadoA).gameObject.SetActive( true );
-					((Component)LadoB).gameObject.SetActive( true );
-					((Component)LadoC).gameObject.SetActive( true );
+					Base.gameObject.SetActive( false );
+					Altura.gameObject.SetActive( false );
+					LadoA.gameObject.SetActive( true );
+					LadoB.gameObject.SetActive( true );
+					LadoC.gameObject.SetActive( true );
 					LadoA.text = ("Lado a :  " + sumaHoriz);
 					LadoB.text = ("b :  " + sumaVert);
 					LadoC.text = ("c :  " + sumaVert);
@@ -694,22 +694,22 @@ public class Control_Desafio_Final : MonoBehaviour
 			if ( auxTiempo < 0 )
 			{
 				miPlayer.LookAt( moldareda.position );
-				((Component)camaraPlayer).gameObject.SetActive( false );
-				((Component)camaraDesafio).gameObject.SetActive( true );
-				((Component)camaraDesafio).transform.position = ((Component)moldareda).transform.position + Vector3.up * 17 + new Vector3( 0, 0, 6 );
+				camaraPlayer.gameObject.SetActive( false );
+				camaraDesafio.gameObject.SetActive( true );
+				camaraDesafio.transform.position = moldareda.transform.position + Vector3.up * 17 + new Vector3( 0, 0, 6 );
 				camaraDesafio.LookAt( moldareda.position );
 				gruposEsfera.position = moldareda.position;
 				ChilpillaControl.bloqueoMovimiento = true;
-				((Component)gruposEsfera).gameObject.SetActive( true );
-				((Component)FondoObjetivo).gameObject.SetActive( true );
+				gruposEsfera.gameObject.SetActive( true );
+				FondoObjetivo.gameObject.SetActive( true );
 				// auxTiempo stays negative, so this lerp runs every frame until the check below
 				// passes. It closes 4*deltaTime of the gap toward the height saved in Start.
-				float alturaFondo = Mathf.Lerp( ((Component)FondoObjetivo).transform.position.y, alturaFondoObjetivo, 4 * Time.deltaTime );
-				Vector3 posicionFondo = ((Component)FondoObjetivo).transform.position;
-				((Component)FondoObjetivo).transform.position = new Vector3(posicionFondo.x, alturaFondo, posicionFondo.z);
+				float alturaFondo = Mathf.Lerp( FondoObjetivo.transform.position.y, alturaFondoObjetivo, 4 * Time.deltaTime );
+				Vector3 posicionFondo = FondoObjetivo.transform.position;
+				FondoObjetivo.transform.position = new Vector3(posicionFondo.x, alturaFondo, posicionFondo.z);
 				// The lerp alone stalls a few float steps short of the height, so the stage ends once
 				// it lands within 0.001 of it.
-				if ( Mathf.Abs( ((Component)FondoObjetivo).transform.position.y - alturaFondoObjetivo ) < 0.001f )
+				if ( Mathf.Abs( FondoObjetivo.transform.position.y - alturaFondoObjetivo ) < 0.001f )
 				{
 					AlturaInicioCamaraObjetico = Altura_inicial_camara_desafio;
 					posicionCamaraObjetico = new Vector3(camaraDesafio.localPosition.x, AlturaInicioCamaraObjetico + (sumaHoriz + sumaVert) / 2, camaraDesafio.localPosition.z);
@@ -731,8 +731,8 @@ public class Control_Desafio_Final : MonoBehaviour
 			}
 
 			int alturaEsfera = -3;
-			Vector3 posicionEsfera = ((Component)gruposEsfera).transform.position;
-			((Component)gruposEsfera).transform.position = new Vector3(posicionEsfera.x, alturaEsfera, posicionEsfera.z);
+			Vector3 posicionEsfera = gruposEsfera.transform.position;
+			gruposEsfera.transform.position = new Vector3(posicionEsfera.x, alturaEsfera, posicionEsfera.z);
 			estadoChilpilla.poderActual = 0;
 			int horizontal = 0;
 			int vertical = 0;
@@ -888,15 +888,15 @@ public class Control_Desafio_Final : MonoBehaviour
 			
 			if ( DesafioTotal == resultado )
 			{
-				((Component)Objeto_Cinematica_Final).transform.position = ((Component)moldareda).transform.position;
-				Gui_General.MostrarDialogo( 3L, (Texture)miniaturaButa, textoMensaje7, false );
+				Objeto_Cinematica_Final.transform.position = moldareda.transform.position;
+				Gui_General.MostrarDialogo( 3L, miniaturaButa, textoMensaje7, false );
 				auxTiempo = 3;
 				etapaDesafio = 24;
 				AlturaInicioCamaraObjetico = Altura_inicial_camara_desafio;
 				sumaHoriz = 0;
 				sumaVert = 0;
-				((Component)FondoObjetivo).gameObject.SetActive( false );
-				((Component)FondoObjetivo).gameObject.SetActive( false );
+				FondoObjetivo.gameObject.SetActive( false );
+				FondoObjetivo.gameObject.SetActive( false );
 			}
 			else
 			{
@@ -913,20 +913,20 @@ public class Control_Desafio_Final : MonoBehaviour
 				anchoTrianguloAlt = 0;
 				altoTrianguloIzq = 0;
 				altoTrianguloDer = 0;
-				((Component)gruposEsfera).transform.position = lugargruposEsfera;
-				((Component)trianguloDerecha).transform.position = lugartrianguloDerecha;
-				((Component)trianguloIzquierda).transform.position = lugartrianguloIzquierda;
-				((Component)trianguloAlto).transform.position = lugartrianguloAlto;
+				gruposEsfera.transform.position = lugargruposEsfera;
+				trianguloDerecha.transform.position = lugartrianguloDerecha;
+				trianguloIzquierda.transform.position = lugartrianguloIzquierda;
+				trianguloAlto.transform.position = lugartrianguloAlto;
 				AlturaInicioCamaraObjetico = Altura_inicial_camara_desafio;
-				Gui_General.MostrarDialogo( 5L, (Texture)miniaturaButa, textoMensaje8, false );
+				Gui_General.MostrarDialogo( 5L, miniaturaButa, textoMensaje8, false );
 				estadoMoldareda.SetVidaActual( 5 );
 				estadoMoldareda.AsignaGUIActual();
-				((Component)FondoObjetivo).gameObject.SetActive( false );
-				((Component)camaraPlayer).gameObject.SetActive( true );
-				((Component)camaraDesafio).gameObject.SetActive( false );
+				FondoObjetivo.gameObject.SetActive( false );
+				camaraPlayer.gameObject.SetActive( true );
+				camaraDesafio.gameObject.SetActive( false );
 				gruposEsfera.position = moldareda.position;
 				ChilpillaControl.bloqueoMovimiento = false;
-				((Component)gruposEsfera).gameObject.SetActive( false );
+				gruposEsfera.gameObject.SetActive( false );
 				movMoldareda.estado = 9;
 				etapaDesafio = 18;
 			}
@@ -963,7 +963,7 @@ public class Control_Desafio_Final : MonoBehaviour
 		// teleport from stage 1 isn't undone by leftover motion.
 		if ( etapaDesafio == 2 )
 		{
-			((Component)miPlayer).rigidbody.velocity = new Vector3(0, 0, 0);
+			miPlayer.rigidbody.velocity = new Vector3(0, 0, 0);
 		}
 	}
 
