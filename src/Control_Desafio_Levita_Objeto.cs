@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Boo.Lang.Runtime;
 
 /// <summary>
 /// Challenge state machine driven from Update: 0 waits for the hero to come within range, 1 starts
@@ -115,7 +114,7 @@ public class Control_Desafio_Levita_Objeto : MonoBehaviour
 
     private bool camara_valida_mov = false;
 
-    private object estado_toma_obj = default(object);
+    private bool estado_toma_obj;
 
     private GameObject objeto_actual = default(GameObject);
 
@@ -145,13 +144,13 @@ public class Control_Desafio_Levita_Objeto : MonoBehaviour
 
     public virtual void Start()
     {
-        ((Component)guiFondo).gameObject.SetActive(false);
-        ((Behaviour)((Component)CamaraObjeto).camera).enabled = false;
-        controlPersonaje = ((Component)miPersonaje).GetComponent("Control_Chilpilla_Movimiento") as Control_Chilpilla_Movimiento;
-        controlLevita = ((Component)miPersonaje).GetComponent("Control_Chilpilla_Levita_Objeto") as Control_Chilpilla_Levita_Objeto;
-        estadoChilpilla = ((Component)miPersonaje).GetComponent("Control_Chilpilla_Estado") as Control_Chilpilla_Estado;
-        ControCamaraDesafio = ((Component)CamaraObjeto).GetComponent("Control_Camara_Basico") as Control_Camara_Basico;
-        ControCamaraPlayer = ((Component)CamaraPlayer).GetComponent("Control_Camara_Basico") as Control_Camara_Basico;
+        guiFondo.gameObject.SetActive(false);
+        CamaraObjeto.camera.enabled = false;
+        controlPersonaje = miPersonaje.GetComponent("Control_Chilpilla_Movimiento") as Control_Chilpilla_Movimiento;
+        controlLevita = miPersonaje.GetComponent("Control_Chilpilla_Levita_Objeto") as Control_Chilpilla_Levita_Objeto;
+        estadoChilpilla = miPersonaje.GetComponent("Control_Chilpilla_Estado") as Control_Chilpilla_Estado;
+        ControCamaraDesafio = CamaraObjeto.GetComponent("Control_Camara_Basico") as Control_Camara_Basico;
+        ControCamaraPlayer = CamaraPlayer.GetComponent("Control_Camara_Basico") as Control_Camara_Basico;
         alturaGui = guiFondo.position.y;
         factorGui = 0;
         // A failed attempt stores this flag before reloading the level, so the challenge restarts
@@ -163,13 +162,13 @@ public class Control_Desafio_Levita_Objeto : MonoBehaviour
             PlayerPrefs.Save();
             estado_desafio = 1;
         }
-        ((Component)ImagenEjeTematico).gameObject.SetActive(false);
-        ((Component)FondoEjeTematico).gameObject.SetActive(false);
+        ImagenEjeTematico.gameObject.SetActive(false);
+        FondoEjeTematico.gameObject.SetActive(false);
         // The theme image timer starts at zero and advances by factorTiempoImagen per second until
         // it reaches 10. With a factor of 0 the image never closes and the challenge stays in
         // state 101.
         TiempoImagen = 0;
-        controlVideoDesafio = (Control_Video_Desafio)((Component)Video).gameObject.GetComponent(typeof(Control_Video_Desafio));
+        controlVideoDesafio = (Control_Video_Desafio)Video.gameObject.GetComponent(typeof(Control_Video_Desafio));
     }
 
     public virtual void Update()
@@ -178,8 +177,8 @@ public class Control_Desafio_Levita_Objeto : MonoBehaviour
         // back to 0.
         if (estado_desafio == 0 && !termino_desafio)
         {
-            ((Component)guiFondo).gameObject.SetActive(false);
-            if (!(Vector3.Distance(miPersonaje.position, ((Component)this).transform.position) >= distanciaActivacion))
+            guiFondo.gameObject.SetActive(false);
+            if (!(Vector3.Distance(miPersonaje.position, transform.position) >= distanciaActivacion))
             {
                 estado_desafio = 1;
             }
@@ -188,7 +187,7 @@ public class Control_Desafio_Levita_Objeto : MonoBehaviour
         // movement, and sets checkpoint 1 before advancing.
         if (estado_desafio == 1)
         {
-            Control_Camara.DefineTarjet((Transform)null);
+            Control_Camara.DefineTarjet(null);
             estadoMusica.Play(pistaDesafio);
             estadoChilpilla.estadoLevitar = true;
             controlPersonaje.bloqueoAtaque = true;
@@ -220,28 +219,28 @@ public class Control_Desafio_Levita_Objeto : MonoBehaviour
         }
         // If ImagenEjeTematico is not assigned, the state stays at 101 and the challenge never
         // reaches the timed phase.
-        if (estado_desafio == 101 && (bool)ImagenEjeTematico && cinematicaInicial.IsDone())
+        if (estado_desafio == 101 && ImagenEjeTematico && cinematicaInicial.IsDone())
         {
             Gui_General.MostrarDestelloANegro(1, false);
             Gui_General.swEje = true;
-            ((Component)ImagenEjeTematico).gameObject.SetActive(true);
-            ((Component)FondoEjeTematico).gameObject.SetActive(true);
+            ImagenEjeTematico.gameObject.SetActive(true);
+            FondoEjeTematico.gameObject.SetActive(true);
             if (!(TiempoImagen >= 10))
             {
-                TiempoImagen = TiempoImagen + (float)factorTiempoImagen * Time.deltaTime;
+                TiempoImagen = TiempoImagen + factorTiempoImagen * Time.deltaTime;
             }
             else
             {
                 TiempoImagen = 0;
-                ((Component)ImagenEjeTematico).gameObject.SetActive(false);
-                ((Component)FondoEjeTematico).gameObject.SetActive(false);
+                ImagenEjeTematico.gameObject.SetActive(false);
+                FondoEjeTematico.gameObject.SetActive(false);
                 estado_desafio = 102;
                 // The message duration grows with the text length, about one unit per 7
                 // characters. For example, 84 characters give 12.
-                Gui_General.MostrarMensaje((long)(texto_escena.Length / 7), texto_escena);
+                Gui_General.MostrarMensaje(texto_escena.Length / 7, texto_escena);
             }
         }
-        if (estado_desafio == 102 && (bool)Video && cinematicaInicial.IsDone())
+        if (estado_desafio == 102 && Video && cinematicaInicial.IsDone())
         {
             controlVideoDesafio.etapa = 2;
             estado_desafio = 103;
@@ -257,29 +256,23 @@ public class Control_Desafio_Levita_Objeto : MonoBehaviour
         if (estado_desafio == 4 && Administrador_Escena.EsJugable())
         {
             auxTiempo -= Time.deltaTime;
-            ((Component)guiFondo).gameObject.SetActive(true);
+            guiFondo.gameObject.SetActive(true);
             factorGui += Time.deltaTime;
             if (factorGui > 1)
             {
                 factorGui = 1;
             }
-            float y = default(float);
-            Vector3 position = default(Vector3);
             // The timer panel slides down from 0.3 above its starting height to that height over
             // the first second. factorGui is clamped at 1.
-            y = Mathf.Lerp(alturaGui + 0.3f, alturaGui, factorGui);
-            position = guiFondo.position;
-            position.y = y;
+            Vector3 position = guiFondo.position;
+            position.y = Mathf.Lerp(alturaGui + 0.3f, alturaGui, factorGui);
             guiFondo.position = position;
             tiempo_desafio -= Time.deltaTime;
-            int num = default(int);
             // The countdown is truncated for display, so 59.8 seconds shows as 59.
-            num = (int)tiempo_desafio;
-            guiTiempo.text = RuntimeServices.op_Addition(string.Empty, num);
+            int tiempoRestante = (int)tiempo_desafio;
+            guiTiempo.text = string.Empty + tiempoRestante;
             estado_toma_obj = controlLevita.GetDetectaObjetoTomado();
-            // GetDetectaObjetoTomado returns an object, so the runtime equality check compares it
-            // against true rather than casting it.
-            if (RuntimeServices.EqualityOperator(estado_toma_obj, true))
+            if (estado_toma_obj)
             {
                 if (!swTomado)
                 {
@@ -291,21 +284,21 @@ public class Control_Desafio_Levita_Objeto : MonoBehaviour
                 // Subtracting Vector3.back places the camera 2.5 units toward +z from the held
                 // piece and half a unit above it.
                 vector_lugar = objeto_actual.transform.position - Vector3.back * 2.5f;
-                vector_lugar += Vector3.up / (float)2;
+                vector_lugar += Vector3.up / 2;
                 camara_persigue = true;
-                ((Behaviour)((Component)CamaraPlayer).camera).enabled = false;
-                if (!((Behaviour)((Component)CamaraObjeto).camera).enabled)
+                CamaraPlayer.camera.enabled = false;
+                if (!CamaraObjeto.camera.enabled)
                 {
                     vector_distancia = Vector3.zero;
-                    ((Component)CamaraObjeto).transform.position = vector_lugar;
-                    ((Behaviour)((Component)CamaraObjeto).camera).enabled = true;
+                    CamaraObjeto.transform.position = vector_lugar;
+                    CamaraObjeto.camera.enabled = true;
                     // The target slot for each piece is the object named "Final " plus the piece's
                     // name. The slot is looked up only when the close camera switches on. Until a
                     // match is found, obj_lugar_final stays null or keeps the previous slot, and
                     // the distance check below depends on it.
-                    if ((bool)GameObject.Find(RuntimeServices.op_Addition("Final ", objeto_actual.name)))
+                    if (GameObject.Find("Final " + objeto_actual.name))
                     {
-                        obj_lugar_final = GameObject.Find(RuntimeServices.op_Addition("Final ", objeto_actual.name));
+                        obj_lugar_final = GameObject.Find("Final " + objeto_actual.name);
                         obj_lugar_final.renderer.enabled = true;
                     }
                 }
@@ -318,19 +311,19 @@ public class Control_Desafio_Levita_Objeto : MonoBehaviour
                     vector_distancia = objeto_actual.transform.position - vector_sin_colision;
                     vector_distancia = vector_distancia.normalized;
                 }
-                ((Component)CamaraObjeto).transform.position = Vector3.Lerp(((Component)CamaraObjeto).transform.position, vector_lugar + vector_distancia, 3.5f * Time.deltaTime);
-                ((Component)CamaraObjeto).transform.LookAt(objeto_actual.transform);
-                float f = Vector3.Distance(objeto_actual.transform.position, obj_lugar_final.transform.position);
-                float num3 = Quaternion.Angle(objeto_actual.transform.rotation, obj_lugar_final.transform.rotation);
+                CamaraObjeto.transform.position = Vector3.Lerp(CamaraObjeto.transform.position, vector_lugar + vector_distancia, 3.5f * Time.deltaTime);
+                CamaraObjeto.transform.LookAt(objeto_actual.transform);
+                float distancia = Vector3.Distance(objeto_actual.transform.position, obj_lugar_final.transform.position);
+                float angulo = Quaternion.Angle(objeto_actual.transform.rotation, obj_lugar_final.transform.rotation);
                 // A piece counts as placed only when it is within MagenDistanciaObj in position
                 // and MagenRotacionObj degrees in rotation, and no reflection is active. Each
                 // placement is counted once, because the piece is then released and untagged.
-                if (!(f > MagenDistanciaObj) && !(num3 > MagenRotacionObj) && !Control_Chilpilla_Levita_Objeto.reflexion)
+                if (!(distancia > MagenDistanciaObj) && !(angulo > MagenRotacionObj) && !Control_Chilpilla_Levita_Objeto.reflexion)
                 {
                     cantidad_logradas++;
                     obj_lugar_final.renderer.enabled = false;
                     controlLevita.SetQuitarObjetoLevita();
-                    ((Component)objeto_actual.transform).tag = "Untagged";
+                    objeto_actual.transform.tag = "Untagged";
                     estado_desafio = 5;
                 }
             }
@@ -338,13 +331,13 @@ public class Control_Desafio_Levita_Objeto : MonoBehaviour
             {
                 // Resetting swTomado lets the pick-up sound play again on the next grab.
                 swTomado = false;
-                if ((bool)obj_lugar_final)
+                if (obj_lugar_final)
                 {
                     obj_lugar_final.renderer.enabled = false;
                 }
                 camara_posi_inicial = false;
-                ((Behaviour)((Component)CamaraPlayer).camera).enabled = true;
-                ((Behaviour)((Component)CamaraObjeto).camera).enabled = false;
+                CamaraPlayer.camera.enabled = true;
+                CamaraObjeto.camera.enabled = false;
             }
             // When time runs out, the challenge goes to the judge state, which counts it as a
             // failure unless every piece was placed.
@@ -363,9 +356,9 @@ public class Control_Desafio_Levita_Objeto : MonoBehaviour
             // The piece eases toward its slot at 2 per second and is snapped into place once it is
             // within 0.25 units.
             objeto_actual.transform.position = Vector3.Lerp(objeto_actual.transform.position, obj_lugar_final.transform.position, 2 * Time.deltaTime);
-            float f2 = Vector3.Distance(objeto_actual.transform.position, obj_lugar_final.transform.position);
-            Debug.Log(RuntimeServices.op_Addition("feflecta", Control_Chilpilla_Levita_Objeto.reflexion));
-            if (!(f2 > 0.25f) && !Control_Chilpilla_Levita_Objeto.reflexion)
+            float distancia = Vector3.Distance(objeto_actual.transform.position, obj_lugar_final.transform.position);
+            Debug.Log("feflecta" + Control_Chilpilla_Levita_Objeto.reflexion);
+            if (!(distancia > 0.25f) && !Control_Chilpilla_Levita_Objeto.reflexion)
             {
                 objeto_actual.transform.position = obj_lugar_final.transform.position;
                 objeto_actual.transform.rotation = obj_lugar_final.transform.rotation;
@@ -391,22 +384,22 @@ public class Control_Desafio_Levita_Objeto : MonoBehaviour
             // The camera is then pointed at targetFinal.
             if (cantidad_logradas == CantObjACompletar)
             {
-                ((Component)guiFondo).gameObject.SetActive(false);
+                guiFondo.gameObject.SetActive(false);
                 estadoMusica.Play(pistaNormal);
                 estadoChilpilla.estadoLevitar = false;
-                ((Behaviour)((Component)CamaraObjeto).camera).enabled = false;
-                ((Behaviour)((Component)CamaraPlayer).camera).enabled = true;
+                CamaraObjeto.camera.enabled = false;
+                CamaraPlayer.camera.enabled = true;
                 controlPersonaje.bloqueoAtaque = false;
                 controlPersonaje.bloqueoMovimiento = false;
                 termino_desafio = true;
                 estado_desafio = 0;
-                Gui_General.MostrarMensaje((long)(TextoFinalizarBien.Length / 4), TextoFinalizarBien);
+                Gui_General.MostrarMensaje(TextoFinalizarBien.Length / 4, TextoFinalizarBien);
                 Control_Camara.DefineTarjet(targetFinal);
             }
             else
             {
                 Debug.Log("No Completo");
-                Gui_General.MostrarMensaje((long)(TextoFinalizarMal.Length / 4), TextoFinalizarMal);
+                Gui_General.MostrarMensaje(TextoFinalizarMal.Length / 4, TextoFinalizarMal);
                 // The timer is reset here, but the level is reloaded anyway once state 7 ends.
                 tiempo_desafio = TiempoDesafioSegundos;
                 controlLevita.SueltaObjeto();
@@ -427,13 +420,12 @@ public class Control_Desafio_Levita_Objeto : MonoBehaviour
         {
             auxTiempo -= Time.deltaTime;
             estado_toma_obj = controlLevita.GetDetectaObjetoTomado();
-            if (!(auxTiempo > 0) && RuntimeServices.EqualityOperator(estado_toma_obj, false))
+            if (!(auxTiempo > 0) && !estado_toma_obj)
             {
-                ((Component)guiFondo).gameObject.SetActive(false);
-                float y2 = alturaGui;
-                Vector3 position3 = guiFondo.position;
-                position3.y = y2;
-                guiFondo.position = position3;
+                guiFondo.gameObject.SetActive(false);
+                Vector3 position = guiFondo.position;
+                position.y = alturaGui;
+                guiFondo.position = position;
                 // This flag is read in Start after the reload, so the challenge restarts
                 // immediately.
                 PlayerPrefs.SetInt("estadoDesafioEscalera", 1);
