@@ -224,8 +224,6 @@ public class Control_Desafio_Canion : MonoBehaviour {
 	/// run its own block in the same frame.
 	/// </summary>
 	public virtual void Update() {
-		bool gt;
-		gt = true;
 		if (estadoDesafio == 0) {
 			enemigos.SetActive(false);
 			// The challenge starts once the player is closer than distanciaDesafio, which defaults
@@ -260,7 +258,7 @@ public class Control_Desafio_Canion : MonoBehaviour {
 			ControlCamara.objetivoCamaraInicial = null;
 			estadoDesafio = 101;
 		accion = true;
-			((Collider)objectWithEscena10.collider).enabled = true;
+			objectWithEscena10.collider.enabled = true;
 		}
 		// The themed image stays up until TiempoImagen reaches 10. For example, with
 		// factorTiempoImagen 5 that takes 2 seconds.
@@ -296,9 +294,9 @@ public class Control_Desafio_Canion : MonoBehaviour {
 		// The dialog length scales with the text, one unit per 15 characters; for example, 150
 		// characters give 10. The countdown is reset here, and the state is not changed in this
 		// block.
-		if (estadoDesafio == 2 && (accion == gt && ControlCinematica.IsDone() == gt)) {
+		if (estadoDesafio == 2 && (accion && ControlCinematica.IsDone())) {
 			this.Control_Mensaje_Desafio.SwPlay = true;
-			Gui_General.MostrarDialogo(this.mensajeParaInicio.Length / 15, (Texture)estadoChilpilla.miniatura, this.mensajeParaInicio, false, false);
+			Gui_General.MostrarDialogo(this.mensajeParaInicio.Length / 15, estadoChilpilla.miniatura, this.mensajeParaInicio, false, false);
 			accion = false;
 			ShowMesaje = 0;
 			enemigos.SetActive(false);
@@ -307,14 +305,14 @@ public class Control_Desafio_Canion : MonoBehaviour {
 		// Aiming state. The player is pinned to the cannon every frame, and the shot number shown
 		// is the count of angles already drawn.
 		if (estadoDesafio == 3) {
-			((Collider)objectWithEscena10.collider).enabled = false;
+			objectWithEscena10.collider.enabled = false;
 			chilpilla.position = posicionCanion.position;
 			numeroTiro.text = indexNivel + string.Empty;
 			guiReferencia.gameObject.SetActive(true);
 			guiReferenciaFondo.gameObject.SetActive(true);
 			// On entry the two GUI panels are placed 0.2 above their resting height so that the
 			// lerp below slides them down into view.
-			if (accion == gt) {
+			if (accion) {
 				Vector3 pos;
 				pos = guiFondo.position;
 				pos.y = posYgui + 0.2f;
@@ -409,14 +407,14 @@ public class Control_Desafio_Canion : MonoBehaviour {
 			CorreTiempo = false;
 			guiReferencia.gameObject.SetActive(false);
 			guiReferenciaFondo.gameObject.SetActive(false);
-			if (accion == gt) {
+			if (accion) {
 				ParticulaDisparo.Play(true);
 				accion = false;
 			}
 			chilpilla.position = posicionCanion.position;
 			// destruir is set only after the destruction scene ends in state 6, so this branch
 			// returns to aiming and resets the path index for the next shot.
-			if (destruir == gt) {
+			if (destruir) {
 				estadoDesafio = 3;
 				accion = true;
 				destruir = false;
@@ -442,7 +440,7 @@ public class Control_Desafio_Canion : MonoBehaviour {
 				guiReferenciaFondo.gameObject.SetActive(false);
 				this.LanzarBalaFallida();
 			}
-			if (accion == gt) {
+			if (accion) {
 				// This restores normal speed after the 0.1 slow motion set when the shot was
 				// fired.
 				Time.timeScale = 1;
@@ -479,12 +477,12 @@ public class Control_Desafio_Canion : MonoBehaviour {
 		// early; FixedUpdate clears accion and places the explosion, so this setup repeats every
 		// frame until the next physics step.
 		if (estadoDesafio == 6) {
-			if (accion == gt) {
+			if (accion) {
 				ControlDestruccion.nombreSector = angulosDesafio[desafio].Nombre;
 				ControlDestruccion.accion = true;
 				ControlDestruccion.timeOn = true;
 				ControlDestruccion.puntoDestruccion = angulosDesafio[desafio].PuntoFinal;
-				if (angulosDesafio[desafio].audioDestruir != default(AudioSource)) {
+				if (angulosDesafio[desafio].audioDestruir != null) {
 					angulosDesafio[desafio].audioDestruir.Play();
 				}
 				// The particle camera sits on the second-to-last path point looking at the last
@@ -499,7 +497,7 @@ public class Control_Desafio_Canion : MonoBehaviour {
 			}
 			else {
 				// destruccionEnd is reset here so that the next hit waits for a fresh end signal.
-				if (ControlDestruccion.destruccionEnd == gt) {
+				if (ControlDestruccion.destruccionEnd) {
 					estadoDesafio = 4;
 					accion = false;
 					destruir = true;
@@ -512,7 +510,7 @@ public class Control_Desafio_Canion : MonoBehaviour {
 		// Evaluation: this is reached after all shots are fired, after a miss, or when the
 		// countdown runs out. verificarExito then chooses success state 8 or failure state 9.
 		if (estadoDesafio == 7) {
-			if (accion == gt) {
+			if (accion) {
 				guiReferencia.gameObject.SetActive(false);
 				guiReferenciaFondo.gameObject.SetActive(false);
 				tiempo_desafio = TiempoDesafioSegundos;
@@ -528,7 +526,7 @@ public class Control_Desafio_Canion : MonoBehaviour {
 		// cinematics are played in sequence.
 		if (estadoDesafio == 8) {
 			enemigos.gameObject.SetActive(true);
-			if (accion == gt) {
+			if (accion) {
 				indiceB = 0;
 				sub_indiceB = 0;
 				auxiliar = string.Empty;
@@ -537,7 +535,7 @@ public class Control_Desafio_Canion : MonoBehaviour {
 				// Group indexes are prepended to auxiliar, so after the loop the first split entry
 				// is the highest flagged index and the second is the next lower one.
 				for (indiceB = 0; indiceB < enemigosPasan.Length; indiceB++) {
-					if (enemigosPasan[indiceB].activoB == gt) {
+					if (enemigosPasan[indiceB].activoB) {
 						auxiliar = indiceB + "|" + auxiliar;
 						sub_indiceB = 0;
 						for (sub_indiceB = 0; sub_indiceB < enemigosPasan[indiceB].posicion.Length; sub_indiceB++) {
@@ -607,7 +605,7 @@ public class Control_Desafio_Canion : MonoBehaviour {
 		if (estadoDesafio == 9) {
 			enemigos.gameObject.SetActive(true);
 	
-			if (accion == gt) {
+			if (accion) {
 				indiceB = 0;
 				
 				sub_indiceB = 0;
@@ -615,7 +613,7 @@ public class Control_Desafio_Canion : MonoBehaviour {
 				indiceCine = 0;
 				indiceEne = 0;
 				for (indiceB = 0; indiceB < enemigosPasan.Length; indiceB++) {
-					if (enemigosPasan[indiceB].activoM == gt) {
+					if (enemigosPasan[indiceB].activoM) {
 						auxiliar = indiceB + "|" + auxiliar;
 						sub_indiceB = 0;
 						for (sub_indiceB = 0; sub_indiceB < enemigosPasan[indiceB].posicion.Length; sub_indiceB++) {
@@ -660,7 +658,7 @@ public class Control_Desafio_Canion : MonoBehaviour {
 		// 0.15 s of cuenta (both rising at 10 per second), the player is released at
 		// posicionAbajo.
 		if (estadoDesafio == 10) {
-			if (accion == gt) {
+			if (accion) {
 				ControlCamara.bloqueoDesafio = false;
 				Control_Camara.DefineTarjet(this.objPostDesafio);
 				factorGUIDesafio3 = 0;
@@ -728,11 +726,9 @@ public class Control_Desafio_Canion : MonoBehaviour {
 		}		
 		// The countdown only runs while CorreTiempo is true, that is, while aiming; it is paused
 		// during shot flight and on a miss.
-		if (CorreTiempo == gt) {   // parametro para tiempo el cual se muestra por pantalla
+		if (CorreTiempo) {   // parametro para tiempo el cual se muestra por pantalla
 			tiempo_desafio -= Time.deltaTime;
-			int showRestTime;
-			showRestTime = 0;
-			showRestTime = (int)tiempo_desafio;
+			int showRestTime = (int)tiempo_desafio;
 			guiReferenciaTiempo.text = string.Empty + showRestTime;
 			// When time runs out, the first two groups are forced into the failure cinematic and
 			// the round is evaluated. With fewer hits than tiros, this leads to failure.
@@ -752,9 +748,7 @@ public class Control_Desafio_Canion : MonoBehaviour {
 	/// lets Update move on to waiting for the end of the destruction.
 	/// </summary>
 	public virtual void FixedUpdate() {
-		bool a;
-		a = true;
-		if (estadoDesafio == 6 && accion == a) {
+		if (estadoDesafio == 6 && accion) {
 			accion = false;
 			explosiones[desafio].transform.position = angulosDesafio[desafio].PuntoFinal.position;
 			explosiones[desafio].gameObject.SetActive(true);
@@ -971,9 +965,7 @@ public class Control_Desafio_Canion : MonoBehaviour {
 	/// each target point.
 	/// </summary>
 	public virtual void OnDrawGizmos() {
-		bool z;
-		z = true;
-		if (GizmosTrayectoria == z) {
+		if (GizmosTrayectoria) {
 			Gizmos.color = Color.green;
 			Vector3[] angulos;
 			angulos = new Vector3[trayectoBala.Length];
@@ -994,7 +986,7 @@ public class Control_Desafio_Canion : MonoBehaviour {
 				}
 			}
 		}
-		if (GizmosPuntosAngulos == z) {
+		if (GizmosPuntosAngulos) {
 			Gizmos.color = Color.green;
 			for (int i = 0; i < angulosDesafio.Length; i++) {
 				Gizmos.DrawWireSphere(angulosDesafio[i].PuntoFinal.position, 2);
@@ -1018,9 +1010,7 @@ public class Control_Desafio_Canion : MonoBehaviour {
 		int aux;
 		aux = 0;
 		while (aux < randomAngulos.Length) {
-			int random_01;
-			random_01 = 0;
-			random_01 = UnityEngine.Random.Range(0, randomAngulos.Length);
+			int random_01 = UnityEngine.Random.Range(0, randomAngulos.Length);
 			if (randomAngulos[random_01] != -1) {
 				randomNivel[aux] = randomAngulos[random_01];
 				randomAngulos[random_01] = -1;

@@ -33,7 +33,7 @@ public class Control_Escena10_Canion : MonoBehaviour
 
 	public virtual   void  Start ()
 	{
-		ControlDesafioCanion = (Control_Desafio_Canion)  ((GameObject)ObjectWithControlDesafio.gameObject).GetComponent( typeof(Control_Desafio_Canion));
+		ControlDesafioCanion = (Control_Desafio_Canion)  ObjectWithControlDesafio.gameObject.GetComponent( typeof(Control_Desafio_Canion));
 	}
 	
 	// Hacer cambio de cámara e instrucciones de movimiento simultáneos o separados depende del estado
@@ -145,7 +145,7 @@ public class Control_Escena10_Canion : MonoBehaviour
 			{
 				ControlDesafioCanion 
 						=   (Control_Desafio_Canion)
-							((GameObject)ObjectWithControlDesafio.gameObject)
+							ObjectWithControlDesafio.gameObject
 							.GetComponent( typeof(Control_Desafio_Canion));
 				ControlDesafioCanion.estadoDesafio=3; //  Modo cañón
 				ControlDesafioCanion.accion=true;
