@@ -91,14 +91,12 @@ using System;
 		
 		public virtual  void  CambiaAlfaColorRenderer (Renderer rend , float alfa){
 			if(rend){
-			Material ema;
 				// renderer.materials hands back per-object material instances, so the fade does
 				// not alter the shared materials.
 				foreach(Material  matTemp  in rend.materials) {
-			     ema = matTemp as Material;
-			     Color colorTemp = ema.color;
+			     Color colorTemp = matTemp.color;
 			     colorTemp.a =alfa;
-			     ema.color = colorTemp;
+			     matTemp.color = colorTemp;
 			     
 			     }
 		  

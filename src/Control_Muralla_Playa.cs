@@ -86,12 +86,10 @@ using System;
 		
 		public virtual  void  CambiaAlfaColorRenderer (Renderer rend , float alfa){
 			if(rend){
-			Material ema;
 				foreach(Material  matTemp  in rend.materials) {
-			     ema = matTemp as Material;
-			     Color colorTemp = ema.color;
+			     Color colorTemp = matTemp.color;
 			     colorTemp.a =alfa;
-			     ema.color = colorTemp;
+			     matTemp.color = colorTemp;
 			     
 			     }
 		  
