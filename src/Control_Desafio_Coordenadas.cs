@@ -271,8 +271,8 @@ public class Control_Desafio_Coordenadas : MonoBehaviour
           this.planoCartesiano.gameObject.SetActive(true);
           this.objetoMiraPoder.gameObject.SetActive(true);
           this.miraPoderChilpilla.permiteControl = false;
-          float axisRaw1 = Input.GetAxisRaw("Horizontal");
-          float axisRaw2 = Input.GetAxisRaw("Vertical");
+          float horizontal = Input.GetAxisRaw("Horizontal");
+          float vertical = Input.GetAxisRaw("Vertical");
           this.posDeseada.z = this.planoCartesiano.position.z - this.actualX * this.distanciaValores;
           this.posDeseada.y = this.planoCartesiano.position.y + this.actualY * this.distanciaValores;
           this.posDeseada.x = this.planoCartesiano.position.x;
@@ -281,31 +281,31 @@ public class Control_Desafio_Coordenadas : MonoBehaviour
           // a direction moves one cell at a time instead of one per frame.
           if (Vector3.Distance(this.objetoMiraPoder.position, this.posDeseada) < 0.1f)
           {
-            if ((double) axisRaw1 > 0.100000001490116)
+            if (horizontal > 0.100000001490116)
               this.actualX += 1f;
-            if ((double) axisRaw1 < -0.100000001490116)
+            if (horizontal < -0.100000001490116)
               this.actualX -= 1f;
-            if ((double) axisRaw2 > 0.100000001490116)
+            if (vertical > 0.100000001490116)
               this.actualY += 1f;
-            if ((double) axisRaw2 < -0.100000001490116)
+            if (vertical < -0.100000001490116)
               this.actualY -= 1f;
             if ((double) this.actualX < (double) this.minX)
-              this.actualX = (float) this.minX;
+              this.actualX = this.minX;
             if ((double) this.actualX > (double) this.maxX)
-              this.actualX = (float) this.maxX;
+              this.actualX = this.maxX;
             if ((double) this.actualY < (double) this.minY)
-              this.actualY = (float) this.minY;
+              this.actualY = this.minY;
             if ((double) this.actualY > (double) this.maxY)
-              this.actualY = (float) this.maxY;
+              this.actualY = this.maxY;
           }
           if (RuntimeServices.EqualityOperator(UnityRuntimeServices.GetTypeOf(this.movimientoChilpilla.TransformPoder()), typeof (Transform)))
           {
-            Transform transform = this.movimientoChilpilla.TransformPoder();
+            Transform poder = this.movimientoChilpilla.TransformPoder();
             // Each launched power is counted once, by its instance id; without this the same
             // projectile would be judged again on every frame while it exists.
-            if (transform.GetInstanceID() != this.ultimoIDPoder)
+            if (poder.GetInstanceID() != this.ultimoIDPoder)
             {
-              this.ultimoIDPoder = transform.GetInstanceID();
+              this.ultimoIDPoder = poder.GetInstanceID();
               // A hit needs a drawn target (estadoActual) and the snapped aim to equal it exactly;
               // both sides hold whole numbers because actualX/actualY only change in steps of 1
               // and are clamped to integer bounds.
