@@ -14,21 +14,21 @@ using UnityEngine;
 [Serializable]
 public class Control_Desafio_Levita_Objeto : MonoBehaviour
 {
-    public Transform miPersonaje = default(Transform);
+    public Transform miPersonaje;
 
     public int distanciaActivacion = 10;
 
     public int estado_desafio = 0;
 
-    public Control_Cinematica cinematicaInicial = default(Control_Cinematica);
+    public Control_Cinematica cinematicaInicial;
 
-    public Transform posInicialPersonaje = default(Transform);
+    public Transform posInicialPersonaje;
 
     public float TiempoDesafioSegundos = 60f;
 
-    public Camera CamaraPlayer = default(Camera);
+    public Camera CamaraPlayer;
 
-    public Camera CamaraObjeto = default(Camera);
+    public Camera CamaraObjeto;
 
     public float MagenDistanciaObj = 0.7f;
 
@@ -40,47 +40,47 @@ public class Control_Desafio_Levita_Objeto : MonoBehaviour
 
     public string TextoFinalizarMal = string.Empty;
 
-    public Transform Escalera3 = default(Transform);
+    public Transform Escalera3;
 
-    public Transform Escalera4 = default(Transform);
+    public Transform Escalera4;
 
-    public Transform Escalera5 = default(Transform);
+    public Transform Escalera5;
 
-    public Transform Escalera6 = default(Transform);
+    public Transform Escalera6;
 
-    public Transform Escalera7 = default(Transform);
+    public Transform Escalera7;
 
-    public Transform InicioEscalera3 = default(Transform);
+    public Transform InicioEscalera3;
 
-    public Transform InicioEscalera4 = default(Transform);
+    public Transform InicioEscalera4;
 
-    public Transform InicioEscalera5 = default(Transform);
+    public Transform InicioEscalera5;
 
-    public Transform InicioEscalera6 = default(Transform);
+    public Transform InicioEscalera6;
 
-    public Transform InicioEscalera7 = default(Transform);
+    public Transform InicioEscalera7;
 
-    public ParticleSystem PolvoDerrumbe = default(ParticleSystem);
+    public ParticleSystem PolvoDerrumbe;
 
-    public Control_Musica_Ambiente estadoMusica = default(Control_Musica_Ambiente);
+    public Control_Musica_Ambiente estadoMusica;
 
     public int pistaDesafio = 1;
 
     public int pistaNormal = 0;
 
-    public Transform guiFondo = default(Transform);
+    public Transform guiFondo;
 
-    public GUIText guiTiempo = default(GUIText);
+    public GUIText guiTiempo;
 
-    public Transform targetFinal = default(Transform);
+    public Transform targetFinal;
 
-    public Control_Mensaje_Desafio Control_Mensaje_Desafio = default(Control_Mensaje_Desafio);
+    public Control_Mensaje_Desafio Control_Mensaje_Desafio;
 
     public string tagLevita = "Levita";
 
-    public AudioSource audioTomado = default(AudioSource);
+    public AudioSource audioTomado;
 
-    public AudioSource audioEncajado = default(AudioSource);
+    public AudioSource audioEncajado;
 
     private bool swTomado = false;
 
@@ -94,19 +94,19 @@ public class Control_Desafio_Levita_Objeto : MonoBehaviour
 
     private bool termino_desafio = false;
 
-    private Control_Chilpilla_Movimiento controlPersonaje = default(Control_Chilpilla_Movimiento);
+    private Control_Chilpilla_Movimiento controlPersonaje;
 
-    private Control_Chilpilla_Levita_Objeto controlLevita = default(Control_Chilpilla_Levita_Objeto);
+    private Control_Chilpilla_Levita_Objeto controlLevita;
 
-    private Control_Chilpilla_Estado estadoChilpilla = default(Control_Chilpilla_Estado);
+    private Control_Chilpilla_Estado estadoChilpilla;
 
-    private Control_Camara_Basico ControCamaraDesafio = default(Control_Camara_Basico);
+    private Control_Camara_Basico ControCamaraDesafio;
 
-    private Control_Camara_Basico ControCamaraPlayer = default(Control_Camara_Basico);
+    private Control_Camara_Basico ControCamaraPlayer;
 
     private int costado_camara = 0;
 
-    private Vector3 vector_lugar = default(Vector3);
+    private Vector3 vector_lugar;
 
     private bool camara_posi_inicial = false;
 
@@ -116,13 +116,13 @@ public class Control_Desafio_Levita_Objeto : MonoBehaviour
 
     private bool estado_toma_obj;
 
-    private GameObject objeto_actual = default(GameObject);
+    private GameObject objeto_actual;
 
-    private Vector3 vector_distancia = default(Vector3);
+    private Vector3 vector_distancia;
 
-    private Vector3 vector_sin_colision = default(Vector3);
+    private Vector3 vector_sin_colision;
 
-    private GameObject obj_lugar_final = default(GameObject);
+    private GameObject obj_lugar_final;
 
     private int cantidad_logradas = 0;
 
@@ -130,17 +130,17 @@ public class Control_Desafio_Levita_Objeto : MonoBehaviour
 
     private float factorGui = 0f;
 
-    public Transform FondoEjeTematico = default(Transform);
+    public Transform FondoEjeTematico;
 
-    public Transform ImagenEjeTematico = default(Transform);
+    public Transform ImagenEjeTematico;
 
     public int factorTiempoImagen = 0;
 
     public float TiempoImagen = 0f;
 
-    public Transform Video = default(Transform);
+    public Transform Video;
 
-    private Control_Video_Desafio controlVideoDesafio = default(Control_Video_Desafio);
+    private Control_Video_Desafio controlVideoDesafio;
 
     public virtual void Start()
     {
