@@ -255,8 +255,7 @@ public class Control_Desafio_Cuadrantes : MonoBehaviour {
 			//control tomar y lanzar elemento
 			lanzador.transform.position=InvunchePosFinal.position;
 			
-			string mensajeNuevo=null;
-			mensajeNuevo=string.Empty;
+			string mensajeNuevo=string.Empty;
 			// Lists the sequence from the end, because the last element is the next target to hit
 			// and appears first.
 			for(int i=secuencia.Count-1; i>=0;i--){
