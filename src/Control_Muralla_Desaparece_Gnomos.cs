@@ -1,44 +1,49 @@
 using UnityEngine;
 using System;
 
+	/// <summary>
+	/// Wall that waits, then fades all its materials and sinks. It runs only while both
+	/// swDesaparece and activarDesaparecer are true.
+	/// </summary>
 	[Serializable]
-	public class Control_Muralla_Playa : MonoBehaviour {
+	public class Control_Muralla_Desaparece_Gnomos : MonoBehaviour {
 
 		
 		public Transform muro;
-		public Control_Chilpilla_Estado controlMuralla;	
+		public Control_Desafio_Muralla_Gnomos controlMurallaGnomos;	
 		public bool activarDesaparecer;
 		public float tiempoDesaparece = 3;
 		public float factorDesaparicion = 0.3f;
+		/// <summary>
+		/// Counts from when the fade begins, so the collider goes off 2 seconds after the delay
+		/// ends.
+		/// </summary>
 		private float tiempoAux = 2; //espera para desactivacion del coillider
 		private float alfaColor  = 1;
-		private float tiempoActualDesaparece;
+		public float tiempoActualDesaparece;
 		private float variacionAlturaMuerte;
 		private bool muestraGUI;
+		public bool swDesaparece;
 		// Use this for initialization
-		public virtual void  Start (){
-			// The flag is read only once at Start, so later changes on controlMuralla have no
-			// effect here.
-			activarDesaparecer = controlMuralla.GetActivaDesapareceMuro();
+		public virtual void  Start () {
+				
+			if(controlMurallaGnomos)
+				activarDesaparecer = controlMurallaGnomos.GetActivaDesaparecer();
 			tiempoActualDesaparece = tiempoDesaparece;
 		}
 		
 		// Update is called once per frame
 		public virtual void  Update (){
-			if(activarDesaparecer)
+		
+			if(swDesaparece && activarDesaparecer)
 			Desaparecer();
 				
 		}
 		
 		public virtual  void  Desaparecer (){
 				
-			if(tiempoActualDesaparece>0){
-				tiempoActualDesaparece-=Time.deltaTime;
-				// Kept kinematic during the delay so the wall does not move under physics before
-				// it fades.
-				if(muro.rigidbody)
-					muro.rigidbody.isKinematic=true;
-			}
+			if(tiempoActualDesaparece>=0)
+				tiempoActualDesaparece-=Time.deltaTime;				
 			else{
 				
 			muestraGUI = false;
@@ -53,8 +58,8 @@ using System;
 			  
 			}	
 			
-		// With factor 0.3 the alpha reaches 0 after about 3.3 seconds, then the wall sinks 0.3
-		// units per second.
+		// With factor 0.3 the alpha reaches 0 after about 3.3 seconds; after that the wall sinks
+		// 0.3 units per second along its own up axis.
 		alfaColor -= Time.deltaTime*factorDesaparicion;
 		
 
@@ -86,12 +91,12 @@ using System;
 		
 		public virtual  void  CambiaAlfaColorRenderer (Renderer rend , float alfa){
 			if(rend){
-			Material ema;
+				// renderer.materials hands back per-object material instances, so the fade does
+				// not alter the shared materials.
 				foreach(Material  matTemp  in rend.materials) {
-			     ema = matTemp as Material;
-			     Color colorTemp = ema.color;
+			     Color colorTemp = matTemp.color;
 			     colorTemp.a =alfa;
-			     ema.color = colorTemp;
+			     matTemp.color = colorTemp;
 			     
 			     }
 		  
@@ -99,4 +104,5 @@ using System;
 						
 			
 		}
+		
 	}
