@@ -54,7 +54,7 @@ public class Control_Enemigo_Estado : MonoBehaviour
 	
 	public virtual int GetVidaActual()
 	{
-		return (int)(vidaActual);
+		return vidaActual;
 	}
 	
 	public virtual void SetVidaActual(int valor)
@@ -65,17 +65,16 @@ public class Control_Enemigo_Estado : MonoBehaviour
 	public virtual void AplicaDagno(float factor)
 	{
 		// Damage is floored. For example, 25 * 0.5 gives 12.
-		vidaActual -= Mathf.FloorToInt((float)(valorDagno) * factor);
+		vidaActual -= Mathf.FloorToInt(valorDagno * factor);
 		AsignaGUIActual();
 	}
 	
 	public virtual void Update()
 	{
-		bool verdadero = true;
-		if(Gui_General.ActivaMenuEscena == verdadero)
+		if(Gui_General.ActivaMenuEscena == true)
 			return;
 		// The fade keeps running until the enemy is both transparent and has sunk 5 units.
-		if(vidaActual <= 0 && desapareceMuerto && (bool)(alfaColor > 0 || (bool)(variacionAlturaMuerte < 5)))		
+		if(vidaActual <= 0 && desapareceMuerto && (alfaColor > 0 || variacionAlturaMuerte < 5))		
 			EnemigoDesaparecer();
 	}
 	
@@ -85,13 +84,13 @@ public class Control_Enemigo_Estado : MonoBehaviour
 		// off. After that it fades, and once alpha hits 0 it sinks.
 		if(tiempoActualDesaparece > 0){
 			tiempoActualDesaparece -= Time.deltaTime;
-			if((bool) rigidbody)
+			if(rigidbody)
 				rigidbody.isKinematic = true;
-			if((bool) collider)
+			if(collider)
 				collider.enabled = false;
 		}else{
 			muestraGUI = false;
-			if((bool) collider)
+			if(collider)
 				collider.enabled = false;
 			// Alpha keeps decreasing below 0, which is harmless for material colour.
 			alfaColor -= Time.deltaTime * factorDesaparicion;
@@ -106,9 +105,8 @@ public class Control_Enemigo_Estado : MonoBehaviour
 	{
 		CambiaAlfaColorRenderer(transf.renderer,alfa);
 		// Recursion over the child transforms, so the whole hierarchy fades together.
-		foreach(object obj2 in transf){
-			Transform tran2 = obj2 as Transform;
-			CambiaAlfaColorObjeto(tran2,alfa);
+		foreach(Transform hijo in transf){
+			CambiaAlfaColorObjeto(hijo,alfa);
 		}
 	}
 	public virtual void CambiaAlfaColorRenderer(Renderer rend, float alfa)
@@ -116,25 +114,24 @@ public class Control_Enemigo_Estado : MonoBehaviour
 		if(rend){
 			// The materials getter returns instanced copies, so other objects sharing the material
 			// are not faded.
-			foreach(object obj3 in rend.materials){
-				Material mate3 = obj3 as Material;
-				Color color3 = mate3.color;
-				color3.a = alfa;
-				mate3.color = color3;
+			foreach(Material material in rend.materials){
+				Color color = material.color;
+				color.a = alfa;
+				material.color = color;
 			}
 		}
 	}
 
 	public virtual void OnGUI()
 	{
-		if(camara != null && swActivacionVida && !((bool)(Vector3.Distance(camara.transform.position,transform.position) > DistanciaActivacion))
-			 && Administrador_Escena.EsJugable() && (bool)muestraGUI && guiActual != null && camara != null){
+		if(camara != null && swActivacionVida && !(Vector3.Distance(camara.transform.position,transform.position) > DistanciaActivacion)
+			 && Administrador_Escena.EsJugable() && muestraGUI && guiActual != null && camara != null){
 			Vector2 posPantalla = (Vector2)camara.WorldToScreenPoint(transform.position + transform.up * alturaGUI);
 			// The bar is drawn only when the enemy is in front of the camera. Behind it,
 			// WorldToScreenPoint would give a mirrored position.
 			if(Vector3.Distance(camara.transform.position + camara.transform.forward, transform.position) <= Vector3.Distance(camara.transform.position, transform.position)){
       			posPantalla.y = Screen.height - posPantalla.y;  
-				GUI.DrawTexture(new Rect((posPantalla.x - ((float)(guiActual.width) * escalaGUI) / 2),(posPantalla.y - ((float)(guiActual.height) * escalaGUI)),((float)(guiActual.width) * escalaGUI),((float)(guiActual.height) * escalaGUI)),guiActual,ScaleMode.ScaleToFit, true);
+				GUI.DrawTexture(new Rect((posPantalla.x - (guiActual.width * escalaGUI) / 2),(posPantalla.y - (guiActual.height * escalaGUI)),(guiActual.width * escalaGUI),(guiActual.height * escalaGUI)),guiActual,ScaleMode.ScaleToFit, true);
 			}
 		}
 	}
