@@ -29,7 +29,7 @@ public class Control_Duende_Humilde : MonoBehaviour
 	
 	public virtual void Update()
 	{
-		Inventory_Conocimiento conocimiento = ((Inventory_Conocimiento)(pergamino.GetComponent(typeof(Inventory_Conocimiento))));
+		Inventory_Conocimiento conocimiento = (Inventory_Conocimiento)pergamino.GetComponent(typeof(Inventory_Conocimiento));
 		if(estadoEntrega == 1){
 			// The countdowns are not reset, so a second EntregarPergamino skips straight through
 			// both waits.
@@ -41,7 +41,7 @@ public class Control_Duende_Humilde : MonoBehaviour
 			pergamino.position = huesoMano.position;
 			pergamino.rotation = huesoMano.rotation;
 			pergamino.parent = huesoMano;
-			((Behaviour)conocimiento).enabled = false;
+			conocimiento.enabled = false;
 			pergamino.gameObject.SetActive(true);
 			estadoEntrega = 3;
 		}
@@ -52,7 +52,7 @@ public class Control_Duende_Humilde : MonoBehaviour
 		}
 		if(estadoEntrega == 4){
 			pergamino.parent = null;
-			((Behaviour)conocimiento).enabled = true;
+			conocimiento.enabled = true;
 			pergamino.position = posPergamino.position;
 			pergamino.rotation = posPergamino.rotation;
 			// Start is rerun so the pickup re-initialises at its new resting position.

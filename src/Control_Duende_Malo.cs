@@ -61,7 +61,7 @@ public class Control_Duende_Malo  : MonoBehaviour
 	
 	public virtual void Update()
 	{
-		Inventory_Conocimiento conocimiento = ((Inventory_Conocimiento)(pergamino.GetComponent(typeof(Inventory_Conocimiento))));
+		Inventory_Conocimiento conocimiento = (Inventory_Conocimiento)pergamino.GetComponent(typeof(Inventory_Conocimiento));
 		if(estadoEntrega == 5)
 			return;
 		auxTiempo += Time.deltaTime;
@@ -81,7 +81,7 @@ public class Control_Duende_Malo  : MonoBehaviour
 			pergamino.position = huesoMano.position;
 			pergamino.rotation = huesoMano.rotation;
 			pergamino.parent = huesoMano;
-			((Behaviour)conocimiento).enabled = false;
+			conocimiento.enabled = false;
 			pergamino.gameObject.SetActive(true);
 			estadoEntrega = 3;
 		}
@@ -92,7 +92,7 @@ public class Control_Duende_Malo  : MonoBehaviour
 		}
 		if(estadoEntrega == 4){
 			pergamino.parent = null;
-			((Behaviour)conocimiento).enabled = true;
+			conocimiento.enabled = true;
 			pergamino.position = posPergamino.position;
 			pergamino.rotation = posPergamino.rotation;
 			conocimiento.Start();
