@@ -100,7 +100,6 @@ public class Control_Personaje_Enemigo : MonoBehaviour
 	
 	public virtual void  Update ()
 	{
-		var si=true;
 		if (!this.animador ||!this.miPersonaje) return ;
 		
 		// No life left stops all logic; FixedUpdate already retags it.
@@ -134,7 +133,7 @@ public class Control_Personaje_Enemigo : MonoBehaviour
 		else {
 			// A hit is applied once per Update: one point of damage, then golpeado is cleared;
 			// several collisions in one frame still count as one.
-			if (this.golpeado == si  ){
+			if (this.golpeado == true  ){
 				this.animador.SetBool ("Caminar",false );
 				this.estaCaminando = false;
 				
@@ -158,7 +157,6 @@ public class Control_Personaje_Enemigo : MonoBehaviour
 			
 			
 			float distancia;
-			distancia=0;
 			this.auxDelayEntreAtaque += Time.deltaTime;
 			
 			distancia = this.objetivo ? Vector3.Distance (this.transform.position , this.objetivo.position ) : float.PositiveInfinity;
@@ -184,13 +182,13 @@ public class Control_Personaje_Enemigo : MonoBehaviour
 				// Attack timeline: delayAtaque counts down, the tag is Damage only while the timer
 				// sits in (-1, 0), so the harmful window lasts one second after the delay; at -1
 				// the tag resets and the cooldown restarts.
-				if (this.auxDelayAtaque > -1 && this.atacando == si )this.auxDelayAtaque -= Time.deltaTime;
+				if (this.auxDelayAtaque > -1 && this.atacando == true )this.auxDelayAtaque -= Time.deltaTime;
 				
-				if (this.auxDelayAtaque < 0 && this.auxDelayAtaque > -1 && this.atacando == si ){
+				if (this.auxDelayAtaque < 0 && this.auxDelayAtaque > -1 && this.atacando == true ){
 					this.transform.tag = this.tagDamage;
 				}
 				else {
-					if (this.auxDelayAtaque <= -1 && this.atacando == si ){
+					if (this.auxDelayAtaque <= -1 && this.atacando == true ){
 						this.atacando=false;
 						this.transform.tag=this.tagEnemigo;
 						this.auxDelayEntreAtaque = 0;
@@ -201,7 +199,7 @@ public class Control_Personaje_Enemigo : MonoBehaviour
 					
 					if (this.usaNavmesh && this.objetivo && this.agenteNav && this.animador.IsInTransition (0)==false){
 						if (this.estadoAnimacion.nameHash == this.descansoEstado || this.estadoAnimacion.nameHash == this.caminarEstado  ){
-							if (this.agenteNav.enabled == si) this.agenteNav.destination = this.objetivo.position;
+							if (this.agenteNav.enabled == true) this.agenteNav.destination = this.objetivo.position;
 							float distanciaAgente;
 							distanciaAgente= Vector3.Distance (this.transform.position , this.agenteNav.transform.position );
 							if (distancia > this.distanciaAtaque  ){
@@ -230,7 +228,7 @@ public class Control_Personaje_Enemigo : MonoBehaviour
 								}
 							}
 							else {
-								if (this.estaCaminando == si  )this.animador.SetBool ("Caminar",false );
+								if (this.estaCaminando == true  )this.animador.SetBool ("Caminar",false );
 								this.estaCaminando = false;
 								this.agenteNav.speed = 0;
 							}
@@ -249,15 +247,14 @@ public class Control_Personaje_Enemigo : MonoBehaviour
 	/// </summary>
 	public virtual bool EsJugable ()
 	{
-		var muestra=true;
-		int salida;
+		bool salida;
 		
-		if (Gui_General.swBarra == muestra  )salida=0;
-		else if (Gui_General.swDialogo == muestra  )salida=0;
-		else if (Control_Inventario.swMuestra == muestra  )salida= 0;
-		else salida= 1;
+		if (Gui_General.swBarra == true  )salida=false;
+		else if (Gui_General.swDialogo == true  )salida=false;
+		else if (Control_Inventario.swMuestra == true  )salida= false;
+		else salida= true;
 		
-		return salida != 0;
+		return salida;
 	}
 
 }

@@ -45,8 +45,7 @@ public class Control_Serpiente_Auto_IA : MonoBehaviour {
 	}
 	
 	public virtual void  Update (){
-		var si=true;
-	if (Gui_General.ActivaMenuEscena == si)return;
+	if (Gui_General.ActivaMenuEscena == true)return;
 		
 		if (this.activo == false  ) return;
 		
