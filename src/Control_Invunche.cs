@@ -88,12 +88,11 @@ public class Control_Invunche : MonoBehaviour
 	{
 		if(miPlayer)
 		{
-			Vector3 itp=new Vector3();
 			// The target point keeps the invunche's own height, so LookAt turns it only around the
 			// vertical axis. For example, with the invunche at y=3 and the player at y=1, the
 			// target y is 3.
-			itp=miPlayer.position+(transform.position.y-miPlayer.position.y)*Vector3.up; //orienta el invunche hacia el jugador solo en el plano horizontal
-			transform.LookAt(itp);
+			Vector3 puntoMirada=miPlayer.position+(transform.position.y-miPlayer.position.y)*Vector3.up; //orienta el invunche hacia el jugador solo en el plano horizontal
+			transform.LookAt(puntoMirada);
 		}
 		
 		// The throw fires once auxTiempoLanzar drops below zero, which is tiempoLanzar seconds
