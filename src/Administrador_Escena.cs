@@ -99,9 +99,8 @@ public class Administrador_Escena : MonoBehaviour {
 	}
 	//Funcion en Update de la escena
 	public void Update () {
-		bool activo=true;
 		if (!Control_Video_Por_Cinematica.isPlaying){
-				if (!Gui_General.swDialogo && Gui_General.estadoDialogo==activo && !Gui_General.swBarra){
+				if (!Gui_General.swDialogo && Gui_General.estadoDialogo==true && !Gui_General.swBarra){
 				// Only the first unfinished dialog is checked each frame because of the break, so
 				// dialogs play strictly in array order. tiempoInicio is measured from when the
 				// last dialog closed, since the timer is zeroed while a dialog is shown.
@@ -120,10 +119,10 @@ public class Administrador_Escena : MonoBehaviour {
 				}
 				tiempoDialogo+=Time.deltaTime;
 			}
-			if (Gui_General.swDialogo==activo){
+			if (Gui_General.swDialogo==true){
 				tiempoDialogo=0;
 			}
-			if (!Gui_General.swDialogo && !Gui_General.swMensaje && Gui_General.estadoDialogo==activo && !Gui_General.swBarra){
+			if (!Gui_General.swDialogo && !Gui_General.swMensaje && Gui_General.estadoDialogo==true && !Gui_General.swBarra){
 				// Messages follow the same one-at-a-time order with their own timer, which is
 				// zeroed while a message is shown.
 				foreach(ClaseDialogo temp in listaMensajes)
@@ -139,7 +138,7 @@ public class Administrador_Escena : MonoBehaviour {
 			}
 			tiempoMensaje+=Time.deltaTime;
 			}
-			if (Gui_General.swMensaje==activo){
+			if (Gui_General.swMensaje==true){
 				tiempoMensaje=0;
 			}
 		}
@@ -300,7 +299,6 @@ private int i;
  }
 //Funcion en Update de la escena
  public void Update () {
- 	bool activo=true;
 	if (Gui_General.ActivaMenuEscena){return;}
   if (_animArana.GetBool("Muerte")==false){
   //SI ESTA EN RECORRIDO
@@ -398,8 +396,8 @@ private int i;
   
   // Once the animator settles in "Daño", the animation state recorded at the moment of the hit is
   // restored and the agent resumes.
-  if(dagno_caminar==activo && !_animArana.IsInTransition(0)){
-   if(_animArana.GetCurrentAnimatorStateInfo(0).IsName("Daño") == activo){
+  if(dagno_caminar==true && !_animArana.IsInTransition(0)){
+   if(_animArana.GetCurrentAnimatorStateInfo(0).IsName("Daño") == true){
    	if (state==1){_animArana.SetBool("Ataque",true);}
    	if (state==2){_animArana.SetBool("Caminar",true);}
    	if (state==3){_animArana.SetBool("Descanso",true);}
@@ -419,12 +417,11 @@ private int i;
  //Funcion al detectar un collider
  public void OnCollisionEnter (Collision collision)
  {
-	bool activo=true;
 	// Remember the current state before handling a hit so it can be restored after the damage
 	// animation.
-	if (_animArana.GetCurrentAnimatorStateInfo(0).IsName("Ataque") == activo){state=1;}
-   	if (_animArana.GetCurrentAnimatorStateInfo(0).IsName("Caminar") == activo){state=2;}
-   	if (_animArana.GetCurrentAnimatorStateInfo(0).IsName("Descanso") == activo){state=3;}
+	if (_animArana.GetCurrentAnimatorStateInfo(0).IsName("Ataque") == true){state=1;}
+   	if (_animArana.GetCurrentAnimatorStateInfo(0).IsName("Caminar") == true){state=2;}
+   	if (_animArana.GetCurrentAnimatorStateInfo(0).IsName("Descanso") == true){state=3;}
  
   if(collision.gameObject.tag=="Shoot"){ //si el ataque del jugador le llega a la araña
 	  estado.SetVidaActual(_animArana.GetInteger("Vida"));
@@ -440,7 +437,7 @@ private int i;
 	   siendoAtacada.Play();
 	   estado.AplicaDagno(1);
 	   _animArana.SetBool("Muerte",false);
-	   dagno_caminar=activo; // activa Dagno
+	   dagno_caminar=true; // activa Dagno
 	  }
 	  if(estado.GetVidaActual()<=0){
 	   Debug.Log("MUERE");

@@ -37,19 +37,17 @@ public class Control_Checkpoint : MonoBehaviour {
 	}
 	// Update is called once per frame
 	public virtual void Update () {
-		bool bandera;
-		bandera=true;
 		// From checkpoint 1 on, rail data is reread every frame, so a rail array filled later by
 		// the trigger is picked up.
 		if(checkActivo>=1)
 			SwActivaCheck=true;
 
 
-		if(SwActivaCheck==bandera){//Captura de Datos en el Checkpoint 
+		if(SwActivaCheck==true){//Captura de Datos en el Checkpoint 
 			Transform CheckActual= listaCheck[checkActivo];
 			Control_Checkpoint_Por_Trigger ControlCheck= CheckActual.GetComponent("Control_Checkpoint_Por_Trigger") as Control_Checkpoint_Por_Trigger;
 
-			if(ControlCheck.DentroDeRiel==bandera){
+			if(ControlCheck.DentroDeRiel==true){
 				CheckEnRiel=true;
 				RielCamara=ControlCheck.RielCamara;
 				ArrayRielCamara=ControlCheck.ArrayRielCamara;
@@ -96,18 +94,15 @@ public class Control_Checkpoint : MonoBehaviour {
 	}
 	// Indica si el checkpoint actual está dentro de un riel de cámara
 	public static bool VerificaCheckEnRiel(){
-		bool bandera=true;
-		return (CheckEnRiel==bandera? true:false);
+		return (CheckEnRiel==true? true:false);
 	}
 	public static Vector3[] ArrayRiel(){
-		bool bandera=true;
-		return (CheckEnRiel==bandera? ArrayRielCamara:null);
+		return (CheckEnRiel==true? ArrayRielCamara:null);
 	}
 	/// <summary>
 	/// Boxed Vector3 so that null can mean the checkpoint is not on a rail.
 	/// </summary>
 	public static object LugarCheckActual(){
-		bool bandera=true;
-		return (CheckEnRiel==bandera? (object)DirecCheck: null);
+		return (CheckEnRiel==true? (object)DirecCheck: null);
 	}
 }

@@ -627,9 +627,9 @@ public class Control_Chilpilla_Levita_Objeto : MonoBehaviour
 	{
 		if (Objeto)
 		{
-			foreach (Collider colisionador in Objeto.GetComponentsInChildren(typeof(Collider)))
+			foreach (Collider element in Objeto.GetComponentsInChildren(typeof(Collider)))
 			{
-				colisionador.isTrigger = estado;
+				element.isTrigger = estado;
 			}
 		}
 	}
@@ -642,13 +642,13 @@ public class Control_Chilpilla_Levita_Objeto : MonoBehaviour
 			// materials are fully recoloured.
 			rend.material = mat;
 			int i = 0;
-			Material[] materiales = rend.materials;
+			Material[] materials = rend.materials;
 			while (i < rend.materials.Length)
 			{
-				materiales[i] = mat;
+				materials[i] = mat;
 				i++;
 			}
-			rend.materials = materiales;
+			rend.materials = materials;
 		}
 	}
 

@@ -141,7 +141,6 @@ public class Control_Desafio_Conversion_Unidades_General : MonoBehaviour
     /// </summary>
     public virtual void Update()
     {
-        bool activo = true;
         Control_Desafio_Conversion_Unidades_Roca roca = null;
         Control_Chilpilla_Estado estadoPersonaje = null;
         object elemento = null;
@@ -302,7 +301,7 @@ public class Control_Desafio_Conversion_Unidades_General : MonoBehaviour
         // Stepping onto the start stone triggers the intro the first time. On later visits it goes
         // straight to state 104. The transfActual check keeps it from retriggering while the run
         // is already based on that stone.
-        if (roca.tengoMiPersonaje == activo && transfActual.GetInstanceID() != rocaInicial.GetInstanceID())
+        if (roca.tengoMiPersonaje == true && transfActual.GetInstanceID() != rocaInicial.GetInstanceID())
         {
             if (!SwVideoAyuda && !SwVideoinicio)
             {
@@ -310,7 +309,7 @@ public class Control_Desafio_Conversion_Unidades_General : MonoBehaviour
                 SwVideoAyuda = true;
                 estadoDesafio = 101;
             }
-            if (!SwVideoAyuda && SwVideoinicio == activo)
+            if (!SwVideoAyuda && SwVideoinicio == true)
             {
                 estadoDesafio = 104;
             }
@@ -322,7 +321,7 @@ public class Control_Desafio_Conversion_Unidades_General : MonoBehaviour
         roca = rocaFinal.GetComponent("Control_Desafio_Conversion_Unidades_Roca") as Control_Desafio_Conversion_Unidades_Roca;
         // Reaching the final stone finishes the challenge once. State 100 then sinks every stone
         // and sets done, which stops all later updates.
-        if (roca.tengoMiPersonaje == activo && !done && estadoRocaActual != 100)
+        if (roca.tengoMiPersonaje == true && !done && estadoRocaActual != 100)
         {
             Control_Checkpoint.SetCheck(checkPointFinal);
             Gui_General.MostrarMensaje(mensajeFinal.Length / 4, mensajeFinal);
@@ -342,7 +341,7 @@ public class Control_Desafio_Conversion_Unidades_General : MonoBehaviour
                 rocaOculta = hijo.GetComponent("Control_Desafio_Conversion_Unidades_Roca") as Control_Desafio_Conversion_Unidades_Roca;
                 rocaOculta.AlturaMover = alturaOculto;
             }
-            done = activo;
+            done = true;
             OcultarValorDesafioConversionUnidades();
             return;
         }
@@ -392,7 +391,7 @@ public class Control_Desafio_Conversion_Unidades_General : MonoBehaviour
                 // again.
                 if (!roca.rocaUsada && !(Vector3.Distance(rocaFinal.position - Vector3.up * rocaFinal.position.y, transfActual.position - Vector3.up * transfActual.position.y) >= Vector3.Distance(rocaFinal.position - Vector3.up * rocaFinal.position.y, hijo.position - Vector3.up * hijo.position.y)))
                 {
-                    roca.rocaUsada = activo;
+                    roca.rocaUsada = true;
                 }
             }
             estadoRocaActual = 3;
@@ -503,7 +502,7 @@ public class Control_Desafio_Conversion_Unidades_General : MonoBehaviour
                 roca = hijo.GetComponent("Control_Desafio_Conversion_Unidades_Roca") as Control_Desafio_Conversion_Unidades_Roca;
                 // A landing is any stone other than the current one that reports the player on it.
                 // Landing on the target advances the run; landing on any other stone is a miss.
-                if (hijo.GetInstanceID() != transfActual.GetInstanceID() && roca.tengoMiPersonaje == activo)
+                if (hijo.GetInstanceID() != transfActual.GetInstanceID() && roca.tengoMiPersonaje == true)
                 {
                     OcultarValorDesafioConversionUnidades();
                     if (hijo.GetInstanceID() == transfSiguiente.GetInstanceID())

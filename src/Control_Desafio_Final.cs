@@ -614,8 +614,8 @@ public class Control_Desafio_Final : MonoBehaviour
 				if ( TipoDesafio <= 5 )
 				{
 					// Both values are in 1..4. DesafioA is the repeated side and DesafioB the
-					// base. That matches the check at stage 23, where sumVert counts twice and
-					// sumHoriz once.
+					// base. That matches the check at stage 23, where sumaVert counts twice and
+					// sumaHoriz once.
 					DesafioA = UnityEngine.Random.Range( 1, 5 );
 					DesafioB = UnityEngine.Random.Range( 1, 5 );
 					// Perimeter of an isosceles triangle: A = 3, B = 2 gives 2*3 + 2 = 8.
@@ -747,7 +747,7 @@ public class Control_Desafio_Final : MonoBehaviour
 			{
 				TiempoEsperaMov = 0.2f;
 
-				// sumHoriz stays within Minimo_Valor..Maximo_Valor (1..5 by default). The side
+				// sumaHoriz stays within Minimo_Valor..Maximo_Valor (1..5 by default). The side
 				// pieces move only when the value actually changes.
 				if ( sumaHoriz - 1 >= Minimo_Valor )
 				{

@@ -20,7 +20,7 @@ private  bool isGrounded;
 	}
 	
 	/// <summary>
-	/// The player's own collider is ignored so it cannot count as ground.
+	/// Leaving any one surface clears the flag even if another is still touched.
 	/// </summary>
 	public void  OnTriggerExit (Collider col){
 		if(col.gameObject.tag!="Player")
@@ -28,7 +28,7 @@ private  bool isGrounded;
 	}
 	
 	/// <summary>
-	/// Leaving any one surface clears the flag even if another is still touched.
+	/// The player's own collider is ignored so it cannot count as ground.
 	/// </summary>
 	public void  OnTriggerEnter (Collider col){
 		if(col.gameObject.tag!="Player")

@@ -55,13 +55,12 @@ public class Control_Escena_Siguiente_Por_Inventario : MonoBehaviour
 	public virtual   void  Update ()
 	{
 		// Esto es por rendimiento, en lugas de comparar un booleano contra otro.
-		bool BTRUE=true;
 
 		// Si those se queda al analizar el estado, no realizar ninguno de los dos chequeos inferiores
 		if(!estado) return;
 		// done is never set true here, so this branch is reached only if done is changed
 		// elsewhere.
-		if(done==BTRUE)
+		if(done==true)
 		{ 
 			// Se deactiva el control cuando ya termina de cumplir su funcion
 			gameObject.SetActive(false);
@@ -86,7 +85,7 @@ public class Control_Escena_Siguiente_Por_Inventario : MonoBehaviour
 			}
 			// auxEsperaMensaje == 0 acts as "may show"; starting the count makes the next branches
 			// wait esperaMostrarSiguienteMensaje seconds before the message can show again.
-			if(!estadoObjetos && isPlayer == BTRUE && !Gui_General.swDialogo && auxEsperaMensaje == 0)
+			if(!estadoObjetos && isPlayer == true && !Gui_General.swDialogo && auxEsperaMensaje == 0)
 			{
 				// Aqui obtenemos la cantidad de letras en millas para colocar la velocidad del texto
 				Gui_General.MostrarMensaje(textoMensajeFaltante.Length/4,textoMensajeFaltante);
@@ -103,7 +102,7 @@ public class Control_Escena_Siguiente_Por_Inventario : MonoBehaviour
 			}
 			// auxDelayEscena still equal to delayEscena means the countdown has not started, so
 			// the fade begins only once.
-			if(estadoObjetos == BTRUE && isPlayer == BTRUE && auxDelayEscena==delayEscena)
+			if(estadoObjetos == true && isPlayer == true && auxDelayEscena==delayEscena)
 			{
 				// Comenzamos el cambio de escena
 				Gui_General.MostrarDestelloANegro(delayEscena, true);
@@ -113,14 +112,14 @@ public class Control_Escena_Siguiente_Por_Inventario : MonoBehaviour
 				listoParaCarga=true;
 			}
 			// Intermedio para darle tiempo a los gui de mostrar el destello
-			if(listoParaCarga == BTRUE && auxDelayEscena>0)
+			if(listoParaCarga == true && auxDelayEscena>0)
 			{
 				auxDelayEscena-=Time.deltaTime;
 			}
 
-			else if(listoParaCarga == BTRUE && auxDelayEscena <=0)
+			else if(listoParaCarga == true && auxDelayEscena <=0)
 			{
-				// Si el nivel a cargar no existe, cargar el siguiente, si el siquiente BTRUE no existe entonces volver a cargar el 0
+				// Si el nivel a cargar no existe, cargar el siguiente, si el siquiente no existe entonces volver a cargar el 0
 				if(nivelACargar<0 || nivelACargar >= Application.levelCount)
 				{
 					// En caso de que nivelACargar no esté dentro del rango creado en Unity

@@ -51,11 +51,10 @@ public class Control_Escena_Siguiente_Por_Trigger : MonoBehaviour
 	public virtual   void  Update ()
 	{
 		// Esto es por rendimiento, en lugas de comparar un booleano contra otro.
-		bool BTRUE=true;
 
 		// Si those se queda al analizar el estado, no realizar ninguno de los dos chequeos inferiores
 		if(!estado) return;
-		if(done==BTRUE)
+		if(done==true)
 		{ 
 			return;
 		}
@@ -69,7 +68,7 @@ public class Control_Escena_Siguiente_Por_Trigger : MonoBehaviour
 				auxEsperaMensaje=0;
 			}
 			// Fires once, because auxDelayEscena leaves delayEscena as soon as the countdown runs.
-			if(isPlayer == BTRUE && auxDelayEscena==delayEscena)
+			if(isPlayer == true && auxDelayEscena==delayEscena)
 			{
 				// Comenzamos el cambio de escena
 				Gui_General.MostrarDestelloANegro(delayEscena, true);
@@ -79,14 +78,14 @@ public class Control_Escena_Siguiente_Por_Trigger : MonoBehaviour
 				listoParaCarga=true;
 			}
 			// Intermedio para darle tiempo a los gui de mostrar el destello
-			if(listoParaCarga == BTRUE && auxDelayEscena>0)
+			if(listoParaCarga == true && auxDelayEscena>0)
 			{
 				auxDelayEscena-=Time.deltaTime;
 			}
 
-			else if(listoParaCarga == BTRUE && auxDelayEscena <=0)
+			else if(listoParaCarga == true && auxDelayEscena <=0)
 			{
-				// Si el nivel a cargar no existe, cargar el siguiente, si el siquiente BTRUE no existe entonces volver a cargar el 0
+				// Si el nivel a cargar no existe, cargar el siguiente, si el siquiente no existe entonces volver a cargar el 0
 				if(nivelACargar<0 || nivelACargar >= Application.levelCount)
 				{
 					// En caso de que nivelACargar no esté dentro del rango creado en Unity

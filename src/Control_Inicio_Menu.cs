@@ -111,7 +111,6 @@ public class Control_Inicio_Menu : MonoBehaviour
 
 	public void Update()
 	{
-		bool BTRUE=true;
 		if (swShowLicencia)
 		{
 			resp1="";

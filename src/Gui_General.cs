@@ -227,7 +227,6 @@ public class Gui_General : MonoBehaviour
     public virtual void Update()
     {
     	// Always true. Comparisons against it are plain tests of the other flag.
-    	bool swmenu = true;
     	
     	if(Administrador_Escena.EsJugable()){
     		if(Input.GetButtonDown("Fire3")){
@@ -281,7 +280,7 @@ public class Gui_General : MonoBehaviour
     	}
     	
     	//Menu General
-    		 if(ActivaMenuEscena == swmenu){
+    		 if(ActivaMenuEscena == true){
 		    	int j = 0;
 				
 				// Time.timeScale is 0 while the menu is open, so Time.deltaTime is 0. The menu
@@ -348,7 +347,7 @@ public class Gui_General : MonoBehaviour
 					    		}
 				    		}
 				    	}else if((MovMenuH > 0.1f) && (TiempoEsperaMov < 0)){
-				    		if(swMenuEscena == swmenu){
+				    		if(swMenuEscena == true){
 					    		TiempoEsperaMov = 0.2f;
 					    		// LugarMenuSalir only ever holds 0 or 1, so either horizontal
 					    		// direction toggles between the two.
@@ -360,7 +359,7 @@ public class Gui_General : MonoBehaviour
 					    			LugarMenuSalir -= 1;
 					    		}
 				    		}
-				    	}else if((MovMenuH < -0.1f) && (TiempoEsperaMov < 0) && swMenuEscena == swmenu){
+				    	}else if((MovMenuH < -0.1f) && (TiempoEsperaMov < 0) && swMenuEscena == true){
 				    		TiempoEsperaMov = 0.2f;
 				    		if(LugarMenuSalir == 1){
 				    			audioMenu.Play();
@@ -463,7 +462,7 @@ public class Gui_General : MonoBehaviour
 			
   		//Menu General	
   			delta = Vector3.Distance(MenuEscena.position,new Vector3(Lugar_Menu-0.5f, 0.5f, 0));
-  			if(DesactivaMenuEscena == swmenu){
+  			if(DesactivaMenuEscena == true){
 				// Within 0.1 of the hidden position, the menu snaps to it exactly and clears its
 				// state, including bloqueoDialogo, which was set when the menu opened.
 				if(delta <= 0.1f){
@@ -718,7 +717,6 @@ public class Gui_General : MonoBehaviour
 	}
     public virtual void OnGUI()
     {
-		bool swmenu = true;
     	Rect fondo = new Rect();
     	Rect posImagen = new Rect();
     	float fat = 0;
@@ -732,7 +730,7 @@ public class Gui_General : MonoBehaviour
     	//*********************************************************//
     	
     	//*********************************************************//
-    		if(tiempoDestelloANegro > 0 || tipoDestelloANegro == swmenu){
+    		if(tiempoDestelloANegro > 0 || tipoDestelloANegro == true){
     			// Over the first half, the flash colour rises from alpha 0 to 1. With T = 2 and t
     			// = 1.5, alpha is 0.5/1 = 0.5. Over the second half, the screen is black with the
     			// flash colour fading from 1 to 0 over it.
@@ -745,7 +743,7 @@ public class Gui_General : MonoBehaviour
     		}
     		
     	//*********************************************************//
-    		if(tiempoFadeANegro > 0 || tipoFadeANegro == swmenu){
+    		if(tiempoFadeANegro > 0 || tipoFadeANegro == true){
     			// Fades to black over the first half and back over the second. With T = 2, both t
     			// = 1.5 and t = 0.5 give alpha 0.5. With indefinido it stays black after the first half.
     			if(!(tiempoFadeANegro <= (muestraTiempoFadeANegro*0.5f))){
@@ -944,7 +942,7 @@ public class Gui_General : MonoBehaviour
     	//*********************************************************//
     	
     	//Menu General...
-    		if(ActivaMenuEscena == swmenu){
+    		if(ActivaMenuEscena == true){
     			GUI.DrawTexture(new Rect(-10, -10, Screen.width + 10, Screen.height + 10), FondoMenuInferior);
     		}
     	//

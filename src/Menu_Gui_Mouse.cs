@@ -36,8 +36,7 @@ public class Menu_Gui_Mouse : MonoBehaviour
     
     public virtual void OnMouseDown()
     {
-        bool activo = true;
-        if ( this.IncrementaEscena == activo )
+        if ( this.IncrementaEscena == true )
         {
             this.Control_Inicio_Menu.swMenuEscena = true;
         }
@@ -50,15 +49,15 @@ public class Menu_Gui_Mouse : MonoBehaviour
             }
         }
         // All three button flags have the same effect here: each raises AccionMouse.
-        if ( this.MouseBoton == activo )
+        if ( this.MouseBoton == true )
         {
             this.Control_Inicio_Menu.AccionMouse = true;
         }
-        if ( this.MouseBotonComenzar == activo )
+        if ( this.MouseBotonComenzar == true )
         {
             this.Control_Inicio_Menu.AccionMouse = true;
         }
-        if ( this.MouseBotonSalir == activo )
+        if ( this.MouseBotonSalir == true )
         {
             this.Control_Inicio_Menu.AccionMouse = true;
         }
