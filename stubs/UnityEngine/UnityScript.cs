@@ -1,6 +1,6 @@
 // Stand-in for the UnityScript and Boo runtime helpers (UnityScript.Lang.dll, Boo.Lang.dll) that the scripts,
 // converted from UnityScript, still call: the dynamic Array, enumeration over a Transform's children, and the
-// dynamic + and == of the language.
+// dynamic == of the language.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -31,9 +31,6 @@ namespace Boo.Lang.Runtime
 {
     public static class RuntimeServices
     {
-        public static string op_Addition(string a, string b) { return a + b; }
-        public static string op_Addition(string a, object b) { return a + b; }
-        public static string op_Addition(object a, string b) { return a + b; }
         public static bool EqualityOperator(object a, object b) { return Equals(a, b); }
     }
 }
